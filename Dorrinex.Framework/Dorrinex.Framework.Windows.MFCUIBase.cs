@@ -1,0 +1,23 @@
+// The maker's framework (Dorrinex.Framework.Windows.MFCUIBase): the help provider of the screens.
+// The PDF help itself is not in the tree; F1 on a control opens the help file named by
+// HelpNamespaceXml, at the topic DefaultHelpString, when that file exists.
+using System.Windows.Forms;
+
+namespace Dorrinex.Framework.Windows.MFCUIBase
+{
+    public class PDFHelpProvider : HelpProvider
+    {
+        public string DefaultHelpString { get; set; }
+
+        public string HelpNamespaceXml
+        {
+            get { return HelpNamespace; }
+            set { HelpNamespace = value; }
+        }
+
+        public override string GetHelpKeyword(Control ctl)
+        {
+            return base.GetHelpKeyword(ctl) ?? DefaultHelpString;
+        }
+    }
+}
