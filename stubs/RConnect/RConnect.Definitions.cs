@@ -1,0 +1,102 @@
+// Stand-in for the product's data library RConnect (namespace RConnect.Definitions): the
+// interfaces, enums and entry points that the code calls. XmlBoLibrary.cs implements them over
+// an XML data file.
+using System;
+
+namespace RConnect.Definitions.Enums
+{
+    public enum OpenMode
+    {
+        Read,
+        Modify
+    }
+}
+
+namespace RConnect.Definitions
+{
+    using RConnect.Definitions.Enums;
+
+    /// <summary>
+    /// Die Datenquelle, aus der eine Bibliothek liest.
+    /// </summary>
+    public enum Implementierung
+    {
+        Dorrinex,
+        Abacus
+    }
+
+    /// <summary>
+    /// Eine geöffnete Datenbank mit ihren Mandanten, Kanzleien und Daten.
+    /// </summary>
+    public interface IBOLibrary : IDisposable
+    {
+        Implementierung SourceType { get; }
+
+        /// <summary>
+        /// Installationspfad, den der Aufrufer beim Verbinden angegeben hat; sonst leer.
+        /// </summary>
+        string RootPath { get; }
+
+        Guid GetDatenbankGuid();
+
+        /// <summary>
+        /// Sperrt die Datenbank exklusiv, bis das Ergebnis freigegeben wird.
+        /// </summary>
+        IDisposable Lock();
+
+        /// <summary>
+        /// Liefert null, wenn es den Mandanten (bzw. die Kanzlei) nicht gibt.
+        /// </summary>
+        IMandant GetMandant(uint mandantNr, bool isKanzlei);
+    }
+
+    public interface IMandant : IDisposable
+    {
+        uint MandantNr { get; }
+
+        bool IsKanzlei();
+
+        string GetKurzbezeichnung();
+
+        Guid? GetPortalOrganizationId();
+    }
+
+    /// <summary>
+    /// Bezeichnet eine Datenbank: logischer Name und Datenbankname (Pfad).
+    /// </summary>
+    public class DatabaseInformation
+    {
+        public DatabaseInformation(string logicalName, string dbName)
+        {
+            LogicalName = logicalName;
+            DbName = dbName;
+        }
+
+        public string LogicalName { get; private set; }
+
+        public string DbName { get; private set; }
+    }
+
+    public static class ResourceConnection
+    {
+        public enum ConnectionType
+        {
+            Dorrinex,
+            Akte
+        }
+
+        public static IBOLibrary ConnectToLibrary(ConnectionType connectionType, string user, string password, DatabaseInformation databaseInformation, OpenMode openMode)
+        {
+            return ConnectToLibrary(connectionType, user, password, databaseInformation, openMode, false, String.Empty);
+        }
+
+        /// <summary>
+        /// Öffnet die Datenbank aus der Datendatei; null, wenn es sie dort nicht gibt.
+        /// </summary>
+        public static IBOLibrary ConnectToLibrary(ConnectionType connectionType, string user, string password, DatabaseInformation databaseInformation, OpenMode openMode, bool exclusive, string rootPath)
+        {
+            var sourceType = connectionType == ConnectionType.Akte ? Implementierung.Abacus : Implementierung.Dorrinex;
+            return RConnect.Xml.XmlBoLibrary.Open(databaseInformation.DbName, sourceType, rootPath);
+        }
+    }
+}
