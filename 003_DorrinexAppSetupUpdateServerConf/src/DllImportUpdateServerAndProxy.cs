@@ -26,6 +26,17 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         }
 
         /// <summary>
+        /// Stored value of ASETTING_KEY_PROXYENABLE: no proxy, the Internet Explorer settings, or
+        /// the server of ASETTING_KEY_PROXYSERVER.
+        /// </summary>
+        public enum ProxyMode : int
+        {
+            AM_NO_PROXY = 0,
+            AM_AUTOMATIC_PROXY_IE_SETTINGS = 1,
+            AM_FIXED_SERVER_OR_MANUAL_CONFIG = 2
+        }
+
+        /// <summary>
         /// Combine with |. STRING is zero, so it is what remains when no other bit is set. HasFlag
         /// with it is always true, so it cannot be tested that way.
         /// </summary>
