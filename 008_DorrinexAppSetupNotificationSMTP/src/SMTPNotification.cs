@@ -44,7 +44,7 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
         _instance._errorLog.AppendLine(DateTime.Now.ToString());
 
         if (!string.IsNullOrWhiteSpace(iniPath)
-            && !string.IsNullOrWhiteSpace(iniPath))
+            && !string.IsNullOrWhiteSpace(iniSection))
         {
           _instance._iniPath = iniPath;
           _instance._iniSection = iniSection;
