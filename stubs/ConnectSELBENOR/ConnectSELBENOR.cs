@@ -40,6 +40,7 @@ namespace Common.Foundation.Global.ConnectSELBENOR
         public string messageType;
         public string format;
         public string databaseId;
+        public string userDataXml;
         public string description;
         public DateTime descriptionDate;
         public TenantDescription tenantDescription;

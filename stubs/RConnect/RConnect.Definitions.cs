@@ -28,7 +28,7 @@ namespace RConnect.Definitions
     /// <summary>
     /// Eine geöffnete Datenbank mit ihren Mandanten, Kanzleien und Daten.
     /// </summary>
-    public interface IBOLibrary : IDisposable
+    public partial interface IBOLibrary : IDisposable
     {
         Implementierung SourceType { get; }
 
@@ -50,7 +50,7 @@ namespace RConnect.Definitions
         IMandant GetMandant(uint mandantNr, bool isKanzlei);
     }
 
-    public interface IMandant : IDisposable
+    public partial interface IMandant : IDisposable
     {
         uint MandantNr { get; }
 

@@ -9,7 +9,7 @@ using RConnect.Definitions;
 
 namespace RConnect.Xml
 {
-    internal class XmlBoLibrary : IBOLibrary
+    internal partial class XmlBoLibrary : IBOLibrary
     {
         private readonly string _dataFile;
         private readonly XDocument _doc;
@@ -83,7 +83,7 @@ namespace RConnect.Xml
         }
     }
 
-    internal class XmlMandant : IMandant
+    internal partial class XmlMandant : IMandant
     {
         private readonly XmlBoLibrary _library;
         private readonly XElement _element;
