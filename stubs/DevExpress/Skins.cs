@@ -26,15 +26,6 @@ namespace DevExpress.Skins
     }
 }
 
-namespace DevExpress.LookAndFeel
-{
-    public class UserLookAndFeel
-    {
-        public string SkinName { get; set; } = "";
-        public bool UseDefaultLookAndFeel { get; set; } = true;
-    }
-}
-
 namespace DevExpress.UserSkins.Dorrinex
 {
     /// <summary>The maker's "Dorrinex" skin, registered by its assembly.</summary>

@@ -73,10 +73,19 @@ namespace RConnect.Definitions
   public interface IAuftrag
   {
     /// <summary>Die Datenfelder des Auftrags nach ihrer Nummer.</summary>
-    IDictionary<int, string> DataString { get; }
+    IDictionary<uint, string> DataString { get; set; }
+
+    string Auftragsname { get; set; }
+
+    Enums.AuftragStatus Status { get; set; }
+
+    DateTime AuftragDatum { get; set; }
+
+    /// <summary>Die Rohdaten des Auftrags nach ihrer Nummer (Daten, Zusatzdaten).</summary>
+    IDictionary<uint, Tuple<byte[], byte[]>> VerarbAuftragData { get; set; }
   }
 
-  public interface IAuftragContainer : IDisposable
+  public partial interface IAuftragContainer : IDisposable
   {
     /// <summary>Die Aufträge, deren Attribute allen Filtern gleichen, in der Reihenfolge der Daten.</summary>
     IList<IAuftrag> GetAuftraege(Dictionary<string, string> filter);
@@ -93,7 +102,7 @@ namespace RConnect.Definitions
   /// &lt;postkorb&gt;&lt;eintrag .../&gt;&lt;/postkorb&gt;, &lt;auftrag mandant prjid vj
   /// auftragForm&gt;&lt;daten&gt;...&lt;/daten&gt;&lt;/auftrag&gt;.
   /// </summary>
-  public class PortalDaten : IPortalInformation, IPortalNachrichtenVerwaltung, IPostkorb, IGlobalDataFactory, IAuftragContainer
+  public partial class PortalDaten : IPortalInformation, IPortalNachrichtenVerwaltung, IPostkorb, IGlobalDataFactory, IAuftragContainer
   {
     private readonly XElement _root;
     private readonly string _dataFile;
@@ -173,10 +182,14 @@ namespace RConnect.Definitions
     {
       internal Auftrag(XElement e)
       {
-        DataString = e.Elements("daten").Select((d, i) => new { d, i }).ToDictionary(x => x.i, x => x.d.Value);
+        DataString = e.Elements("daten").Select((d, i) => new { d, i }).ToDictionary(x => (uint)x.i, x => x.d.Value);
       }
 
-      public IDictionary<int, string> DataString { get; private set; }
+      public IDictionary<uint, string> DataString { get; set; }
+      public string Auftragsname { get; set; }
+      public Enums.AuftragStatus Status { get; set; }
+      public DateTime AuftragDatum { get; set; }
+      public IDictionary<uint, Tuple<byte[], byte[]>> VerarbAuftragData { get; set; }
     }
   }
 }

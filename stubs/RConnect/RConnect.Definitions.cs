@@ -22,7 +22,26 @@ namespace RConnect.Definitions
     public enum Implementierung
     {
         Dorrinex,
-        Abacus
+        Abacus,
+        /// <summary>Hybrid: Mandanten über ihre Id, Kanzleien über ihre Nummer.</summary>
+        Hybrid,
+        Test,
+        LaenderAPI,
+
+        // Die Namen, unter denen die Einspruch-Masken (004) die Einzelplatz-Datenbank und die
+        // hybride Umgebung prüfen.
+        Stand_Alone = Dorrinex,
+        LocaleFiles = Dorrinex,
+        RConnect = Dorrinex,
+        KException = Dorrinex,
+        DORRINEX_FRIST = Dorrinex,
+        DORRINEX_KANZLEIORG = Dorrinex,
+        edgenossen = Dorrinex,
+        DATA4U = Hybrid,
+        DERA = Hybrid,
+        Desktop = Hybrid,
+        KUnternehmen = Hybrid,
+        MFC = Hybrid,
     }
 
     /// <summary>
