@@ -40,7 +40,7 @@ namespace DevExpress.Utils
         }
     }
 
-    public class TextOptions
+    public partial class TextOptions
     {
         public WordWrap WordWrap { get; set; }
     }

@@ -20,14 +20,14 @@ namespace DevExpress.XtraBars {
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
-    public class BarManager : Component, ISupportInitialize {
+    public partial class BarManager : Component, ISupportInitialize {
         public BarManager() { }
         public BarManager(IContainer container) { container.Add(this); }
         public Control Form { get; set; }
         public object Images { get; set; }
         public int MaxItemId { get; set; }
         void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
+        void ISupportInitialize.EndInit() { BuildBars(); }
 
         internal Image GetImage(int index) {
             var images = Images as ImageList;
@@ -75,7 +75,7 @@ namespace DevExpress.XtraBars {
         }
     }
 
-    public abstract class BarItem : Component {
+    public abstract partial class BarItem : Component {
         protected BarItem(BarManager manager, string caption) {
             Manager = manager;
             Caption = caption;
@@ -102,7 +102,7 @@ namespace DevExpress.XtraBars {
         }
     }
 
-    public class BarButtonItem : BarItem {
+    public partial class BarButtonItem : BarItem {
         public BarButtonItem(BarManager manager, string caption) : base(manager, caption) { CloseSubMenuOnClick = true; }
 
         public BarButtonStyle ButtonStyle { get; set; }
@@ -126,7 +126,7 @@ namespace DevExpress.XtraBars {
         }
     }
 
-    public class BarSubItem : BarItem {
+    public partial class BarSubItem : BarItem {
         private readonly BarLinksHolder _links = new BarLinksHolder();
 
         public BarSubItem(BarManager manager, string caption) : base(manager, caption) { }

@@ -49,7 +49,7 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public class RepositoryItemTextEdit : RepositoryItem
+    public partial class RepositoryItemTextEdit : RepositoryItem
     {
         public RepositoryItemTextEdit(Control owner) : base(owner)
         {
@@ -125,8 +125,10 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean VistaDisplayMode { get; set; } = DefaultBoolean.Default;
     }
 
-    public class RepositoryItemCheckEdit : RepositoryItem
+    public partial class RepositoryItemCheckEdit : RepositoryItem
     {
+        private string _caption;
+
         public RepositoryItemCheckEdit(Control owner) : base(owner)
         {
         }
@@ -134,8 +136,8 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>The text beside the box.</summary>
         public string Caption
         {
-            get { return OwnerEdit.Text; }
-            set { OwnerEdit.Text = value; }
+            get { return OwnerEdit?.Text ?? _caption; }
+            set { _caption = value; if (OwnerEdit != null) OwnerEdit.Text = value; }
         }
 
         public CheckStyles CheckStyle { get; set; }

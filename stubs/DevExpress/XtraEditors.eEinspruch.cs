@@ -36,3 +36,169 @@ namespace DevExpress.XtraEditors.Controls
 
     public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
 }
+
+namespace DevExpress.XtraEditors.ViewInfo
+{
+    /// <summary>View info of an in-place editor: the bounds it is drawn in.</summary>
+    public class BaseEditViewInfo
+    {
+        public System.Drawing.Rectangle Bounds { get; set; }
+    }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public partial class RepositoryItemTextEdit
+    {
+        /// <summary>Raised by an editor made from this item before its value changes.</summary>
+        public event Controls.ChangingEventHandler EditValueChanging;
+
+        /// <summary>Asks EditValueChanging whether the value may change from oldValue to newValue.</summary>
+        public bool RaiseEditValueChanging(object oldValue, object newValue)
+        {
+            var e = new Controls.ChangingEventArgs(oldValue, newValue);
+            EditValueChanging?.Invoke(this, e);
+            return !e.Cancel;
+        }
+    }
+
+    public class RepositoryItemMemoEdit : RepositoryItemTextEdit
+    {
+        public System.Windows.Forms.ScrollBars ScrollBars { get; set; }
+        public bool WordWrap { get; set; } = true;
+    }
+
+    public partial class RepositoryItemCheckEdit
+    {
+        public RepositoryItemCheckEdit() : this(null)
+        {
+        }
+
+        public bool AutoWidth { get; set; }
+        public System.Drawing.Image PictureChecked { get; set; }
+        public System.Drawing.Image PictureUnchecked { get; set; }
+
+        /// <summary>Raised by an editor made from this item when its check changes.</summary>
+        public event EventHandler CheckedChanged;
+
+        public void RaiseCheckedChanged(object editor)
+        {
+            CheckedChanged?.Invoke(editor, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Properties of a radio group: its items and whether the user may change it.</summary>
+    public class RepositoryItemRadioGroup : RepositoryItem
+    {
+        public RepositoryItemRadioGroup(System.Windows.Forms.Control owner) : base(owner)
+        {
+            Items = new Controls.RadioGroupItemCollection(() => ((RadioGroup)owner).BuildButtons());
+        }
+
+        public Controls.RadioGroupItemCollection Items { get; private set; }
+        public DevExpress.Utils.AppearanceObject AppearanceReadOnly { get; } = new DevExpress.Utils.AppearanceObject();
+
+        private bool _readOnly;
+        public bool ReadOnly
+        {
+            get { return _readOnly; }
+            set { _readOnly = value; ((RadioGroup)OwnerEdit).BuildButtons(); }
+        }
+    }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public class RadioGroupItem
+    {
+        public RadioGroupItem(object value, string description)
+        {
+            Value = value;
+            Description = description;
+        }
+
+        public object Value { get; set; }
+        public string Description { get; set; }
+    }
+
+    public class RadioGroupItemCollection : System.Collections.Generic.List<RadioGroupItem>
+    {
+        private readonly Action _changed;
+
+        internal RadioGroupItemCollection(Action changed)
+        {
+            _changed = changed;
+        }
+
+        public new void AddRange(System.Collections.Generic.IEnumerable<RadioGroupItem> items)
+        {
+            base.AddRange(items);
+            _changed();
+        }
+    }
+}
+
+namespace DevExpress.XtraEditors
+{
+    using System.Linq;
+    using System.Windows.Forms;
+
+    /// <summary>The base of the screens' user controls.</summary>
+    public class XtraUserControl : UserControl
+    {
+    }
+
+    /// <summary>
+    /// One radio button per item, side by side; EditValue is the value of the checked item and
+    /// SelectedIndex its index. Changing either raises SelectedIndexChanged.
+    /// </summary>
+    public class RadioGroup : Control, ISupportInitialize
+    {
+        private int _selectedIndex = -1;
+
+        public RadioGroup()
+        {
+            Properties = new Repository.RepositoryItemRadioGroup(this);
+        }
+
+        public Repository.RepositoryItemRadioGroup Properties { get; private set; }
+
+        public event EventHandler SelectedIndexChanged;
+
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+            set
+            {
+                if (_selectedIndex == value) return;
+                _selectedIndex = value;
+                var buttons = Controls.OfType<RadioButton>().ToList();
+                for (int i = 0; i < buttons.Count; i++) buttons[i].Checked = i == value;
+                SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public object EditValue
+        {
+            get { return _selectedIndex >= 0 && _selectedIndex < Properties.Items.Count ? Properties.Items[_selectedIndex].Value : null; }
+            set { SelectedIndex = Properties.Items.FindIndex(i => Equals(i.Value, value)); }
+        }
+
+        internal void BuildButtons()
+        {
+            Controls.Clear();
+            int width = Properties.Items.Count == 0 ? 0 : Width / Properties.Items.Count;
+            for (int i = 0; i < Properties.Items.Count; i++)
+            {
+                int index = i;
+                var button = new RadioButton { Text = Properties.Items[i].Description, Left = i * width, Width = width, Checked = i == _selectedIndex, AutoCheck = !Properties.ReadOnly };
+                button.Click += (s, e) => { if (!Properties.ReadOnly) SelectedIndex = index; };
+                Controls.Add(button);
+            }
+        }
+
+        void ISupportInitialize.BeginInit() { }
+
+        void ISupportInitialize.EndInit() { BuildButtons(); }
+    }
+}

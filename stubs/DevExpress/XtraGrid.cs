@@ -32,7 +32,7 @@ namespace DevExpress.XtraGrid {
         public void AddRange(BaseView[] views) { foreach(var view in views) Add(view); }
     }
 
-    public class GridControl : UserControl, ISupportInitialize {
+    public partial class GridControl : UserControl, ISupportInitialize {
         private readonly DataGridView _table;
         private readonly Label _groupPanel, _filterPanel;
         private BaseView _mainView;
@@ -60,6 +60,7 @@ namespace DevExpress.XtraGrid {
                 if(!_filling && column != null) column.SetWidth(e.Column.Width);
             };
             _table.MouseUp += table_MouseUp;
+            HookTable();
         }
 
         public ViewCollection ViewCollection { get; private set; }
@@ -84,6 +85,7 @@ namespace DevExpress.XtraGrid {
             get { return _dataSource; }
             set {
                 _dataSource = value;
+                WatchList(value);
                 var view = _mainView as ColumnView;
                 if(view != null) view.RefreshData();
             }
@@ -231,7 +233,7 @@ namespace DevExpress.XtraGrid.Menu {
 namespace DevExpress.XtraGrid.Columns {
     public enum FixedStyle { None, Left, Right }
 
-    public class OptionsColumn {
+    public partial class OptionsColumn {
         public OptionsColumn() { AllowEdit = true; ShowInCustomizationForm = true; }
         public bool AllowEdit { get; set; }
         public bool ShowInCustomizationForm { get; set; }
@@ -258,7 +260,7 @@ namespace DevExpress.XtraGrid.Columns {
         }
     }
 
-    public class GridColumn : Component {
+    public partial class GridColumn : Component {
         private int _visibleIndex = -1, _width = 75;
         private string _caption = string.Empty;
         private FixedStyle _fixed;
@@ -360,7 +362,7 @@ namespace DevExpress.XtraGrid.Views.Base {
     }
 
     /// <summary>Ansicht mit Spalten über den Zeilen der Datenquelle des Grids.</summary>
-    public class ColumnView : BaseView {
+    public partial class ColumnView : BaseView {
         private List<int> _rows = new List<int>();
         private int _updateCount;
 
@@ -402,17 +404,18 @@ namespace DevExpress.XtraGrid.Views.Base {
 
         internal Type GetColumnType(GridColumn column) {
             var property = GetProperty(column);
-            return property == null ? typeof(object) : property.PropertyType;
+            return property == null ? (column.UnboundType == Data.UnboundColumnType.String ? typeof(string) : typeof(object)) : property.PropertyType;
         }
 
         public object GetRowCellValue(int rowHandle, GridColumn column) {
             var row = GetRow(rowHandle);
             var property = GetProperty(column);
+            if(row != null && property == null && column.UnboundType != Data.UnboundColumnType.Bound) return GetUnboundValue(rowHandle, column);
             return row == null || property == null ? null : property.GetValue(row);
         }
 
         public string GetRowCellDisplayText(int rowHandle, GridColumn column) {
-            return column.DisplayFormat.GetDisplayText(GetRowCellValue(rowHandle, column));
+            return CustomDisplayText(rowHandle, column, column.DisplayFormat.GetDisplayText(GetRowCellValue(rowHandle, column)));
         }
 
         /// <summary>Übernimmt einen Wert in die Zeile: CellValueChanging, Wert setzen, CellValueChanged.</summary>
@@ -446,6 +449,7 @@ namespace DevExpress.XtraGrid.Views.Base {
                     if(filtered.Any(c => !c.FilterInfo.Fits(GetRowCellDisplayText(_rows.Count - 1, c))))
                         _rows.RemoveAt(_rows.Count - 1);
                 }
+                _rows = SortRows(_rows);
             }
             LayoutChanged();
         }
@@ -630,7 +634,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
 
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
 
-    public class GridOptionsView {
+    public partial class GridOptionsView {
         private readonly GridView _view;
         private bool _showGroupPanel = true, _showAutoFilterRow, _showIndicator = true, _columnAutoWidth = true;
         private ShowFilterPanelMode _showFilterPanelMode;
@@ -644,7 +648,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
         public bool ShowGroupedColumns { get; set; }
     }
 
-    public class GridOptionsSelection {
+    public partial class GridOptionsSelection {
         public GridOptionsSelection() { EnableAppearanceFocusedCell = true; }
         public bool MultiSelect { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; }
@@ -655,7 +659,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
         public bool Editable { get; set; }
     }
 
-    public class GridOptionsMenu {
+    public partial class GridOptionsMenu {
         public GridOptionsMenu() { EnableGroupPanelMenu = true; }
         public bool EnableGroupPanelMenu { get; set; }
     }
@@ -666,7 +670,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
         public AppearanceObject FocusedRow { get; private set; }
     }
 
-    public class GridView : ColumnView {
+    public partial class GridView : ColumnView {
         public GridView() {
             OptionsView = new GridOptionsView(this);
             OptionsSelection = new GridOptionsSelection();
@@ -713,7 +717,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
 }
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo {
-    public class GridHitInfo {
+    public partial class GridHitInfo {
         public GridHitInfo() { RowHandle = int.MinValue; }
         public GridColumn Column { get; internal set; }
         public int RowHandle { get; internal set; }
