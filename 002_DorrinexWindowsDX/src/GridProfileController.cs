@@ -21,7 +21,7 @@ using DevExpress.XtraPrinting;
 using Dorrinex.Configuration;
 using Dorrinex.Diagnostics;
 using Dorrinex.Framework.Base;
-using Dorrinex.IO;
+using Dorrinex.ServiceFoundation.IO;
 using Dorrinex.Windows.DX;
 
 namespace Dorrinex.Windows.DX {
