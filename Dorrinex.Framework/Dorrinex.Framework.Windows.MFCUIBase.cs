@@ -1,6 +1,6 @@
 // The maker's framework (Dorrinex.Framework.Windows.MFCUIBase): the help provider of the screens.
-// The PDF help itself is not in the tree; F1 on a control opens the help file named by
-// HelpNamespaceXml, at the topic DefaultHelpString, when that file exists.
+// The PDF help itself is not in the tree; F1 on a control asks the help system for the topic
+// DefaultHelpString in the file HelpNamespaceXml.
 using System.Windows.Forms;
 
 namespace Dorrinex.Framework.Windows.MFCUIBase

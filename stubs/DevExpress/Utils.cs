@@ -45,7 +45,7 @@ namespace DevExpress.Utils
         public WordWrap WordWrap { get; set; }
     }
 
-    public class AppearanceOptions
+    public partial class AppearanceOptions
     {
         public bool UseBackColor { get; set; }
         public bool UseForeColor { get; set; }
@@ -54,7 +54,7 @@ namespace DevExpress.Utils
     }
 
     /// <summary>Looks only: colours and text options as the designers set them.</summary>
-    public class AppearanceObject
+    public partial class AppearanceObject
     {
         public Color BackColor { get; set; }
         public Color ForeColor { get; set; }
@@ -129,7 +129,7 @@ namespace DevExpress.Utils
         }
     }
 
-    public class ImageCollection : Component, ISupportInitialize
+    public partial class ImageCollection : Component, ISupportInitialize
     {
         public ImageCollection()
         {

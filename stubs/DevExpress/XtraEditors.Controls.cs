@@ -6,9 +6,9 @@ using System.Collections.Generic;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown }
+    public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, DropDown }
 
-    public enum CheckStyles { Standard, Radio }
+    public enum CheckStyles { Standard, Radio, UserDefined }
 
     public enum EditValueChangedFiringMode { Default, Buffered }
 

@@ -11,7 +11,7 @@ namespace DevExpress.XtraEditors.Repository
 {
     public enum CalendarView { Default, Classic, Vista, TouchUI }
 
-    public class RepositoryItem : Component, ISupportInitialize
+    public partial class RepositoryItem : Component, ISupportInitialize
     {
         public RepositoryItem(Control owner)
         {
@@ -90,7 +90,7 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public class RepositoryItemComboBox : RepositoryItemButtonEdit
+    public partial class RepositoryItemComboBox : RepositoryItemButtonEdit
     {
         public RepositoryItemComboBox(Control owner) : base(owner)
         {

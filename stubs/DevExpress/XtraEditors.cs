@@ -18,23 +18,23 @@ namespace DevExpress.XtraEditors
 
     public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
 
-    public class XtraForm : Form
+    public partial class XtraForm : Form
     {
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
     }
 
-    public class SimpleButtonImageOptions
+    public partial class SimpleButtonImageOptions
     {
         public ImageLocation Location { get; set; }
     }
 
-    public class SimpleButton : Button
+    public partial class SimpleButton : Button
     {
         public SimpleButtonImageOptions ImageOptions { get; } = new SimpleButtonImageOptions();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
     }
 
-    public class LabelControl : Label
+    public partial class LabelControl : Label
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new LabelAutoSizeMode AutoSizeMode { get; set; }

@@ -21,20 +21,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
 
-    /// <summary>An editor's value about to change; Cancel keeps the old value.</summary>
-    public class ChangingEventArgs : CancelEventArgs
-    {
-        public ChangingEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; private set; }
-        public object NewValue { get; set; }
-    }
-
-    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
 }
 
 namespace DevExpress.XtraEditors.ViewInfo
@@ -46,17 +32,53 @@ namespace DevExpress.XtraEditors.ViewInfo
     }
 }
 
+namespace DevExpress.Utils
+{
+    public partial class AppearanceOptions
+    {
+        public bool UseImage { get; set; }
+        public bool UseImageIndex { get; set; }
+        public bool UseImageList { get; set; }
+    }
+
+    public partial class AppearanceObject
+    {
+        public object ImageList { get; set; }
+        public int ImageIndex { get; set; } = -1;
+    }
+
+    public partial class ImageCollection
+    {
+        public DefaultBoolean IsDpiAware { get; set; }
+    }
+}
+
 namespace DevExpress.XtraEditors.Repository
 {
+    public partial class RepositoryItem
+    {
+        public string Name { get; set; }
+
+        /// <summary>An editor of a read-only item shows its value but does not change it.</summary>
+        public bool ReadOnly { get; set; }
+    }
+
+    public partial class RepositoryItemComboBox
+    {
+        public int DropDownRows { get; set; } = 7;
+    }
+
     public partial class RepositoryItemTextEdit
     {
+        public bool ValidateOnEnterKey { get; set; }
+
         /// <summary>Raised by an editor made from this item before its value changes.</summary>
-        public event Controls.ChangingEventHandler EditValueChanging;
+        public event ChangingEventHandler EditValueChanging;
 
         /// <summary>Asks EditValueChanging whether the value may change from oldValue to newValue.</summary>
         public bool RaiseEditValueChanging(object oldValue, object newValue)
         {
-            var e = new Controls.ChangingEventArgs(oldValue, newValue);
+            var e = new ChangingEventArgs(oldValue, newValue);
             EditValueChanging?.Invoke(this, e);
             return !e.Cancel;
         }
@@ -140,11 +162,47 @@ namespace DevExpress.XtraEditors.Controls
 
 namespace DevExpress.XtraEditors
 {
-    using System.Linq;
-    using System.Windows.Forms;
+
+    /// <summary>An editor's value about to change; Cancel keeps the old value.</summary>
+    public class ChangingEventArgs : CancelEventArgs
+    {
+        public ChangingEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public object OldValue { get; private set; }
+        public object NewValue { get; set; }
+    }
+
+    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
+
+
+    public partial class XtraForm
+    {
+        public DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
+    }
+
+    public partial class SimpleButtonImageOptions
+    {
+        public int ImageIndex { get; set; } = -1;
+        public object ImageList { get; set; }
+    }
+
+    public partial class SimpleButton
+    {
+        public Controls.BorderStyles ButtonStyle { get; set; }
+        public string ToolTip { get; set; }
+    }
+
+    public partial class LabelControl
+    {
+        public string ToolTip { get; set; }
+    }
 
     /// <summary>The base of the screens' user controls.</summary>
-    public class XtraUserControl : UserControl
+    public class XtraUserControl : System.Windows.Forms.UserControl
     {
     }
 
@@ -152,7 +210,7 @@ namespace DevExpress.XtraEditors
     /// One radio button per item, side by side; EditValue is the value of the checked item and
     /// SelectedIndex its index. Changing either raises SelectedIndexChanged.
     /// </summary>
-    public class RadioGroup : Control, ISupportInitialize
+    public class RadioGroup : System.Windows.Forms.Control, ISupportInitialize
     {
         private int _selectedIndex = -1;
 
@@ -172,7 +230,7 @@ namespace DevExpress.XtraEditors
             {
                 if (_selectedIndex == value) return;
                 _selectedIndex = value;
-                var buttons = Controls.OfType<RadioButton>().ToList();
+                var buttons = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<System.Windows.Forms.RadioButton>(Controls));
                 for (int i = 0; i < buttons.Count; i++) buttons[i].Checked = i == value;
                 SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
             }
@@ -191,7 +249,7 @@ namespace DevExpress.XtraEditors
             for (int i = 0; i < Properties.Items.Count; i++)
             {
                 int index = i;
-                var button = new RadioButton { Text = Properties.Items[i].Description, Left = i * width, Width = width, Checked = i == _selectedIndex, AutoCheck = !Properties.ReadOnly };
+                var button = new System.Windows.Forms.RadioButton { Text = Properties.Items[i].Description, Left = i * width, Width = width, Checked = i == _selectedIndex, AutoCheck = !Properties.ReadOnly };
                 button.Click += (s, e) => { if (!Properties.ReadOnly) SelectedIndex = index; };
                 Controls.Add(button);
             }

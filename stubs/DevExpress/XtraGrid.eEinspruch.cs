@@ -56,6 +56,13 @@ namespace DevExpress.XtraGrid
         private IBindingList _watched;
 
         public GridLevelTree LevelTree { get; } = new GridLevelTree();
+        public List<XtraEditors.Repository.RepositoryItem> RepositoryItems { get; } = new List<XtraEditors.Repository.RepositoryItem>();
+
+        /// <summary>Reads the rows of the bound list again.</summary>
+        public void RefreshDataSource()
+        {
+            (_mainView as ColumnView)?.RefreshData();
+        }
         public object MenuManager { get; set; }
 
         /// <summary>Rebuilds the rows whenever the bound list changes.</summary>

@@ -99,7 +99,7 @@ namespace DevExpress.XtraTreeList
         public TreeListMultiSelection Selection { get; } = new TreeListMultiSelection();
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
         public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
-        public int DefaultNodesHeight { get; set; } = 18;
+        public int RowHeight { get; set; } = 18;
 
         public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
@@ -136,6 +136,12 @@ namespace DevExpress.XtraTreeList
         protected virtual TreeListViewInfo CreateViewInfo()
         {
             return new TreeListViewInfo(this);
+        }
+
+        /// <summary>Height of a node's row.</summary>
+        protected internal virtual int CalcNodeHeight(TreeListNode node)
+        {
+            return RowHeight;
         }
 
         public void ClearNodes()
@@ -261,7 +267,7 @@ namespace DevExpress.XtraTreeList
         {
             base.OnMouseDown(e);
             CloseEditor();
-            int y = OptionsView.ShowColumns ? DefaultNodesHeight : 0;
+            int y = OptionsView.ShowColumns ? RowHeight : 0;
             foreach (TreeListNode n in VisibleNodes())
             {
                 if (e.Y >= y && e.Y < y + n.RowHeight)
@@ -298,7 +304,7 @@ namespace DevExpress.XtraTreeList
                     e.Graphics.DrawString(c.Caption, Font, Brushes.Black, x + 2, y + 2);
                     x += c.Width;
                 }
-                y += DefaultNodesHeight;
+                y += RowHeight;
             }
             foreach (TreeListNode n in VisibleNodes())
             {
@@ -456,16 +462,9 @@ namespace DevExpress.XtraTreeList.Nodes
             set { _expanded = value; Changed(NodeChangeTypeEnum.Expanded); }
         }
 
-        /// <summary>
-        /// Height of the node's row; a subclass with its own Height is read through reflection.
-        /// </summary>
         internal int RowHeight
         {
-            get
-            {
-                PropertyInfo p = GetType().GetProperty("Height");
-                return p != null ? (int)p.GetValue(this) : TreeList.DefaultNodesHeight;
-            }
+            get { return TreeList.CalcNodeHeight(this); }
         }
 
         public object GetValue(TreeListColumn column)
