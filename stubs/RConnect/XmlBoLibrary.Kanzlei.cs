@@ -240,7 +240,8 @@ namespace RConnect.Xml
     }
 
     /// <summary>
-    /// An appeal in memory. Dispose releases the record lock it holds.
+    /// An appeal in memory. Dispose releases the record lock it holds. A responsibility nobody
+    /// holds is an empty one (office and employee 0), never null.
     /// </summary>
     internal class XmlEinspruch : IeEinspruch
     {
@@ -267,9 +268,9 @@ namespace RConnect.Xml
         public eEinspruchsAdressTyp EinspruchsfuehrerAdressTyp { get; set; }
         public eEinspruchsBeteiligte Emfangsbevollmaechtigter { get; set; }
         public eEinspruchsAdressTyp EmfangsbevollmaechtigterAdressTyp { get; set; }
-        public IZustaendigkeit Mitarbeiter { get; set; }
-        public IZustaendigkeit Hauptansprechpartner { get; set; }
-        public IZustaendigkeit Partner { get; set; }
+        public IZustaendigkeit Mitarbeiter { get; set; } = new Zustaendigkeit();
+        public IZustaendigkeit Hauptansprechpartner { get; set; } = new Zustaendigkeit();
+        public IZustaendigkeit Partner { get; set; } = new Zustaendigkeit();
         public string Projektname { get; set; } = "";
         public string Notiz { get; set; } = "";
         public string Einspruchstatus { get; set; } = "";
@@ -338,7 +339,7 @@ namespace RConnect.Xml
         {
             string wert = (string)e.Attribute(name);
             if (String.IsNullOrEmpty(wert))
-                return null;
+                return new Zustaendigkeit();
             string[] teile = wert.Split(':');
             return new Zustaendigkeit { KanzleiNr = Int32.Parse(teile[0]), MitarbeiterNr = Int32.Parse(teile[1]) };
         }
