@@ -164,8 +164,8 @@ namespace DevExpress.XtraTreeList
             Selection.Clear();
             _focusedNode = null;
             IList list = _dataSource as IList;
-            if (list == null || list.Count == 0) { Invalidate(); return; }
-            Type t = list[0].GetType();
+            if (list == null) { Invalidate(); return; }
+            Type t = ListBindingHelper.GetListItemType(list);
             if (Columns.Count == 0)
             {
                 foreach (PropertyInfo p in t.GetProperties())
