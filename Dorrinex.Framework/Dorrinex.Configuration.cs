@@ -8,9 +8,9 @@ using System.Windows.Forms;
 namespace Dorrinex.Configuration {
     /// <summary>Private Profile gehören dem angemeldeten Benutzer, öffentliche (globale) allen.</summary>
     public enum ProfileType {
-        None,
         Private,
         Public,
+        None,
         Company
     }
 
@@ -80,7 +80,7 @@ namespace Dorrinex.Configuration {
         }
 
         public static string GetProfileLocation(ProfileContext context) {
-            return Ensure(TypeFolder(context.ProfileType), context.Module == ModuleNumber.None ? null : context.Module.ToString(), context.Name);
+            return Ensure(TypeFolder(context.ProfileType), context.Module == ModuleNumber.None || context.Module == ModuleNumber.AnyApplication ? null : context.Module.ToString(), context.Name);
         }
 
         /// <summary>Der private Ordner eines Steuerelements.</summary>
