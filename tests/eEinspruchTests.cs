@@ -1,0 +1,218 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Common.App.Kanzlei.eEinspruch;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Views.Grid;
+using eEinspruchHost;
+using Xunit;
+
+namespace Dorrinex.Tests
+{
+    [CollectionDefinition("eEinspruch", DisableParallelization = true)]
+    public class eEinspruchCollection
+    {
+    }
+
+    /// <summary>
+    /// The jobs of the appeal overview (004), opened as the host example opens it, over a copy of
+    /// the host's sample data.
+    /// </summary>
+    [Collection("eEinspruch")]
+    public class eEinspruchTests : IDisposable
+    {
+        private readonly string _daten = Path.Combine(Path.GetTempPath(), "eEinspruch_" + Guid.NewGuid().ToString("N") + ".xml");
+        private readonly HostApplication _host;
+        private Form _form;
+        private eEinspOverviewBaseControl _control;
+
+        public eEinspruchTests()
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eEinspruchDaten.xml"), _daten);
+            _host = Program.Start(_daten);
+        }
+
+        public void Dispose()
+        {
+            _form?.Dispose();
+            File.Delete(_daten);
+        }
+
+        private static T Feld<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        private GridView View { get { return Feld<GridView>(_control, "gridViewEinsprueche"); } }
+
+        private void Klick(string item)
+        {
+            Feld<BarButtonItem>(_control, item).PerformClick();
+            Application.DoEvents();
+        }
+
+        private void Oeffne(string selektion)
+        {
+            _form = _host.OpenLink(Program.UebersichtUri, selektion, "1", "1");
+            _form.Show();
+            Application.DoEvents();
+            _control = Feld<eEinspOverviewBaseControl>(_form.Controls[0], "_control");
+        }
+
+        private int[] Nummern()
+        {
+            return Enumerable.Range(0, View.RowCount).Select(h => (int)View.GetDataRow(h)["EinspruchsNr"]).ToArray();
+        }
+
+        private void Waehle(int einspruchsNr)
+        {
+            View.SelectRows(Array.IndexOf(Nummern(), einspruchsNr));
+            Application.DoEvents();
+        }
+
+        private XElement Einspruch(int nr)
+        {
+            return XDocument.Load(_daten).Descendants("Einspruch").FirstOrDefault(e => (int)e.Attribute("EinspruchsNr") == nr);
+        }
+
+        /// <summary>Acts on the next windows that pass the test, one action each, as they are shown.</summary>
+        private static void Antworte(Func<Form, bool> welches, params Action<Form>[] aktionen)
+        {
+            var offen = aktionen.ToList();
+            var timer = new Timer { Interval = 50 };
+            Form letztes = null;
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != letztes && welches(f));
+                if (form == null) return;
+                letztes = form;
+                offen[0](form);
+                offen.RemoveAt(0);
+                if (offen.Count == 0) timer.Stop();
+            };
+            timer.Start();
+        }
+
+        private static bool IstMeldung(Form f)
+        {
+            return f.GetType().Name == "MessageBoxForm";
+        }
+
+        [Fact]
+        public void Uebersicht_ZeigtDieEinspruecheDerSelektion()
+        {
+            Oeffne("");
+            Assert.Equal(new[] { 2, 1 }, Nummern());
+            var mandant = View.Columns["Mandantenname"];
+            Assert.Equal("Muster GmbH", View.GetRowCellDisplayText(0, mandant));
+            Assert.Equal("II.2024", View.GetDataRow(0)["Zeitraum"]);
+            Assert.Equal("erledigt", View.GetDataRow(0)["StatusInfo"]);
+            Assert.Equal("", View.GetRowCellDisplayText(0, View.Columns["FristenkontollbuchNr"]));
+            Assert.Equal("AB", View.GetDataRow(1)["Mitarbeiter"]);
+            _form.Dispose();
+
+            Oeffne("Einspruchstatusinfo=None");
+            Assert.Equal(new[] { 1 }, Nummern());
+        }
+
+        [Fact]
+        public void Auswahl_SchaltetDieAktionenFrei()
+        {
+            Oeffne("");
+            Assert.False(Feld<BarButtonItem>(_control, "barButtonItemDelete").Enabled);
+            View.SelectRows(0, 1);
+            Assert.True(Feld<BarButtonItem>(_control, "barButtonItemDelete").Enabled);
+            Assert.False(Feld<BarButtonItem>(_control, "barButtonItemCopy").Enabled);
+            Waehle(1);
+            Assert.True(Feld<BarButtonItem>(_control, "barButtonItemCopy").Enabled);
+        }
+
+        [Fact]
+        public void NeueSelektion_LaedtDieGewaehlteSelektion()
+        {
+            Oeffne("");
+            Antworte(f => f.Text == "eEinspruchAuswahl", f =>
+            {
+                f.Controls.OfType<ListBox>().Single().SelectedIndex = 2;
+                f.DialogResult = DialogResult.OK;
+            });
+            Klick("barButtonItemSelect");
+            Assert.Equal(new[] { 2 }, Nummern());
+        }
+
+        [Fact]
+        public void Loeschen_FragtUndEntferntDieGewaehltenEinsprueche()
+        {
+            Oeffne("");
+            Waehle(2);
+            Antworte(IstMeldung, f => f.DialogResult = DialogResult.Yes);
+            Klick("barButtonItemDelete");
+            Assert.Equal(new[] { 1 }, Nummern());
+            Assert.Null(Einspruch(2));
+        }
+
+        [Fact]
+        public void Loeschen_EinesGesperrtenEinspruchsMeldetDenFehler()
+        {
+            Oeffne("");
+            var kanzlei = (RConnect.Definitions.Kanzlei.IKanzlei2)new RConnect.Definitions.BoLibraryConnectionHelper().BoLibrary.GetKanzlei(1);
+            using (kanzlei.GetEinspruchsContainer().GetEinspruch(1, true))
+            {
+                Waehle(1);
+                int meldungen = 0;
+                Antworte(IstMeldung, f => f.DialogResult = DialogResult.Yes, f => { meldungen++; f.DialogResult = DialogResult.OK; });
+                Klick("barButtonItemDelete");
+                Assert.Equal(1, meldungen);
+                Assert.NotNull(Einspruch(1));
+                Assert.Equal(new[] { 2, 1 }, Nummern());
+            }
+        }
+
+        [Fact]
+        public void Erledigt_MarkiertDieGewaehltenEinsprueche()
+        {
+            Oeffne("");
+            Waehle(1);
+            Klick("barButtonItemSetready");
+            Assert.Equal("EDA", (string)Einspruch(1).Attribute("Einspruchstatusinfo"));
+            Assert.Equal("erledigt", View.GetDataRow(Array.IndexOf(Nummern(), 1))["StatusInfo"]);
+        }
+
+        [Fact]
+        public void Aktualisieren_LiestNeueEinspruecheEin()
+        {
+            Oeffne("");
+            var doc = XDocument.Load(_daten);
+            var neu = new XElement(doc.Descendants("Einspruch").First());
+            neu.SetAttributeValue("EinspruchsNr", 5);
+            doc.Root.Element("Datenbank").Add(neu);
+            doc.Save(_daten);
+            Klick("barButtonItemRefresh");
+            Assert.Equal(new[] { 5, 2, 1 }, Nummern());
+        }
+
+        [Fact]
+        public void EintragGeaendert_LaedtDieZeileNeu()
+        {
+            Oeffne("");
+            var doc = XDocument.Load(_daten);
+            doc.Descendants("Einspruch").First(e => (int)e.Attribute("EinspruchsNr") == 2).SetAttributeValue("TransferTicket", "T-42");
+            doc.Save(_daten);
+            _host.OnRaiseTextChanged(this, new Dorrinex.Framework.Base.ChangeEventArgs<string>(null, HostApplication.EintragTopic, "2"));
+            Assert.Equal("T-42", View.GetDataRow(0)["Transferticket"]);
+        }
+
+        [Fact]
+        public void MandantGewechselt_SchliesstDieUebersicht()
+        {
+            Oeffne("");
+            Assert.True(_host.OffeneLinks.ContainsKey(Program.UebersichtUri));
+            _host.RaiseNumberChanged(HostApplication.ClientTopic, 2);
+            Application.DoEvents();
+            Assert.False(_host.OffeneLinks.ContainsKey(Program.UebersichtUri));
+        }
+    }
+}
