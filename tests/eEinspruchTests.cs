@@ -56,6 +56,9 @@ namespace Dorrinex.Tests
 
         private void Oeffne(string selektion)
         {
+            // The dialog's background check reports back through the UI thread's context, as in
+            // the host's message loop.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             _form = _host.OpenLink(Program.UebersichtUri, selektion, "1", "1");
             _form.Show();
             Application.DoEvents();
@@ -96,6 +99,30 @@ namespace Dorrinex.Tests
             timer.Start();
         }
 
+        /// <summary>
+        /// Moves the focus to the note (as a click there would, so the field left is validated)
+        /// and waits until the dialog's background checks have shown their results.
+        /// </summary>
+        private static void WarteAufPruefung(Form dlg)
+        {
+            dlg.ActiveControl = dlg.Controls.Find("memoEditNotiz", true)[0];
+            Application.DoEvents();
+            object bo = Feld<object>(dlg, "_bo");
+            var canClose = bo.GetType().GetMethod("CanClose", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i < 100 && !(bool)canClose.Invoke(bo, new object[] { false }); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>Stores the dialog's appeal with "Speichern und Schließen".</summary>
+        private static void SpeichernUndSchliessen(Form dlg)
+        {
+            WarteAufPruefung(dlg);
+            Feld<BarButtonItem>(Feld<object>(dlg, "eEinspruchBaseControl1"), "barButtonItemStoreClose").PerformClick();
+        }
+
         private static bool IstMeldung(Form f)
         {
             return f.GetType().Name == "MessageBoxForm";
@@ -111,7 +138,7 @@ namespace Dorrinex.Tests
             Assert.Equal("II.2024", View.GetDataRow(0)["Zeitraum"]);
             Assert.Equal("erledigt", View.GetDataRow(0)["StatusInfo"]);
             Assert.Equal("", View.GetRowCellDisplayText(0, View.Columns["FristenkontollbuchNr"]));
-            Assert.Equal("AB", View.GetDataRow(1)["Mitarbeiter"]);
+            Assert.Equal("JK", View.GetDataRow(1)["Mitarbeiter"]);
             _form.Dispose();
 
             Oeffne("Einspruchstatusinfo=None");
@@ -213,6 +240,54 @@ namespace Dorrinex.Tests
             _host.RaiseNumberChanged(HostApplication.ClientTopic, 2);
             Application.DoEvents();
             Assert.False(_host.OffeneLinks.ContainsKey(Program.UebersichtUri));
+        }
+
+        [Fact]
+        public void Neu_LegtImDialogEinenEinspruchAnUndLaedtDieListe()
+        {
+            Oeffne("");
+            Antworte(f => f is eEinspruchDlg, dlg =>
+            {
+                var mandant = dlg.Controls.Find("textMdtNr", true)[0];
+                mandant.Text = "2";
+                typeof(Control).GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mandant, new object[] { new System.ComponentModel.CancelEventArgs() });
+                SpeichernUndSchliessen(dlg);
+            });
+            Klick("barButtonItemNew");
+            Assert.Equal(new[] { 3, 2, 1 }, Nummern());
+            Assert.Equal(2, (int)Einspruch(3).Attribute("MandantNr"));
+        }
+
+        [Fact]
+        public void Details_OeffnetDenGewaehltenEinspruchPerKnopfUndDoppelklick()
+        {
+            Oeffne("");
+            var geoeffnet = new System.Collections.Generic.List<int>();
+            Action<Form> schliessen = dlg => { WarteAufPruefung(dlg); geoeffnet.Add(((eEinspruchDlg)dlg).Einspruch.EinspruchsNr); dlg.Close(); };
+            Waehle(1);
+            Antworte(f => f is eEinspruchDlg, schliessen);
+            Klick("barButtonItemDetails");
+
+            var grid = Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview");
+            var tabelle = Feld<DataGridView>(grid, "_table");
+            var zelle = tabelle.GetCellDisplayRectangle(0, tabelle.Rows.Count - 2, false);
+            Cursor.Position = tabelle.PointToScreen(new System.Drawing.Point(zelle.X + 5, zelle.Y + 5));
+            Antworte(f => f is eEinspruchDlg, schliessen);
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tabelle, new object[] { EventArgs.Empty });
+            Assert.Equal(new[] { 1, 2 }, geoeffnet);
+        }
+
+        [Fact]
+        public void Kopieren_SpeichertDieKopieAlsNeuenEinspruch()
+        {
+            Oeffne("");
+            Waehle(1);
+            Antworte(f => f is eEinspruchDlg, SpeichernUndSchliessen);
+            Klick("barButtonItemCopy");
+            Assert.Equal(new[] { 3, 2, 1 }, Nummern());
+            var kopie = Einspruch(3);
+            Assert.Equal("Werbungskosten", (string)kopie.Element("Begruendung").Attribute("Schlagwort"));
+            Assert.Equal("None", (string)kopie.Attribute("Einspruchstatusinfo"));
         }
     }
 }

@@ -181,7 +181,32 @@ namespace DevExpress.XtraEditors
 
     public partial class XtraForm
     {
+        private bool _closing;
+
         public DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
+
+        protected override void WndProc(ref System.Windows.Forms.Message m)
+        {
+            bool closing = _closing;
+            _closing = m.Msg == 0x0010; // WM_CLOSE
+            try
+            {
+                base.WndProc(ref m);
+            }
+            finally
+            {
+                _closing = closing;
+            }
+        }
+
+        /// <summary>
+        /// Closing validates the active control only, as Windows Forms does on Windows (Mono's
+        /// close validates every child, so each field's check would run again).
+        /// </summary>
+        public override bool ValidateChildren()
+        {
+            return _closing ? Validate() : base.ValidateChildren();
+        }
     }
 
     public partial class SimpleButtonImageOptions
