@@ -268,6 +268,7 @@ namespace Dorrinex.Tests
             Antworte(f => f is eEinspruchDlg, schliessen);
             Klick("barButtonItemDetails");
 
+            Waehle(2);
             var grid = Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview");
             var tabelle = Feld<DataGridView>(grid, "_table");
             var zelle = tabelle.GetCellDisplayRectangle(0, tabelle.Rows.Count - 2, false);
@@ -287,7 +288,7 @@ namespace Dorrinex.Tests
             Assert.Equal(new[] { 3, 2, 1 }, Nummern());
             var kopie = Einspruch(3);
             Assert.Equal("Werbungskosten", (string)kopie.Element("Begruendung").Attribute("Schlagwort"));
-            Assert.Equal("None", (string)kopie.Attribute("Einspruchstatusinfo"));
+            Assert.Equal(RConnect.Definitions.Enums.eEinspruchMerker.None, Enum.Parse(typeof(RConnect.Definitions.Enums.eEinspruchMerker), (string)kopie.Attribute("Einspruchstatusinfo")));
         }
     }
 }

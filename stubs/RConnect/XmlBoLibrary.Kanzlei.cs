@@ -432,11 +432,13 @@ namespace RConnect.Xml
         public void GetEinsprueche(string selektion, List<IeEinspruch> einsprueche)
         {
             var filter = (selektion ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(f => f.Split(new[] { '=' }, 2)).Where(f => f.Length == 2).ToList();
+                .Select(f => f.Split(new[] { '=' }, 2)).Where(f => f.Length == 2)
+                .Select(f => new { Feld = typeof(XmlEinspruch).GetProperty(f[0].Trim()), Wert = f[1].Trim() }).ToList();
             foreach (var e in _library.Db.Elements("Einspruch").Where(e => (uint)e.Attribute("KanzleiNr") == _kanzlei.KanzleiTopfId))
             {
-                if (filter.All(f => String.Equals((string)e.Attribute(f[0].Trim()) ?? "", f[1].Trim(), StringComparison.OrdinalIgnoreCase)))
-                    einsprueche.Add(XmlEinspruch.Lesen(e));
+                var esp = XmlEinspruch.Lesen(e);
+                if (filter.All(f => f.Feld != null && Equals(f.Feld.GetValue(esp), TypeDescriptor.GetConverter(Nullable.GetUnderlyingType(f.Feld.PropertyType) ?? f.Feld.PropertyType).ConvertFromInvariantString(f.Wert))))
+                    einsprueche.Add(esp);
             }
         }
 
