@@ -167,9 +167,6 @@ namespace DevExpress.XtraBars {
 
         public BarManager Manager { get; private set; }
 
-        /// <summary>Das zuletzt geöffnete Menü.</summary>
-        public ContextMenuStrip Strip { get { return _strip; } }
-
         public void ShowPopup(Point screenPoint) {
             HidePopup();
             _strip = new ContextMenuStrip();

@@ -32,7 +32,7 @@ namespace DevExpress.XtraGrid {
         public void AddRange(BaseView[] views) { foreach(var view in views) Add(view); }
     }
 
-    public class GridControl : UserControl, ISupportInitialize {
+    public class GridControl : Control, ISupportInitialize {
         private readonly DataGridView _table;
         private readonly Label _groupPanel, _filterPanel;
         private BaseView _mainView;
