@@ -16,6 +16,7 @@ using Xunit;
 
 namespace Dorrinex.Tests
 {
+    [Collection("WinForms")]
     public class GridProfileControllerTests : IDisposable
     {
         public class Kunde
@@ -196,6 +197,26 @@ namespace Dorrinex.Tests
                 m.Controller.SetzeStandardAnsicht(m.View);
                 Assert.True(m.Controller.LoadView("Alle", m.View, true));
                 Assert.Equal(recht == 0, m.Spalte("colOrt").Visible);
+
+                // Verwaltung: eigene Ansicht global kopieren, globale löschen
+                GridProfileController.SaveView("Meine", m.View, false);
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) => {
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "ProfileManagerForm");
+                    if (form == null) return;
+                    timer.Stop();
+                    Func<string, Control> control = name => form.Controls.Find(name, true).Single();
+                    ((ListBox)control("listBenutzer")).SelectedItem = "Meine";
+                    ((Button)control("btnNachGlobal")).PerformClick();
+                    ((ListBox)control("listGlobal")).SelectedItem = "Alle";
+                    ((Button)control("btnLoeschen")).PerformClick();
+                    form.Close();
+                };
+                timer.Start();
+                Eintrag(m.Menue("colName").ItemLinks, "&Ansichten", "Verwaltung").PerformClick();
+                timer.Dispose();
+                Assert.Equal(recht == 0 ? new[] { "Standard", "Alle" } : new[] { "Standard", "Meine" }, GridProfileController.GetAnsichten(m.View, true));
+                Assert.Equal(recht == 0 ? "Alle¯¯GlobaleAnsicht¯¯" : "__Current__", m.Controller.GetCurrentView(m.View));
             }
         }
 

@@ -143,6 +143,10 @@ namespace DevExpress.XtraGrid {
                     tableColumn.ToolTipText = column.ToolTip;
                     tableColumn.ReadOnly = !view.OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit;
                     tableColumn.Frozen = column.Fixed == FixedStyle.Left;
+                    if(view.OptionsView.ColumnAutoWidth) {
+                        tableColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                        tableColumn.FillWeight = Math.Max(column.Width, 5);
+                    }
                     _table.Columns.Add(tableColumn);
                 }
                 if(view.OptionsView.ShowAutoFilterRow && columns.Count > 0) {
@@ -638,7 +642,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
         public bool ShowGroupPanel { get { return _showGroupPanel; } set { _showGroupPanel = value; _view.LayoutChanged(); } }
         public bool ShowAutoFilterRow { get { return _showAutoFilterRow; } set { _showAutoFilterRow = value; _view.LayoutChanged(); } }
         public ShowFilterPanelMode ShowFilterPanelMode { get { return _showFilterPanelMode; } set { _showFilterPanelMode = value; _view.LayoutChanged(); } }
-        public bool ColumnAutoWidth { get { return _columnAutoWidth; } set { _columnAutoWidth = value; } }
+        public bool ColumnAutoWidth { get { return _columnAutoWidth; } set { _columnAutoWidth = value; _view.LayoutChanged(); } }
         public bool ShowIndicator { get { return _showIndicator; } set { _showIndicator = value; } }
         public bool EnableAppearanceEvenRow { get; set; }
         public bool ShowGroupedColumns { get; set; }
