@@ -518,9 +518,13 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
             return r;
         }
 
+        /// <summary>
+        /// In the form the scripts compare it with, %USERDOMAIN%\%USERNAME% (Mono's WindowsIdentity
+        /// names a user without domain).
+        /// </summary>
         protected virtual String GetCurrentUserContext()
         {
-            return WindowsIdentity.GetCurrent().Name;
+            return Environment.UserDomainName + @"\" + Environment.UserName;
         }
         /// <summary>
         /// The script compares DOMAIN\USER without regard to case. The name is put into the batch
