@@ -63,8 +63,8 @@ namespace Dorrinex.ServiceFoundation.IO
 		}
 
         /// <summary>
-        /// Tries plain gzip first; InvalidDataException means the buffer is in the older layout
-        /// with a 4-byte length prefix, handled by FromCompressedXml.
+        /// Tries plain gzip first; InvalidDataException (on Mono an IOException) means the buffer
+        /// is in the older layout with a 4-byte length prefix, handled by FromCompressedXml.
         /// </summary>
         public static DataSet Unzip(byte[] zippedStreamBuffer)
         {
@@ -72,7 +72,7 @@ namespace Dorrinex.ServiceFoundation.IO
             {
                 return DataSetExtensions.FromGZipXmlBytes(zippedStreamBuffer);
             }
-            catch (InvalidDataException)
+            catch (Exception ex) when (ex is InvalidDataException || ex is IOException)
             {
                 return DataSetExtensions.FromCompressedXml(zippedStreamBuffer);
             }
@@ -171,7 +171,7 @@ namespace Dorrinex.ServiceFoundation.IO
 				{
 					return FromGZipXmlBytesStreamed(contentStream);
 				}
-				catch (InvalidDataException)
+				catch (Exception ex) when (ex is InvalidDataException || ex is IOException)
 				{
 					return FromCompressedXmlStreamed(contentStream);
 				}
@@ -216,7 +216,8 @@ namespace Dorrinex.ServiceFoundation.IO
 						gzComp.CopyTo(uncompFile);
 						uncompFile.Seek(0, SeekOrigin.Begin);
 					}
-					using (XmlReader rd = XmlReader.Create(uncompFile))
+					// Read as UTF-8 text like FromCompressedXml: ToXml declares utf-16 but the bytes are UTF-8.
+					using (XmlReader rd = XmlReader.Create(new StreamReader(uncompFile, XmlEncoding)))
 					{
 						XmlSerializer ser = new XmlSerializer(typeof(DataSet));
 						ds = (DataSet)ser.Deserialize(rd);
