@@ -2,8 +2,9 @@
 // "cmd /c <line>". It runs the batch lines that the SELBENOR plug-in (012) writes: @, REM, SET,
 // IF [/I] [NOT] EXIST / "a" EQU "b" / ERRORLEVEL n, GOTO, labels, ECHO, EXIT, DEL, a nested
 // "cmd /c", and a program with arguments and redirections (run through /bin/sh). %VAR%, %0-%9 and
-// %% are expanded as in a batch file; backslashes in paths become slashes, and "X.exe" that does not
-// exist runs as "X". USERDOMAIN and USERNAME are set as Windows sets them.
+// %% are expanded as in a batch file; backslashes in paths become slashes, "X.exe" that does not
+// exist runs as "X" and one that exists runs with mono. USERDOMAIN and USERNAME are set as Windows
+// sets them.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -134,9 +135,15 @@ namespace CmdStandIn
                 {
                     script.Append(" " + t + " " + ShQuote(MapPath(tokens[++i])));
                 }
+                else if (i == 0)
+                {
+                    var program = MapProgram(t);
+                    // A Windows program that is here is a .NET program: Mono runs it.
+                    script.Append((program.EndsWith(".exe", StringComparison.OrdinalIgnoreCase) ? " mono " : " ") + ShQuote(program));
+                }
                 else
                 {
-                    script.Append(" " + ShQuote(i == 0 ? MapProgram(t) : Unquote(t)));
+                    script.Append(" " + ShQuote(Unquote(t)));
                 }
             }
             var startInfo = new ProcessStartInfo("/bin/sh", "-c " + ShQuote(script.ToString())) { UseShellExecute = false };

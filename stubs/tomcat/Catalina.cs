@@ -37,12 +37,20 @@ namespace TomcatStandIn
                     Process.Start(new ProcessStartInfo(Assembly.GetExecutingAssembly().Location, "run") { UseShellExecute = false });
                     return 0;
                 case "stop":
-                    using (var client = new TcpClient(IPAddress.Loopback.ToString(), shutdownPort))
+                    try
                     {
-                        var bytes = Encoding.ASCII.GetBytes(shutdownCommand);
-                        client.GetStream().Write(bytes, 0, bytes.Length);
+                        using (var client = new TcpClient(IPAddress.Loopback.ToString(), shutdownPort))
+                        {
+                            var bytes = Encoding.ASCII.GetBytes(shutdownCommand);
+                            client.GetStream().Write(bytes, 0, bytes.Length);
+                        }
+                        return 0;
                     }
-                    return 0;
+                    catch (SocketException)
+                    {
+                        Console.Error.WriteLine("Tomcat laeuft nicht: keine Verbindung zum Port {0}.", shutdownPort);
+                        return 1;
+                    }
                 case "run":
                     Run(home, host, ports, shutdownPort, shutdownCommand);
                     return 0;
@@ -115,6 +123,11 @@ namespace TomcatStandIn
                         var headerBytes = Encoding.ASCII.GetBytes(header);
                         stream.Write(headerBytes, 0, headerBytes.Length);
                         stream.Write(body, 0, body.Length);
+                        // The client closes first, so that no closed connection stays on this port.
+                        client.ReceiveTimeout = 5000;
+                        while (stream.Read(body, 0, Math.Max(1, Math.Min(body.Length, 4096))) > 0)
+                        {
+                        }
                     }
                     catch (IOException)
                     {

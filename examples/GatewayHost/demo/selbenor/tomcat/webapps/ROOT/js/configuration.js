@@ -1,0 +1,2 @@
+// Wird beim Start des Dienstes mit der Adresse der Anwendung ueberschrieben.
+var configuration = {};
