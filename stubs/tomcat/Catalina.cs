@@ -125,7 +125,7 @@ namespace TomcatStandIn
                         stream.Write(body, 0, body.Length);
                         // The client closes first, so that no closed connection stays on this port.
                         client.ReceiveTimeout = 5000;
-                        while (stream.Read(body, 0, Math.Max(1, Math.Min(body.Length, 4096))) > 0)
+                        while (stream.Read(headerBytes, 0, headerBytes.Length) > 0)
                         {
                         }
                     }
