@@ -211,7 +211,7 @@ namespace Common.Business.PelriRo.ExportTool
     public void WriteFirmenDatenMandant(string fileName, bool alleWirtschaftsjahre)
     {
       var jahre = _fibu == null ? new List<IWirtschaftsjahr>() : _fibu.ToList();
-      if (!alleWirtschaftsjahre)
+      if (!alleWirtschaftsjahre && _fibu != null)
       {
         jahre = new[] { _fibu.GetWJ(_bis == DateTime.MaxValue ? DateTime.Today : _bis) ?? _fibu.GetLastWJ() }.Where(w => w != null).ToList();
       }
@@ -232,8 +232,8 @@ namespace Common.Business.PelriRo.ExportTool
     }
 
     /// <summary>
-    /// Eine Datei je Auswertung (Rahmen auswertungsKreisNr, sonst 10) für das Wirtschaftsjahr ab
-    /// wjBeginn (sonst das letzte) und mit vorjahr auch für das vorherige.
+    /// Eine Datei je Wirtschaftsjahr mit der Standard-BWA (Rahmen 10) des Auswertungskreises, für
+    /// das Wirtschaftsjahr ab wjBeginn (sonst das letzte) und mit vorjahr auch für das vorherige.
     /// </summary>
     public List<string> WriteBWAs(string path, string configFileName, DateTime wjBeginn, int periode, int auswertungsKreisNr, bool vorjahr)
     {
@@ -242,14 +242,14 @@ namespace Common.Business.PelriRo.ExportTool
       var jahre = new[] { wj, vorjahr && wj != null ? _fibu.GetWJ(wj.Beginn.AddDays(-1)) : null };
       foreach (IWirtschaftsjahr jahr in jahre.Where(j => j != null))
       {
-        using (IBwaInfo info = jahr.LoadInfo(new BwaInfoParameter { BwaRahmen = auswertungsKreisNr > 0 ? auswertungsKreisNr : 10, Periode = periode, MitNullwert = true }))
+        using (IBwaInfo info = jahr.LoadInfo(new BwaInfoParameter { BwaRahmen = 10, Periode = periode, MitNullwert = true }))
         {
           if (info == null)
           {
-            _messages.Add(string.Format("BWA-Rahmen {0} fehlt.", auswertungsKreisNr > 0 ? auswertungsKreisNr : 10));
+            _messages.Add("Der BWA-Rahmen 10 fehlt.");
             break;
           }
-          string file = ExportTool.GetFileNameWithPatternAndExtension(path, "bwa_" + jahr.Beginn.Year, "csv");
+          string file = ExportTool.GetFileNameWithPatternAndExtension(path, string.Format("bwa_{0}_{1}", auswertungsKreisNr, jahr.Beginn.Year), "csv");
           var positionen = info.GetBwaPositionen(info.GetAuswertungsart("2") ?? new Auswertungsart("2"));
           Write(file, "Zeile;Bezeichnung;Wert;Periode;Vorjahr", positionen.Select(p => new object[] { p.Position, p.Bezeichnung, p.Wert(0), p.Wert(1), p.Wert(2) }));
           files.Add(file);

@@ -112,8 +112,8 @@ namespace RConnect.Definitions
     }
 
     /// <summary>
-    /// Legt die Datei mit einer Beschreibung (&lt;name&gt;.xml) im Ordner der Warteschlange des
-    /// Portalausgangs ab; 2, wenn die Datei fehlt.
+    /// Legt die Datei (&lt;name&gt;_&lt;Dateiname&gt;) mit einer Beschreibung (&lt;name&gt;.xml) im
+    /// Ordner der Warteschlange des Portalausgangs ab; 2, wenn die Datei fehlt.
     /// </summary>
     public int SendFile(PortalSendFileMessageDescription description)
     {
@@ -125,13 +125,13 @@ namespace RConnect.Definitions
         (string)_root.Element("portal")?.Attribute("ausgang") ?? "Portalausgang", description.BaseQueue ?? "");
       Directory.CreateDirectory(ausgang);
       string name = string.Format("{0}_{1:yyyyMMdd_HHmmss}_{2}", description.MessageType, DateTime.Now, Guid.NewGuid().ToString("N").Substring(0, 8));
-      File.Copy(description.Filename, Path.Combine(ausgang, name + Path.GetExtension(description.Filename)));
+      File.Copy(description.Filename, Path.Combine(ausgang, name + "_" + Path.GetFileName(description.Filename)));
       new XElement("nachricht",
         new XAttribute("typ", description.MessageType ?? ""),
         new XAttribute("empfaenger", description.ReceiverNetworkMemberId ?? ""),
         new XAttribute("beschreibung", description.Description ?? ""),
         new XAttribute("datum", description.ContentDate),
-        new XElement("userdata", description.UserDataXml ?? "")).Save(Path.Combine(ausgang, name + ".xml"));
+        new XElement("userdata", string.IsNullOrEmpty(description.UserDataXml) ? null : XElement.Parse(description.UserDataXml))).Save(Path.Combine(ausgang, name + ".xml"));
       return 0;
     }
 
