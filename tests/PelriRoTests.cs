@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Common.Foundation.Global.ConnectSELBENOR;
+using Dorrinex.Configuration;
 using Ionic.Zip;
 using RConnect.Definitions;
 using RConnect.Definitions.Enums;
@@ -31,9 +32,11 @@ namespace Dorrinex.Tests
             Environment.SetEnvironmentVariable("RCONNECT_DATEN", PathOf("daten.xml"));
             Environment.SetEnvironmentVariable("CONNECTSELBENOR_OUTBOX", PathOf("outbox"));
             Licensing.CustomerNumber = "0024999";
-            if (Directory.Exists(Path.Combine(BinDir, "Profiles")))
-                Directory.Delete(Path.Combine(BinDir, "Profiles"), true);
+            File.Delete(CheckedCompleteCopy);
         }
+
+        private static string CheckedCompleteCopy =>
+            Path.Combine(new FileSystemProfileProvider().GetProfileLocation(new ProfileContext(ProfileType.Company, ModuleNumber.AnyApplication, 0, "FinanzReport") { ContextName = "1" }), "CheckedCompleteCopy.csv");
 
         public void Dispose()
         {
@@ -93,6 +96,7 @@ namespace Dorrinex.Tests
                 string.Concat(properties.Select(p => "<Property><Name>ExportBeschreibung</Name><Value>" + p + "</Value></Property>")) + "</Properties></Task></Tasks></Database></SchedulerConfiguration>");
             var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(BinDir, "SELBENOR.Deployment.RConnectExport.exe") + "\" \"/configFile:" + PathOf("config.xml") + "\" \"/logfilePath:" + PathOf("log") + "\"") { UseShellExecute = false };
             psi.EnvironmentVariables["TMPDIR"] = _dir;
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = _dir;
             using (var process = Process.Start(psi))
             {
                 process.WaitForExit();
@@ -203,7 +207,7 @@ namespace Dorrinex.Tests
             var buchungen = File.ReadAllText(PathOf("buchungen.csv"));
             Assert.Contains("Löhne März", buchungen);
             Assert.DoesNotContain("Miete Februar", buchungen);
-            Assert.True(File.Exists(Path.Combine(BinDir, "Profiles", "Company", "1", "0", "0", "FinanzReport", "CheckedCompleteCopy.csv")));
+            Assert.True(File.Exists(CheckedCompleteCopy));
         }
 
         [Theory]
