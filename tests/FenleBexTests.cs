@@ -27,7 +27,7 @@ namespace Dorrinex.Tests
         }
 
         [Fact]
-        public void SendsBodyFileToIniRecipientsAndRemovesEmailErr()
+        public async Task SendsBodyFileToIniRecipientsAndRemovesEmailErr()
         {
             Task<string> smtp = Listen(out int port);
             string ini = WriteIni(Path.Combine(Dir(), "mail.ini"), "Mail Server", port);
@@ -36,7 +36,7 @@ namespace Dorrinex.Tests
             File.WriteAllText(ErrFile, "alt");
 
             Assert.Equal(0, Run("-inifile", ini, "Mail Server", body, Hash(body)));
-            string mail = smtp.Result;
+            string mail = await smtp;
             Assert.Contains("MAIL FROM:<absender@example.org>", mail);
             Assert.Contains("RCPT TO:<a@example.org>", mail);
             Assert.Contains("RCPT TO:<b@example.org>", mail);
@@ -49,7 +49,7 @@ namespace Dorrinex.Tests
         }
 
         [Fact]
-        public void WithoutInifileReadsISetupIniAndArgumentsWin()
+        public async Task WithoutInifileReadsISetupIniAndArgumentsWin()
         {
             string iSetup = WriteIni(Path.Combine(ExeDir, "ISetup.ini"), "Update Server", 0);
             string other = WriteIni(Path.Combine(Dir(), "mail.ini"), "Mail Server", 1);
@@ -62,7 +62,7 @@ namespace Dorrinex.Tests
                     Task<string> smtp = Listen(out int port);
                     WriteIni(iSetup, "Update Server", port);
                     Assert.Equal(0, Run(inifile.Concat(new[] { body, Hash(body), "\"Max Muster\" <max@example.org>", "x@example.org;y@example.org" }).ToArray()));
-                    string mail = smtp.Result;
+                    string mail = await smtp;
                     Assert.Contains("RCPT TO:<x@example.org>", mail);
                     Assert.Contains("RCPT TO:<y@example.org>", mail);
                     Assert.DoesNotContain("a@example.org", mail);
