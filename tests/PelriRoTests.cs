@@ -211,6 +211,17 @@ namespace Dorrinex.Tests
         }
 
         [Theory]
+        [InlineData("C81B1982-3A1E-4117-A164-AAC435BC625C", "Finanzreport (vollständig)")]
+        [InlineData("5D0C7A43-2F6E-4B51-9A3E-2C1F0E8B7D21", "Finanzreport (nur geänderte Daten)")]
+        public void FRfccListForcesACompleteCopyUntilChecked(string liste, string beschreibung)
+        {
+            File.WriteAllText(PathOf("FRfcc.csv"), liste);
+            Run("all", "Mandant=1");
+            Assert.Equal(beschreibung, (string)Nachrichten().Single().Element("description"));
+            Assert.True(File.Exists(CheckedCompleteCopy));
+        }
+
+        [Theory]
         [InlineData(new[] { "2" }, "2")]
         [InlineData(new[] { "2", "1" }, null)]
         [InlineData(new[] { "x" }, "-1")]
