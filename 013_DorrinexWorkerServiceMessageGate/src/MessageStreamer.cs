@@ -6,7 +6,7 @@ namespace Dorrinex.WorkerService.MessageGateway.Contract
 {
     /// <summary>
     /// Moves message content through the gateway in chunks of at most ChunkSize bytes, tracking the
-    /// running offset in _transmittedBytes.
+    /// running offset of the current message in _transmittedBytes.
     /// </summary>
     public class MessageStreamer : IDisposable
     {
@@ -22,6 +22,7 @@ namespace Dorrinex.WorkerService.MessageGateway.Contract
         public void CreateMessage(string queueName, MessageDescription description, byte[] content)
         {
             Static.Trace.TraceInformation("Streaming Message with id {0}", description.MessageId);
+            _transmittedBytes = 0;
             using (var stream = new MemoryStream(content))
             {
                 var buffer = new byte[ChunkSize];
@@ -47,6 +48,7 @@ namespace Dorrinex.WorkerService.MessageGateway.Contract
         public void ReadMessage(string queueName, string messageId, out MessageDescription description, out byte[] content)
         {
             Static.Trace.TraceInformation("Streaming Message with id {0}", messageId);
+            _transmittedBytes = 0;
             description = null;
             using (var stream = new MemoryStream())
             {
@@ -73,6 +75,7 @@ namespace Dorrinex.WorkerService.MessageGateway.Contract
         public long ReadMessageStreamed(string queueName, string messageId, out MessageDescription description, Stream contentStream)
         {
             Static.Trace.TraceInformation("Streaming Message with id {0}", messageId);
+            _transmittedBytes = 0;
             description = null;
             // Seek and Position are also used here, so the stream must be seekable as well as
             // writable.
