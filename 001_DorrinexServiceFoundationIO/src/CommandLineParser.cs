@@ -45,7 +45,6 @@ namespace Dorrinex.ServiceFoundation.IO.CommandLineParser
 namespace Dorrinex.ServiceFoundation.IO.CommandLineParser
 {
     using System.Collections.Generic;
-    using System.IO;
     using System.Linq;
     using System.Reflection;
     using System.Text;
