@@ -40,6 +40,7 @@ namespace Dorrinex.Tests
 
         public void Dispose()
         {
+            File.Delete(CheckedCompleteCopy);
             Directory.Delete(_dir, true);
         }
 

@@ -15,7 +15,8 @@ using RConnect.Definitions.Fibu;
 namespace Common.Business.Global.PortalTileHelper
 {
   /// <summary>
-  /// Die Kachel Finanz-Reports eines Mandanten: Zeilen der BWA (Rahmen bwaRahmenID) zum Stichtag.
+  /// Die Kachel Finanz-Reports eines Mandanten: Zeilen der BWA (Rahmen bwaRahmenID, 0 = Standard-BWA
+  /// 10) zum Stichtag.
   /// </summary>
   public class UpdatePortalTile
   {
@@ -41,7 +42,7 @@ namespace Common.Business.Global.PortalTileHelper
           return false;
         }
         int periodeNr = periode > 0 ? periode : (bis.Year - wj.Beginn.Year) * 12 + bis.Month - wj.Beginn.Month + 1;
-        using (IBwaInfo info = wj.LoadInfo(new BwaInfoParameter { BwaRahmen = bwaRahmenID, Periode = periodeNr, MitNullwert = false }))
+        using (IBwaInfo info = wj.LoadInfo(new BwaInfoParameter { BwaRahmen = bwaRahmenID > 0 ? bwaRahmenID : 10, Periode = periodeNr, MitNullwert = false }))
         {
           if (info == null)
           {
