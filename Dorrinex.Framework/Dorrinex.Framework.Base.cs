@@ -14,6 +14,13 @@ namespace Dorrinex.Framework.Base {
         int GetRight(string projekt, string recht);
     }
 
+    /// <summary>Bezeichnet einen Dienst im Container der Anwendung.</summary>
+    public interface IServiceQualifier {
+        string Name { get; }
+
+        object ContainerKey { get; }
+    }
+
     public static class ApplicationFactory {
         /// <summary>Die Anwendung; das Hauptprogramm setzt sie beim Start.</summary>
         public static IApplication Application { get; set; }
