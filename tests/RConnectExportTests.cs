@@ -74,15 +74,19 @@ namespace Dorrinex.Tests
         [Theory]
         [InlineData("Dorrinex")]
         [InlineData("Akte")]
-        public void ExportDataRunsTheMappedTasksAndLogsIntoTheLogFolder(string connectionType)
+        public void ExportDataCountsTheFailedTasksAndMovesTheirLogsIntoTheLogFolder(string connectionType)
         {
-            var config = Config(@"C:\DB\DBKANZ", Task("PelriRo -NorraTor", "ExportBeschreibung=Mandant=1") + Task("Unbekannt"), "RConnectResourceConnectionType=\"" + connectionType + "\"");
+            var config = Config(@"C:\DB\DBKANZ", Task("PelriRo -NorraTor", "ExportBeschreibung=Mandant=99", "ExportBeschreibung=firmendaten") + Task("Unbekannt") + Task("pelriro -norrator", "ExportBeschreibung=Mandant=1"),
+                                "RConnectResourceConnectionType=\"" + connectionType + "\"");
 
-            Assert.Equal(0, Run("", config, "/logfilePath:" + PathOf("log")));
+            Assert.Equal(1, Run("", config, "/logfilePath:" + PathOf("log")));
             var log = File.ReadAllText(PathOf("log/SELBENORExport.log"));
-            Assert.Contains("Suche Typ 'Common.App.PelriRo.NorraTor.SchedulerAction' in Assembly 'Common.App.PelriRo.NorraTor'", log);
             Assert.Contains("Fehler bei der Ausführung des Tasks Unbekannt.", log);
-            Assert.Contains("Es sind 0 Fehler aufgetreten.", log);
+            Assert.Contains("Es sind 1 Fehler aufgetreten.", log);
+            var taskLogs = Directory.GetFiles(PathOf("log"), "PelriRo -NorraTor_*.log").Select(File.ReadAllText).ToList();
+            Assert.Equal(2, taskLogs.Count);
+            Assert.Single(taskLogs, l => l.Contains("| Fehler | Fehler bei der Ausführung der Aktion PelriRo -NorraTor"));
+            Assert.Empty(Directory.GetFiles(_dir, "PelriRo*"));
         }
 
         [Fact]
