@@ -6,14 +6,31 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace Dorrinex.Configuration {
-    /// <summary>Private Profile gehören dem angemeldeten Benutzer, öffentliche (globale) allen.</summary>
+    /// <summary>Konfigurationswerte, die das Framework kennt.</summary>
+    public enum KnownConfigElement {
+        ConfigApplicationPath
+    }
+
+    public static class ConfigValues {
+        /// <summary>ConfigApplicationPath: das Verzeichnis der laufenden Anwendung.</summary>
+        public static string GetConfigValue(KnownConfigElement element) {
+            return AppDomain.CurrentDomain.BaseDirectory;
+        }
+    }
+
+    /// <summary>
+    /// Private Profile gehören dem angemeldeten Benutzer, öffentliche (globale) allen, Firmenprofile
+    /// einem Mandanten (ContextName).
+    /// </summary>
     public enum ProfileType {
         Private,
-        Public
+        Public,
+        Company
     }
 
     public enum ModuleNumber {
-        None
+        None,
+        AnyApplication
     }
 
     /// <summary>Beschreibt, wessen Profilordner gemeint ist: Art, Modul und Name.</summary>
@@ -30,9 +47,22 @@ namespace Dorrinex.Configuration {
             Name = name;
         }
 
+        public ProfileContext(ProfileType profileType, ModuleNumber module, int number, string name) : this(profileType, module, name) {
+            Number = number;
+        }
+
         public ProfileType ProfileType { get; set; }
         public ModuleNumber Module { get; set; }
         public string Name { get; set; }
+        public int Number { get; set; }
+        /// <summary>Z. B. die Mandantennummer eines Firmenprofils.</summary>
+        public string ContextName { get; set; }
+    }
+
+    public class FileSystemProfileProvider {
+        public string GetProfileLocation(ProfileContext context) {
+            return ProfileHelper.GetProfileLocation(context);
+        }
     }
 
     /// <summary>
@@ -52,7 +82,7 @@ namespace Dorrinex.Configuration {
         }
 
         private static string TypeFolder(ProfileType profileType) {
-            return profileType == ProfileType.Public ? "Global" : Path.Combine("Benutzer", Environment.UserName);
+            return profileType == ProfileType.Public ? "Global" : profileType == ProfileType.Company ? "Firma" : Path.Combine("Benutzer", Environment.UserName);
         }
 
         private static string Ensure(params string[] parts) {
@@ -68,7 +98,8 @@ namespace Dorrinex.Configuration {
         }
 
         public static string GetProfileLocation(ProfileContext context) {
-            return Ensure(TypeFolder(context.ProfileType), context.Module == ModuleNumber.None ? null : context.Module.ToString(), context.Name);
+            return Ensure(TypeFolder(context.ProfileType), context.ContextName, context.Module == ModuleNumber.None ? null : context.Module.ToString(),
+                context.Number == 0 ? null : context.Number.ToString(), context.Name);
         }
 
         /// <summary>Der private Ordner eines Steuerelements.</summary>

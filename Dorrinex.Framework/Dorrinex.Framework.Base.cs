@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace Dorrinex.Framework.Base {
     /// <summary>Die Dienste der Anwendung, die ein Teil aufruft; das Hauptprogramm stellt sie bereit.</summary>
@@ -13,8 +14,24 @@ namespace Dorrinex.Framework.Base {
         int GetRight(string projekt, string recht);
     }
 
+    /// <summary>Bezeichnet einen Dienst im Container der Anwendung.</summary>
+    public interface IServiceQualifier {
+        string Name { get; }
+
+        object ContainerKey { get; }
+    }
+
     public static class ApplicationFactory {
         /// <summary>Die Anwendung; das Hauptprogramm setzt sie beim Start.</summary>
         public static IApplication Application { get; set; }
+    }
+
+    public static class Tools {
+        /// <summary>Temporäres Verzeichnis der Anwendung (wird bei Bedarf angelegt).</summary>
+        public static string GetTempFolder() {
+            string path = Path.Combine(Path.GetTempPath(), "Dorrinex");
+            Directory.CreateDirectory(path);
+            return path;
+        }
     }
 }
