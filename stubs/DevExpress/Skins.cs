@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Skins, DevExpress.LookAndFeel and the maker's skin assembly
+// Stand-in for DevExpress.Skins and the maker's skin assembly
 // DevExpress.UserSkins.Dorrinex (DevExpress WinForms suite, not served by any registry). Skins are
 // looks only: the names are kept, nothing is painted differently.
 using System.Collections.Generic;
@@ -23,15 +23,6 @@ namespace DevExpress.Skins
         {
             FormSkinsEnabled = true;
         }
-    }
-}
-
-namespace DevExpress.LookAndFeel
-{
-    public class UserLookAndFeel
-    {
-        public string SkinName { get; set; } = "";
-        public bool UseDefaultLookAndFeel { get; set; } = true;
     }
 }
 

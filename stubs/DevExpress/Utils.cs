@@ -6,6 +6,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
@@ -15,19 +17,18 @@ namespace DevExpress.Utils
 
     public enum FormatType { None, Numeric, DateTime, Custom }
 
-    /// <summary>Display format of a column or editor.</summary>
+    /// <summary>Display format of a column, e.g. FormatType.DateTime with "d".</summary>
     public class FormatInfo
     {
         public string FormatString { get; set; } = "";
         public FormatType FormatType { get; set; }
 
-        public string Format(object value)
+        public string GetDisplayText(object value)
         {
-            if (value is IFormattable f && !string.IsNullOrEmpty(FormatString))
-            {
-                return f.ToString(FormatString, CultureInfo.CurrentCulture);
-            }
-            return value == null ? "" : value.ToString();
+            if (value == null || value is DBNull) return string.Empty;
+            if (FormatType != FormatType.None && !string.IsNullOrEmpty(FormatString) && value is IFormattable)
+                return ((IFormattable)value).ToString(FormatString, null);
+            return value.ToString();
         }
     }
 
@@ -159,6 +160,25 @@ namespace DevExpress.Utils
 
         public void EndInit()
         {
+        }
+    }
+
+    public static class ResourceImageHelper
+    {
+        /// <summary>Cuts an embedded image strip into a list of images of one size.</summary>
+        public static ImageList CreateImageListFromResources(string resourceName, Assembly assembly, Size size)
+        {
+            var images = new ImageList { ImageSize = size, ColorDepth = ColorDepth.Depth32Bit };
+            using (var stream = assembly.GetManifestResourceStream(resourceName))
+            {
+                if (stream == null) return images;
+                using (var strip = new Bitmap(stream))
+                {
+                    for (var x = 0; x + size.Width <= strip.Width; x += size.Width)
+                        images.Images.Add(strip.Clone(new Rectangle(x, 0, size.Width, size.Height), strip.PixelFormat));
+                }
+            }
+            return images;
         }
     }
 }

@@ -11,14 +11,31 @@ namespace DevExpress.XtraEditors.Repository
 {
     public enum CalendarView { Default, Classic, Vista, TouchUI }
 
-    public class RepositoryItem : ISupportInitialize
+    /// <summary>
+    /// Properties of one editor (OwnerEdit), or, without an owner, settings and events for every
+    /// editor that CreateEditor makes from it.
+    /// </summary>
+    public class RepositoryItem : Component, ISupportInitialize
     {
+        public RepositoryItem() : this(null)
+        {
+        }
+
         public RepositoryItem(Control owner)
         {
             OwnerEdit = owner;
         }
 
         public Control OwnerEdit { get; }
+        public object Tag { get; set; }
+        public event KeyEventHandler KeyDown;
+
+        public virtual Control CreateEditor()
+        {
+            var editor = new TextEdit();
+            editor.KeyDown += (s, e) => KeyDown?.Invoke(s, e);
+            return editor;
+        }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool AutoHeight { get; set; } = true;
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
@@ -35,6 +52,10 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemTextEdit : RepositoryItem
     {
+        public RepositoryItemTextEdit()
+        {
+        }
+
         public RepositoryItemTextEdit(Control owner) : base(owner)
         {
         }
