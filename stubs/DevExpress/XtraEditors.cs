@@ -37,7 +37,18 @@ namespace DevExpress.XtraEditors
     public class LabelControl : Label
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public new LabelAutoSizeMode AutoSizeMode { get; set; }
+        private LabelAutoSizeMode _autoSizeMode;
+
+        /// <summary>Vertical: the text wraps within MaximumSize and the label grows downwards.</summary>
+        public LabelAutoSizeMode AutoSizeMode
+        {
+            get { return _autoSizeMode; }
+            set
+            {
+                _autoSizeMode = value;
+                AutoSize = value == LabelAutoSizeMode.Vertical;
+            }
+        }
     }
 
     public class PanelControl : Panel, ISupportInitialize
@@ -151,7 +162,7 @@ namespace DevExpress.XtraEditors
         /// <summary>Set when the user changes the text; cleared after a passed validation.</summary>
         public bool IsModified { get; set; }
 
-        /// <summary>Error shown for the editor; cleared when its value changes or it is validated again.</summary>
+        /// <summary>Error shown for the editor; cleared when its value changes.</summary>
         public string ErrorText
         {
             get { return _errorText; }
@@ -236,7 +247,6 @@ namespace DevExpress.XtraEditors
         protected override void OnValidating(CancelEventArgs e)
         {
             TakeText();
-            ErrorText = "";
             base.OnValidating(e);
         }
 

@@ -52,7 +52,7 @@ namespace DevExpress.XtraTab
         private XtraTabPage _current;
         private bool _settingPage;
 
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public new AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public object Images { get; set; }
 
