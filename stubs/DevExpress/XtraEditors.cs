@@ -244,10 +244,18 @@ namespace DevExpress.XtraEditors
             base.OnLeave(e);
         }
 
+        /// <summary>Validating and Validated reach the handlers only while the editor is modified.</summary>
         protected override void OnValidating(CancelEventArgs e)
         {
             TakeText();
-            base.OnValidating(e);
+            if (IsModified) base.OnValidating(e);
+        }
+
+        protected override void OnValidated(EventArgs e)
+        {
+            if (!IsModified) return;
+            base.OnValidated(e);
+            IsModified = false;
         }
 
         /// <summary>
@@ -260,7 +268,6 @@ namespace DevExpress.XtraEditors
             OnValidating(e);
             if (e.Cancel) return false;
             OnValidated(EventArgs.Empty);
-            IsModified = false;
             return string.IsNullOrEmpty(ErrorText);
         }
 
