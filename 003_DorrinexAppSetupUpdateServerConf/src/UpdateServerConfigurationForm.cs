@@ -1613,9 +1613,10 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
 
                 if (File.Exists(_sendTestMail.StartInfo.FileName))
                 {
-                    _sendTestMail.Start();
-
+                    // The process starts once the progress form is shown, so its Exited event
+                    // always finds a form to close.
                     _progress = new MailProgressForm();
+                    _progress.Shown += (o, args) => _sendTestMail.Start();
                     // ShowDialog blocks until sendMail_Exited closes the progress form.
                     _progress.ShowDialog(this);
 
@@ -2225,7 +2226,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                 var msg = "";
                 var status = _bo.ServiceStatus;
 
-                if (status == UpdateServerBO.ServiceState.NotInstalled || status == UpdateServerBO.ServiceState.Running)
+                if (status == UpdateServerBO.ServiceState.Stopped || status == UpdateServerBO.ServiceState.Running)
                 {
                     // The service is removed from the directory of its installed file when that
                     // file exists. Otherwise an empty path is passed.

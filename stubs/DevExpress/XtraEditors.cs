@@ -37,18 +37,7 @@ namespace DevExpress.XtraEditors
     public class LabelControl : Label
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        private LabelAutoSizeMode _autoSizeMode;
-
-        /// <summary>Vertical: the text wraps within MaximumSize and the label grows downwards.</summary>
-        public LabelAutoSizeMode AutoSizeMode
-        {
-            get { return _autoSizeMode; }
-            set
-            {
-                _autoSizeMode = value;
-                AutoSize = value == LabelAutoSizeMode.Vertical;
-            }
-        }
+        public LabelAutoSizeMode AutoSizeMode { get; set; }
     }
 
     public class PanelControl : Panel, ISupportInitialize
