@@ -1,10 +1,19 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using Dorrinex.App.Setup.UpdateServerConfiguration;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Dorrinex.Tests
 {
@@ -47,6 +56,29 @@ namespace Dorrinex.Tests
         private static void Select(object form, string page)
         {
             Get<XtraTabControl>(form, "xtraTabControlOptions").SelectedTabPage = Get<XtraTabPage>(form, page);
+        }
+
+        /// <summary>Runs the action and answers every message box it shows; gives their texts.</summary>
+        private static string Answer(DialogResult answer, Action action)
+        {
+            var texts = new StringBuilder();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        foreach (var field in box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(string)))
+                        {
+                            texts.Append(field.GetValue(box)).Append(' ');
+                        }
+                        box.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts.ToString();
         }
 
         [Fact]
@@ -148,6 +180,172 @@ namespace Dorrinex.Tests
                 start.Time = DateTime.Today.AddHours(22);
                 Assert.True((bool)Call(form, "ValidateInstallationSettings"));
                 Assert.Equal(22, Get<TimeEdit>(form, "timeEditInstaIndividualStart").Time.Hour);
+            }
+        }
+
+        [Fact]
+        public void ServiceButtonsInstallStartStopAndRemoveIt()
+        {
+            using (var form = Open(""))
+            {
+                var bo = Get<UpdateServerBO>(form, "_bo");
+                if (bo.GetServiceStatus() != UpdateServerBO.ServiceState.NotInstalled) bo.UninstallService(null, "");
+                var install = Get<SimpleButton>(form, "simpleButtonInstall");
+                Call(form, "RefreshServiceStatus");
+                Assert.Equal("Installieren", install.Text);
+                Assert.Equal(7, Get<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
+
+                Click(form, "simpleButtonInstall_Click");
+                Assert.Equal("Starten", install.Text);
+                Assert.Equal(Path.Combine(dir, UpdateServerBO.ServiceFileName), bo.GetServiceInstallFilePath());
+                string installPath;
+                Assert.Equal("", bo.GetWrongStartPathWarning(out installPath));
+                Click(form, "simpleButtonInstall_Click");
+                Assert.Equal("Anhalten", install.Text);
+                Assert.Equal("DORRINEX Update Server Dienst installiert und gestartet", Get<LabelControl>(form, "labelServiceStatus").Text);
+                Assert.Equal(6, Get<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
+                Click(form, "simpleButtonInstall_Click");
+                Assert.Equal("Starten", install.Text);
+                Click(form, "simpleButtonDeinstall_Click");
+                Assert.Equal("Installieren", install.Text);
+
+                bo.InstallService(null, Path.GetTempPath());
+                Assert.Contains(Path.GetTempPath().TrimEnd('/'), bo.GetWrongStartPathWarning(out installPath));
+                Assert.Equal(Path.GetTempPath().TrimEnd('/'), installPath);
+                Assert.Equal("", bo.UninstallService(null, installPath));
+                Assert.Equal(UpdateServerBO.ServiceState.NotInstalled, bo.GetServiceStatus());
+            }
+        }
+
+        [Fact]
+        public void DownloadPathIsCreatedAndRefusedWhereProgramsLie()
+        {
+            using (var form = Open(""))
+            {
+                var path = Get<ButtonEdit>(form, "buttonEditDownloadPath");
+                path.Text = Path.Combine(dir, "download") + " ";
+                path.IsModified = true;
+                Assert.True((bool)Call(form, "ValidateGeneralSettings"));
+                Assert.Equal(Path.Combine(dir, "download"), path.Text);
+                Assert.True(Directory.Exists(path.Text));
+
+                File.WriteAllText(Path.Combine(path.Text, "isetup.exe"), "");
+                var shown = Answer(DialogResult.OK, () => Assert.False((bool)Call(form, "ValidateGeneralSettings")));
+                Assert.Contains("beinhaltet DORRINEX-Anwendungen", shown);
+                Assert.Contains("beinhaltet DORRINEX-Anwendungen", path.ErrorText);
+            }
+        }
+
+        [Fact]
+        public void TickedUpdateTakesItsDependencyAlongAndOkStoresTheChoice()
+        {
+            File.WriteAllText(Path.Combine(dir, "basis.inf"), "[Patch]\r\nTitle=Basis\r\nDate=2026-12-01\r\nStatus=0\r\n");
+            File.WriteAllText(Path.Combine(dir, "lohn.inf"), "[Patch]\r\nTitle=Lohn\r\nDate=2026-12-10\r\nDependencies=basis.inf\r\nStatus=0\r\n");
+            File.WriteAllText(Path.Combine(dir, "intern.inf"), "[Patch]\r\nTitle=<intern>\r\n");
+            using (var form = new ChooseUpdatesForm(dir))
+            {
+                Assert.Equal(new[] { "Basis", "Lohn" }, form.Updates.Select(u => u.Name).OrderBy(n => n));
+                var lohn = form.Updates.First(u => u.Name == "Lohn");
+                var view = Get<GridView>(form, "gridViewUpdates");
+                var shown = Answer(DialogResult.OK, () => view.SetRowCellValue(form.Updates.IndexOf(lohn), Get<GridColumn>(form, "colIsActivated"), true));
+                Assert.Contains("Basis", shown);
+                Assert.True(form.Updates.All(u => u.Selected));
+                Click(form, "simpleButtonOk_Click");
+            }
+            Assert.True(ChooseUpdatesForm.GetUpdateList(dir).All(u => u.Selected));
+        }
+
+        [Fact]
+        public void ProxyDialogStoresOnlyADifferingServiceProxy()
+        {
+            var bo = new UpdateServerBO();
+            bo.LoadIniFile(dir);
+            bo.InteractiveProxySettings = new ProxySettings(2, "proxy.kanzlei.local:8080", "", "", "");
+            bo.SaveNormalProxySettings(true);
+            bo.DeleteServiceProxySection();
+            bo.ServiceProxySettings = null;
+            Func<ProxySettings> stored = () =>
+            {
+                var reloaded = new UpdateServerBO();
+                reloaded.LoadIniFile(dir);
+                return reloaded.ServiceProxySettings;
+            };
+            Action<string, string, string> edit = (host, port, button) =>
+            {
+                using (var dialog = new UpdateServerProxyForm(bo))
+                {
+                    Get<CheckEdit>(dialog, "checkEditUpdateServerProxy").Checked = true;
+                    Get<CheckEdit>(dialog, "checkEditProxyCustom").Checked = true;
+                    Get<TextEdit>(dialog, "textEditProxyIp").Text = host;
+                    Get<TextEdit>(dialog, "textEditProxyPort").Text = port;
+                    Click(dialog, button);
+                }
+            };
+
+            edit("proxy.dienst.local", "3128", "simpleButtonCancel_Click");
+            Assert.Null(stored());
+            edit("proxy.dienst.local", "3128", "simpleButtonSave_Click");
+            Assert.Equal("proxy.dienst.local:3128", stored().Server);
+            edit("proxy.kanzlei.local", "8080", "simpleButtonSave_Click");
+            Assert.Null(stored());
+            Assert.Null(bo.ServiceProxySettings);
+        }
+
+        [Fact]
+        public async Task TestMailGoesOutThroughFenleBex()
+        {
+            var bin = Path.GetDirectoryName(typeof(UpdateServerBO).Assembly.Location);
+            File.Copy(Path.Combine(bin, "FenleBex.exe"), Path.Combine(dir, "fenlebex.exe"));
+            File.Copy(Path.Combine(bin, "FenleBex.exe.config"), Path.Combine(dir, "fenlebex.exe.config"));
+            File.Copy(Path.Combine(bin, "libkernel32.so"), Path.Combine(dir, "libkernel32.so"));
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var smtp = Task.Run(() => Receive(listener));
+            using (var form = Open("SMTPHost=127.0.0.1\r\nSMTPPort=" + ((IPEndPoint)listener.LocalEndpoint).Port +
+                                   "\r\nSMTPSender=server@kanzlei.example\r\nSMTPRecipient=chef@kanzlei.example\r\n"))
+            {
+                Assert.NotEqual(IntPtr.Zero, form.Handle);
+                Click(form, "simpleButtonMailTest_Click");
+            }
+            var mail = await smtp;
+            Assert.Contains("RCPT TO:<chef@kanzlei.example>", mail);
+            Assert.Contains("Subject: Internet-Assistent Test-E-Mail", mail);
+            Assert.True(File.Exists(Path.Combine(dir, "testmailbody.txt")));
+            Assert.False(File.Exists(Path.Combine(dir, "Protokoll", "email.err")));
+        }
+
+        /// <summary>A plain SMTP server that takes one mail and gives back the dialogue.</summary>
+        private static string Receive(TcpListener listener)
+        {
+            var dialogue = new StringBuilder();
+            using (var client = listener.AcceptTcpClient())
+            using (var reader = new StreamReader(client.GetStream(), Encoding.GetEncoding("iso-8859-1")))
+            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                writer.WriteLine("220 test");
+                var data = false;
+                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
+                {
+                    dialogue.AppendLine(line);
+                    data = data ? line != "." : line.StartsWith("DATA");
+                    if (!data || line.StartsWith("DATA")) writer.WriteLine(line.StartsWith("DATA") ? "354 go" : "250 ok");
+                }
+                writer.WriteLine("221 bye");
+            }
+            listener.Stop();
+            return dialogue.ToString();
+        }
+
+        [Fact]
+        public void HelpIsLookedUpAboveAnInternetFolder()
+        {
+            var internet = Directory.CreateDirectory(Path.Combine(dir, "Internet-Assistent")).FullName;
+            File.WriteAllText(Path.Combine(internet, "ISetup.ini"), "[Update Server]\r\n");
+            using (var form = new UpdateServerConfigurationForm("proxy"))
+            {
+                Call(form, "LoadIniFile", internet);
+                var shown = Answer(DialogResult.OK, () => Click(form, "simpleButtonHelp_Click"));
+                Assert.Contains("Hilfe konnte unter " + Path.Combine(dir, @"Hilfe\Allgemein\Internet-Assistent.pdf") + " nicht gefunden werden.", shown);
             }
         }
     }

@@ -79,7 +79,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         [DllImportAttribute("extsetup.dll", EntryPoint = "ISetupIsValidPatch")]
         public static extern bool ISetupIsValidPatch(string szSrcInf);
 
-        [DllImportAttribute("extsetup.dll", EntryPoint = "ISetupGetDependencies")]
+        [DllImportAttribute("extsetup.dll", EntryPoint = "ISetupGetDependencies", SetLastError = true)]
         public static extern bool ISetupGetDependencies(StringBuilder value, int bufferSize, string szSrcInf);
 
         [DllImportAttribute("extsetup.dll", EntryPoint = "ISetupGetPatchStatus")]
