@@ -291,27 +291,59 @@ namespace Dorrinex.Tests
             Assert.Null(bo.ServiceProxySettings);
         }
 
-        [Fact]
-        public async Task TestMailGoesOutThroughFenleBex()
+        /// <summary>Sends the test mail from a folder holding fenlebex.exe, with the ini pointing at the port.</summary>
+        private string SendTestMail(int port)
         {
             var bin = Path.GetDirectoryName(typeof(UpdateServerBO).Assembly.Location);
             File.Copy(Path.Combine(bin, "FenleBex.exe"), Path.Combine(dir, "fenlebex.exe"));
             File.Copy(Path.Combine(bin, "FenleBex.exe.config"), Path.Combine(dir, "fenlebex.exe.config"));
             File.Copy(Path.Combine(bin, "libkernel32.so"), Path.Combine(dir, "libkernel32.so"));
+            using (var form = Open("SMTPHost=127.0.0.1\r\nSMTPPort=" + port + "\r\nSMTPSender=server@kanzlei.example\r\nSMTPRecipient=chef@kanzlei.example\r\n"))
+            {
+                Assert.NotEqual(IntPtr.Zero, form.Handle);
+                return Answer(DialogResult.OK, () => Click(form, "simpleButtonMailTest_Click"));
+            }
+        }
+
+        [Fact]
+        public async Task TestMailGoesOutThroughFenleBex()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var smtp = Task.Run(() => Receive(listener));
-            using (var form = Open("SMTPHost=127.0.0.1\r\nSMTPPort=" + ((IPEndPoint)listener.LocalEndpoint).Port +
-                                   "\r\nSMTPSender=server@kanzlei.example\r\nSMTPRecipient=chef@kanzlei.example\r\n"))
-            {
-                Assert.NotEqual(IntPtr.Zero, form.Handle);
-                Click(form, "simpleButtonMailTest_Click");
-            }
+            Assert.Equal("", SendTestMail(((IPEndPoint)listener.LocalEndpoint).Port));
             var mail = await smtp;
             Assert.Contains("RCPT TO:<chef@kanzlei.example>", mail);
             Assert.Contains("Subject: Internet-Assistent Test-E-Mail", mail);
             Assert.True(File.Exists(Path.Combine(dir, "testmailbody.txt")));
             Assert.False(File.Exists(Path.Combine(dir, "Protokoll", "email.err")));
+        }
+
+        [Fact]
+        public void FailedTestMailShowsItsErrorLogInTheEditor()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var port = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            var before = DateTime.Now.AddSeconds(-1);
+            Assert.Equal("", SendTestMail(port));
+            Assert.Contains("Connection refused", File.ReadAllText(Path.Combine(dir, "Protokoll", "email.err")));
+            // the editor (stubs/notepad, found in the working directory) runs under mono
+            Func<System.Diagnostics.Process, bool> startedEditor = p =>
+            {
+                try
+                {
+                    return p.StartTime > before && File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains("notepad.exe");
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            };
+            var editors = System.Diagnostics.Process.GetProcesses().Where(startedEditor).ToList();
+            Assert.NotEmpty(editors);
+            editors.ForEach(p => p.Kill());
         }
 
         /// <summary>A plain SMTP server that takes one mail and gives back the dialogue.</summary>
