@@ -2,8 +2,7 @@
  * NetGetSetting/NetWriteSetting keep the network settings in the plain file extsetup.ini next to
  * this library, in the section [Application] or, with ASETTING_FLAG_SERVICE_CONTEXT, [Service]
  * (ASETTING_FLAG_ISETUP_CONTEXT: [ISetup]). The ISetup* functions read a patch .inf in ini form:
- * [Patch] Title=, Date=, Dependencies= (';'-separated .inf names), Status= (1 = to be installed).
- * DestinationManagerGetValue answers from [Destinations] of extsetup.ini. */
+ * [Patch] Title=, Date=, Dependencies= (';'-separated .inf names), Status= (1 = to be installed). */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <errno.h>
@@ -57,13 +56,6 @@ int NetWriteSetting(int key, const char *setting, unsigned int flags)
     if (key < 0 || key >= (int)(sizeof key_names / sizeof *key_names)) return 0;
     settings_path(path, sizeof path);
     return ini_set(path, context(flags), key_names[key], setting);
-}
-
-int DestinationManagerGetValue(const char *key, char *buffer, int size)
-{
-    char path[4096];
-    settings_path(path, sizeof path);
-    return ini_get(path, "Destinations", key, buffer, size);
 }
 
 int ISetupIsValidPatch(const char *inf)
