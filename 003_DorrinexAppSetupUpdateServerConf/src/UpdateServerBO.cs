@@ -317,7 +317,8 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         }
 
         /// <summary>
-        /// Stops and removes the service that was installed from the given directory.
+        /// Stops and removes the service. The service manager removes it by name, wherever its
+        /// program (in the given directory) lies.
         /// </summary>
         public string UninstallService(EventHandler onExit, string directory)
         {
