@@ -1,0 +1,384 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTab;
+using Dorrinex.App.Setup.UpdateServerConfiguration;
+using Xunit;
+using Timer = System.Windows.Forms.Timer;
+
+namespace Dorrinex.Tests
+{
+    /// <summary>003 through its form's own handlers; each test has its own ISetup.ini.</summary>
+    public class UpdateServerConfigurationTests : IDisposable
+    {
+        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "usc-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        private string IniPath => Path.Combine(dir, "ISetup.ini");
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>The form with the given keys of section "Update Server" loaded, as its Load does.</summary>
+        private UpdateServerConfigurationForm Open(string keys)
+        {
+            File.WriteAllText(IniPath, "[Update Server]\r\n" + keys);
+            var form = new UpdateServerConfigurationForm("");
+            Call(form, "LoadIniFile", dir);
+            return form;
+        }
+
+        private static T Get<T>(object owner, string field)
+        {
+            return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static object Call(object owner, string method, params object[] args)
+        {
+            return owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
+        }
+
+        private static void Click(object form, string handler)
+        {
+            Call(form, handler, null, EventArgs.Empty);
+        }
+
+        private static void Select(object form, string page)
+        {
+            Get<XtraTabControl>(form, "xtraTabControlOptions").SelectedTabPage = Get<XtraTabPage>(form, page);
+        }
+
+        /// <summary>Runs the action and answers every message box it shows; gives their texts.</summary>
+        private static string Answer(DialogResult answer, Action action)
+        {
+            var texts = new StringBuilder();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        foreach (var field in box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(string)))
+                        {
+                            texts.Append(field.GetValue(box)).Append(' ');
+                        }
+                        box.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts.ToString();
+        }
+
+        [Fact]
+        public void MailPageSavesWhatFenleBexReadsAndResetReloadsIt()
+        {
+            using (var form = Open("SMTPHost=alt.example\r\nSMTPPort=25\r\n"))
+            {
+                Select(form, "xtraTabPageMail");
+                Assert.Equal("alt.example", Get<TextEdit>(form, "textEditMailserver").Text);
+                Get<TextEdit>(form, "textEditMailserver").Text = " smtp.kanzlei.example ";
+                Get<TextEdit>(form, "textEditMailSender").Text = "server@kanzlei.example";
+                Get<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example;it@kanzlei.example";
+                Get<TextEdit>(form, "textEditMailPassword").Text = "geheim";
+                Get<CheckEdit>(form, "checkEditMailSsl").Checked = true;
+                Assert.True(Get<bool>(form, "_isUnsavedMail"));
+
+                Click(form, "simpleButtonSave_Click");
+                Assert.False(Get<bool>(form, "_isUnsavedMail"));
+
+                Get<TextEdit>(form, "textEditMailserver").Text = "verworfen.example";
+                Click(form, "simpleButtonReset_Click");
+                Assert.Equal("smtp.kanzlei.example", Get<TextEdit>(form, "textEditMailserver").Text);
+            }
+
+            var ini = File.ReadAllText(IniPath);
+            Assert.Contains("SMTPHost=smtp.kanzlei.example", ini);
+            Assert.Contains("SMTPPort=587", ini);
+            Assert.Contains("SMTPSsl=1", ini);
+            Assert.Contains("SMTPRecipient=chef@kanzlei.example;it@kanzlei.example", ini);
+            Assert.DoesNotContain("geheim", ini);
+            var bo = new UpdateServerBO();
+            Assert.True(bo.LoadIniFile(dir));
+            Assert.Equal("geheim", bo.SmtpPassword);
+        }
+
+        [Fact]
+        public void IniAndProxySettingsRoundTrip()
+        {
+            var bo = new UpdateServerBO();
+            Assert.False(bo.LoadIniFile(dir));
+            Assert.Equal(1, bo.Secure);
+            bo.DownloadDir = Path.Combine(dir, "download");
+            bo.WorkstationInstallDelay = 25;
+            bo.InstallDate = new DateTime(2030, 5, 17, 22, 30, 0);
+            bo.InstallEndHr = 4;
+            bo.DbUpdateActivated = true;
+            bo.SmtpSpa = true;
+            bo.DownloadInterval = 1;
+            bo.InteractiveProxySettings = new ProxySettings(2, "proxy.kanzlei.local:8080", "DOM\\max", "pass,wort", "*.local");
+            Assert.True(bo.SaveGeneralSettings() & bo.SaveInstallationSettings() & bo.SaveMailSettings() & bo.SaveServiceSettings());
+            Assert.True(bo.SaveNormalProxySettings(true));
+            bo.DeleteServiceProxySection();
+
+            var loaded = new UpdateServerBO();
+            Assert.True(loaded.LoadIniFile(dir));
+            Assert.Equal(bo.DownloadDir, loaded.DownloadDir);
+            Assert.Equal(25, loaded.WorkstationInstallDelay);
+            Assert.Equal(bo.InstallDate, loaded.InstallDate);
+            Assert.Equal(4, loaded.InstallEndHr);
+            Assert.True(loaded.DbUpdateActivated && loaded.SmtpSpa);
+            Assert.Equal(1, loaded.DownloadInterval);
+            Assert.True(loaded.IsEqualToInteractiveProxySettingsOrStandard(bo.InteractiveProxySettings));
+            Assert.Equal("DOM\\max", loaded.InteractiveProxySettings.User);
+            Assert.Null(loaded.ServiceProxySettings);
+        }
+
+        [Fact]
+        public void PagesRefuseBadInputAndKeepTheirTab()
+        {
+            using (var form = Open("SMTPHost=smtp.kanzlei.example\r\nSMTPRecipient=chef@kanzlei.example\r\n"))
+            {
+                var tabs = Get<XtraTabControl>(form, "xtraTabControlOptions");
+                Select(form, "xtraTabPageMail");
+                var sender = Get<TextEdit>(form, "textEditMailSender");
+                sender.Text = "kein Absender";
+                Assert.False((bool)Call(form, "ValidateMailSettings"));
+                Assert.Equal("Keine gültige E-Mail-Adresse", sender.ErrorText);
+                Select(form, "xtraTabPageInstallation");
+                Assert.Same(Get<XtraTabPage>(form, "xtraTabPageMail"), tabs.SelectedTabPage);
+
+                sender.Text = "";
+                Assert.False((bool)Call(form, "ValidateMailSettings"));
+                Assert.Equal("Bitte Absender eingeben.", sender.ErrorText);
+                Get<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example;falsch";
+                sender.Text = "server@kanzlei.example";
+                Assert.False((bool)Call(form, "ValidateMailSettings"));
+                Assert.Equal("Keine gültige/n E-Mail-Adresse/n: falsch", Get<MemoEdit>(form, "memoEditMailRecipients").ErrorText);
+                Get<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example";
+                Select(form, "xtraTabPageInstallation");
+                Assert.Same(Get<XtraTabPage>(form, "xtraTabPageInstallation"), tabs.SelectedTabPage);
+
+                // 20:00 to 03:00 is 7 hours, 22:00 to 03:00 passes
+                var start = Get<TimeEdit>(form, "timeEditInstallationStart");
+                var end = Get<TimeEdit>(form, "timeEditInstallationEnd");
+                start.Time = DateTime.Today.AddHours(20);
+                end.Time = DateTime.Today.AddHours(3);
+                Assert.False((bool)Call(form, "ValidateInstallationSettings"));
+                Assert.StartsWith("Der Installationszeitraum kann maximal 6 Stunden betragen.", Get<TimeEdit>(form, "timeEditInstaIndividualEnd").ErrorText);
+                start.Time = DateTime.Today.AddHours(22);
+                Assert.True((bool)Call(form, "ValidateInstallationSettings"));
+                Assert.Equal(22, Get<TimeEdit>(form, "timeEditInstaIndividualStart").Time.Hour);
+            }
+        }
+
+        [Fact]
+        public void ServiceButtonsInstallStartStopAndRemoveIt()
+        {
+            using (var form = Open(""))
+            {
+                var bo = Get<UpdateServerBO>(form, "_bo");
+                if (bo.GetServiceStatus() != UpdateServerBO.ServiceState.NotInstalled) bo.UninstallService(null, "");
+                var install = Get<SimpleButton>(form, "simpleButtonInstall");
+                Call(form, "RefreshServiceStatus");
+                Assert.Equal("Installieren", install.Text);
+                Assert.Equal(7, Get<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
+
+                Click(form, "simpleButtonInstall_Click");
+                Assert.Equal("Starten", install.Text);
+                Assert.Equal(Path.Combine(dir, UpdateServerBO.ServiceFileName), bo.GetServiceInstallFilePath());
+                string installPath;
+                Assert.Equal("", bo.GetWrongStartPathWarning(out installPath));
+                Click(form, "simpleButtonInstall_Click");
+                Assert.Equal("Anhalten", install.Text);
+                Assert.Equal("DORRINEX Update Server Dienst installiert und gestartet", Get<LabelControl>(form, "labelServiceStatus").Text);
+                Assert.Equal(6, Get<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
+                Click(form, "simpleButtonInstall_Click");
+                Assert.Equal("Starten", install.Text);
+                Click(form, "simpleButtonDeinstall_Click");
+                Assert.Equal("Installieren", install.Text);
+
+                bo.InstallService(null, Path.GetTempPath());
+                Assert.Contains(Path.GetTempPath().TrimEnd('/'), bo.GetWrongStartPathWarning(out installPath));
+                Assert.Equal(Path.GetTempPath().TrimEnd('/'), installPath);
+                Assert.Equal("", bo.UninstallService(null, installPath));
+                Assert.Equal(UpdateServerBO.ServiceState.NotInstalled, bo.GetServiceStatus());
+            }
+        }
+
+        [Fact]
+        public void DownloadPathIsCreatedAndRefusedWhereProgramsLie()
+        {
+            using (var form = Open(""))
+            {
+                var path = Get<ButtonEdit>(form, "buttonEditDownloadPath");
+                path.Text = Path.Combine(dir, "download") + " ";
+                path.IsModified = true;
+                Assert.True((bool)Call(form, "ValidateGeneralSettings"));
+                Assert.Equal(Path.Combine(dir, "download"), path.Text);
+                Assert.True(Directory.Exists(path.Text));
+
+                File.WriteAllText(Path.Combine(path.Text, "isetup.exe"), "");
+                var shown = Answer(DialogResult.OK, () => Assert.False((bool)Call(form, "ValidateGeneralSettings")));
+                Assert.Contains("beinhaltet DORRINEX-Anwendungen", shown);
+                Assert.Contains("beinhaltet DORRINEX-Anwendungen", path.ErrorText);
+            }
+        }
+
+        [Fact]
+        public void TickedUpdateTakesItsDependencyAlongAndOkStoresTheChoice()
+        {
+            File.WriteAllText(Path.Combine(dir, "basis.inf"), "[Patch]\r\nTitle=Basis\r\nDate=2026-12-01\r\nStatus=0\r\n");
+            File.WriteAllText(Path.Combine(dir, "lohn.inf"), "[Patch]\r\nTitle=Lohn\r\nDate=2026-12-10\r\nDependencies=basis.inf\r\nStatus=0\r\n");
+            File.WriteAllText(Path.Combine(dir, "intern.inf"), "[Patch]\r\nTitle=<intern>\r\n");
+            using (var form = new ChooseUpdatesForm(dir))
+            {
+                Assert.Equal(new[] { "Basis", "Lohn" }, form.Updates.Select(u => u.Name).OrderBy(n => n));
+                var lohn = form.Updates.First(u => u.Name == "Lohn");
+                var view = Get<GridView>(form, "gridViewUpdates");
+                var shown = Answer(DialogResult.OK, () => view.SetRowCellValue(form.Updates.IndexOf(lohn), Get<GridColumn>(form, "colIsActivated"), true));
+                Assert.Contains("Basis", shown);
+                Assert.True(form.Updates.All(u => u.Selected));
+                Click(form, "simpleButtonOk_Click");
+            }
+            Assert.True(ChooseUpdatesForm.GetUpdateList(dir).All(u => u.Selected));
+        }
+
+        [Fact]
+        public void ProxyDialogStoresOnlyADifferingServiceProxy()
+        {
+            var bo = new UpdateServerBO();
+            bo.LoadIniFile(dir);
+            bo.InteractiveProxySettings = new ProxySettings(2, "proxy.kanzlei.local:8080", "", "", "");
+            bo.SaveNormalProxySettings(true);
+            bo.DeleteServiceProxySection();
+            bo.ServiceProxySettings = null;
+            Func<ProxySettings> stored = () =>
+            {
+                var reloaded = new UpdateServerBO();
+                reloaded.LoadIniFile(dir);
+                return reloaded.ServiceProxySettings;
+            };
+            Action<string, string, string> edit = (host, port, button) =>
+            {
+                using (var dialog = new UpdateServerProxyForm(bo))
+                {
+                    Get<CheckEdit>(dialog, "checkEditUpdateServerProxy").Checked = true;
+                    Get<CheckEdit>(dialog, "checkEditProxyCustom").Checked = true;
+                    Get<TextEdit>(dialog, "textEditProxyIp").Text = host;
+                    Get<TextEdit>(dialog, "textEditProxyPort").Text = port;
+                    Click(dialog, button);
+                }
+            };
+
+            edit("proxy.dienst.local", "3128", "simpleButtonCancel_Click");
+            Assert.Null(stored());
+            edit("proxy.dienst.local", "3128", "simpleButtonSave_Click");
+            Assert.Equal("proxy.dienst.local:3128", stored().Server);
+            edit("proxy.kanzlei.local", "8080", "simpleButtonSave_Click");
+            Assert.Null(stored());
+            Assert.Null(bo.ServiceProxySettings);
+        }
+
+        /// <summary>Sends the test mail from a folder holding fenlebex.exe, with the ini pointing at the port.</summary>
+        private string SendTestMail(int port)
+        {
+            var bin = Path.GetDirectoryName(typeof(UpdateServerBO).Assembly.Location);
+            File.Copy(Path.Combine(bin, "FenleBex.exe"), Path.Combine(dir, "fenlebex.exe"));
+            File.Copy(Path.Combine(bin, "FenleBex.exe.config"), Path.Combine(dir, "fenlebex.exe.config"));
+            File.Copy(Path.Combine(bin, "libkernel32.so"), Path.Combine(dir, "libkernel32.so"));
+            using (var form = Open("SMTPHost=127.0.0.1\r\nSMTPPort=" + port + "\r\nSMTPSender=server@kanzlei.example\r\nSMTPRecipient=chef@kanzlei.example\r\n"))
+            {
+                Assert.NotEqual(IntPtr.Zero, form.Handle);
+                return Answer(DialogResult.OK, () => Click(form, "simpleButtonMailTest_Click"));
+            }
+        }
+
+        [Fact]
+        public async Task TestMailGoesOutThroughFenleBex()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var smtp = Task.Run(() => Receive(listener));
+            Assert.Equal("", SendTestMail(((IPEndPoint)listener.LocalEndpoint).Port));
+            var mail = await smtp;
+            Assert.Contains("RCPT TO:<chef@kanzlei.example>", mail);
+            Assert.Contains("Subject: Internet-Assistent Test-E-Mail", mail);
+            Assert.True(File.Exists(Path.Combine(dir, "testmailbody.txt")));
+            Assert.False(File.Exists(Path.Combine(dir, "Protokoll", "email.err")));
+        }
+
+        [Fact]
+        public void FailedTestMailShowsItsErrorLogInTheEditor()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var port = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            var before = DateTime.Now.AddSeconds(-1);
+            Assert.Equal("", SendTestMail(port));
+            Assert.Contains("Connection refused", File.ReadAllText(Path.Combine(dir, "Protokoll", "email.err")));
+            // the editor (stubs/notepad, found in the working directory) runs under mono
+            Func<System.Diagnostics.Process, bool> startedEditor = p =>
+            {
+                try
+                {
+                    return p.StartTime > before && File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains("notepad.exe");
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            };
+            var editors = System.Diagnostics.Process.GetProcesses().Where(startedEditor).ToList();
+            Assert.NotEmpty(editors);
+            editors.ForEach(p => p.Kill());
+        }
+
+        /// <summary>A plain SMTP server that takes one mail and gives back the dialogue.</summary>
+        private static string Receive(TcpListener listener)
+        {
+            var dialogue = new StringBuilder();
+            using (var client = listener.AcceptTcpClient())
+            using (var reader = new StreamReader(client.GetStream(), Encoding.GetEncoding("iso-8859-1")))
+            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                writer.WriteLine("220 test");
+                var data = false;
+                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
+                {
+                    dialogue.AppendLine(line);
+                    data = data ? line != "." : line.StartsWith("DATA");
+                    if (!data || line.StartsWith("DATA")) writer.WriteLine(line.StartsWith("DATA") ? "354 go" : "250 ok");
+                }
+                writer.WriteLine("221 bye");
+            }
+            listener.Stop();
+            return dialogue.ToString();
+        }
+
+        [Fact]
+        public void HelpIsLookedUpAboveAnInternetFolder()
+        {
+            var internet = Directory.CreateDirectory(Path.Combine(dir, "Internet-Assistent")).FullName;
+            File.WriteAllText(Path.Combine(internet, "ISetup.ini"), "[Update Server]\r\n");
+            using (var form = new UpdateServerConfigurationForm("proxy"))
+            {
+                Call(form, "LoadIniFile", internet);
+                var shown = Answer(DialogResult.OK, () => Click(form, "simpleButtonHelp_Click"));
+                Assert.Contains("Hilfe konnte unter " + Path.Combine(dir, @"Hilfe\Allgemein\Internet-Assistent.pdf") + " nicht gefunden werden.", shown);
+            }
+        }
+    }
+}
