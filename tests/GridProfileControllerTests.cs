@@ -139,6 +139,8 @@ namespace Dorrinex.Tests
             using (var m = new Maske())
             {
                 var menu = m.Menue("colOrt").ItemLinks;
+                Eintrag(menu, "Spaltenbreite automatisch anpassen").PerformClick();
+                Assert.InRange(m.Spalte("colOrt").Width, 20, 100);
                 Eintrag(menu, "&Spaltenauswahl", "Ort").PerformClick();
                 Assert.False(m.Spalte("colOrt").Visible);
 
