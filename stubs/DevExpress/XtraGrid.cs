@@ -55,6 +55,12 @@ namespace DevExpress.XtraGrid {
                 if(_table.IsCurrentCellDirty && _table.CurrentCell is DataGridViewCheckBoxCell) _table.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
             _table.CellValueChanged += table_CellValueChanged;
+            _table.CellBeginEdit += (s, e) => {
+                // Die Filterzeile ist immer editierbar, Datenzeilen nur bei Editable und AllowEdit.
+                var view = _mainView as GridView;
+                var column = _table.Columns[e.ColumnIndex].Tag as GridColumn;
+                e.Cancel = e.RowIndex >= FilterRowOffset && (view == null || !view.OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit);
+            };
             _table.ColumnWidthChanged += (s, e) => {
                 var column = e.Column.Tag as GridColumn;
                 if(!_filling && column != null) column.SetWidth(e.Column.Width);
@@ -141,7 +147,6 @@ namespace DevExpress.XtraGrid {
                     tableColumn.Width = Math.Max(column.Width, 5);
                     tableColumn.Tag = column;
                     tableColumn.ToolTipText = column.ToolTip;
-                    tableColumn.ReadOnly = !view.OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit;
                     tableColumn.Frozen = column.Fixed == FixedStyle.Left;
                     if(view.OptionsView.ColumnAutoWidth) {
                         tableColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
@@ -152,9 +157,7 @@ namespace DevExpress.XtraGrid {
                 if(view.OptionsView.ShowAutoFilterRow && columns.Count > 0) {
                     var index = _table.Rows.Add();
                     foreach(var column in columns) {
-                        var cell = new DataGridViewTextBoxCell { Value = column.FilterInfo.Value };
-                        _table.Rows[index].Cells[columns.IndexOf(column)] = cell;
-                        cell.ReadOnly = false;
+                        _table.Rows[index].Cells[columns.IndexOf(column)] = new DataGridViewTextBoxCell { Value = column.FilterInfo.Value };
                     }
                     _table.Rows[index].Frozen = true;
                     _table.Rows[index].DefaultCellStyle.BackColor = SystemColors.Info;
