@@ -42,7 +42,7 @@ namespace DevExpress.XtraBars {
     }
 
     /// <summary>Liste von Verweisen auf Einträge, aus der ein Menü gebaut wird.</summary>
-    public class BarLinksHolder {
+    public class BarLinksHolder : Component {
         private readonly List<BarItemLink> _links = new List<BarItemLink>();
 
         public IList<BarItemLink> ItemLinks { get { return _links; } }

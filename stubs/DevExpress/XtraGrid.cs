@@ -80,7 +80,8 @@ namespace DevExpress.XtraGrid {
                     if(!ViewCollection.Contains(value)) ViewCollection.Add(value);
                     value.GridControl = this;
                 }
-                ShowView();
+                if(value is ColumnView) ((ColumnView)value).RefreshData();
+                else ShowView();
             }
         }
 
