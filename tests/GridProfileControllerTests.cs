@@ -89,6 +89,7 @@ namespace Dorrinex.Tests
 
         private readonly string _root = Path.Combine(Path.GetTempPath(), "GridProfile" + Guid.NewGuid().ToString("N"));
         private readonly Anwendung _anwendung = new Anwendung();
+        private readonly string _rootVorher = ProfileHelper.Root;
 
         public GridProfileControllerTests()
         {
@@ -98,8 +99,9 @@ namespace Dorrinex.Tests
 
         public void Dispose()
         {
-            Assert.Null(_anwendung.Fehler);
+            ProfileHelper.Root = _rootVorher;
             Directory.Delete(_root, true);
+            Assert.Null(_anwendung.Fehler);
         }
 
         [Fact]
