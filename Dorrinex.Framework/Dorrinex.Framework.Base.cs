@@ -12,7 +12,6 @@ namespace Dorrinex.Framework.Base {
 
         /// <summary>Der Wert des genannten Rechts im Projekt; 0 heißt: nicht erteilt.</summary>
         int GetRight(string projekt, string recht);
-
         /// <summary>Eine Zahl unter einem Thema hat sich geändert (z. B. der Mandant).</summary>
         event EventHandler<ChangeEventArgs<int>> NumberChanged;
 
@@ -29,22 +28,25 @@ namespace Dorrinex.Framework.Base {
         void CloseLink(string link);
     }
 
+    /// <summary>Bezeichnet einen Dienst im Container der Anwendung.</summary>
+    public interface IServiceQualifier {
+        string Name { get; }
+
+        object ContainerKey { get; }
+    }
+
     public static class ApplicationFactory {
         /// <summary>Die Anwendung; das Hauptprogramm setzt sie beim Start.</summary>
         public static IApplication Application { get; set; }
     }
 
-    public static class Tools
-    {
-      /// <summary>
-      /// Temporäres Verzeichnis der Anwendung (wird bei Bedarf angelegt).
-      /// </summary>
-      public static string GetTempFolder()
-      {
-        string path = Path.Combine(Path.GetTempPath(), "Dorrinex");
-        Directory.CreateDirectory(path);
-        return path;
-      }
+    public static class Tools {
+        /// <summary>Temporäres Verzeichnis der Anwendung (wird bei Bedarf angelegt).</summary>
+        public static string GetTempFolder() {
+            string path = Path.Combine(Path.GetTempPath(), "Dorrinex");
+            Directory.CreateDirectory(path);
+            return path;
+        }
     }
 
     /// <summary>

@@ -6,6 +6,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
@@ -15,22 +17,12 @@ namespace DevExpress.Utils
 
     public enum FormatType { None, Numeric, DateTime, Custom }
 
-    /// <summary>Display format of a column or editor.</summary>
+    /// <summary>Display format of a column, e.g. FormatType.DateTime with "d".</summary>
     public class FormatInfo
     {
         public string FormatString { get; set; } = "";
         public FormatType FormatType { get; set; }
 
-        public string Format(object value)
-        {
-            if (value is IFormattable f && !string.IsNullOrEmpty(FormatString))
-            {
-                return f.ToString(FormatString, CultureInfo.CurrentCulture);
-            }
-            return value == null ? "" : value.ToString();
-        }
-
-        /// <summary>Text of a value as a grid cell shows it (empty for null and DBNull).</summary>
         public string GetDisplayText(object value)
         {
             if (value == null || value is DBNull) return string.Empty;
@@ -173,10 +165,10 @@ namespace DevExpress.Utils
 
     public static class ResourceImageHelper
     {
-        /// <summary>Schneidet ein eingebettetes Bild in eine Liste gleich großer Bilder.</summary>
-        public static System.Windows.Forms.ImageList CreateImageListFromResources(string resourceName, System.Reflection.Assembly assembly, Size size)
+        /// <summary>Cuts an embedded image strip into a list of images of one size.</summary>
+        public static ImageList CreateImageListFromResources(string resourceName, Assembly assembly, Size size)
         {
-            var images = new System.Windows.Forms.ImageList { ImageSize = size, ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit };
+            var images = new ImageList { ImageSize = size, ColorDepth = ColorDepth.Depth32Bit };
             using (var stream = assembly.GetManifestResourceStream(resourceName))
             {
                 if (stream == null) return images;

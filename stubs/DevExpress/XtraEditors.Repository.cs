@@ -11,30 +11,31 @@ namespace DevExpress.XtraEditors.Repository
 {
     public enum CalendarView { Default, Classic, Vista, TouchUI }
 
+    /// <summary>
+    /// Properties of one editor (OwnerEdit), or, without an owner, settings and events for every
+    /// editor that CreateEditor makes from it.
+    /// </summary>
     public partial class RepositoryItem : Component, ISupportInitialize
     {
+        public RepositoryItem() : this(null)
+        {
+        }
+
         public RepositoryItem(Control owner)
         {
             OwnerEdit = owner;
         }
 
-        /// <summary>A free-standing item (a bar's or grid's in-place editor), not the Properties of one editor.</summary>
-        public RepositoryItem() : this(null)
-        {
-        }
-
+        public Control OwnerEdit { get; }
         public object Tag { get; set; }
         public event KeyEventHandler KeyDown;
 
-        /// <summary>Creates an editor for a free-standing item; its key presses reach KeyDown.</summary>
         public virtual Control CreateEditor()
         {
             var editor = new TextEdit();
-            editor.KeyDown += (s, e) => { if (KeyDown != null) KeyDown(s, e); };
+            editor.KeyDown += (s, e) => KeyDown?.Invoke(s, e);
             return editor;
         }
-
-        public Control OwnerEdit { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool AutoHeight { get; set; } = true;
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
@@ -51,11 +52,11 @@ namespace DevExpress.XtraEditors.Repository
 
     public partial class RepositoryItemTextEdit : RepositoryItem
     {
-        public RepositoryItemTextEdit(Control owner) : base(owner)
+        public RepositoryItemTextEdit()
         {
         }
 
-        public RepositoryItemTextEdit() : this(null)
+        public RepositoryItemTextEdit(Control owner) : base(owner)
         {
         }
 
@@ -127,11 +128,11 @@ namespace DevExpress.XtraEditors.Repository
 
     public partial class RepositoryItemCheckEdit : RepositoryItem
     {
-        private string _caption;
-
         public RepositoryItemCheckEdit(Control owner) : base(owner)
         {
         }
+
+        private string _caption;
 
         /// <summary>The text beside the box.</summary>
         public string Caption
