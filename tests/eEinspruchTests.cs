@@ -290,5 +290,35 @@ namespace Dorrinex.Tests
             Assert.Equal("Werbungskosten", (string)kopie.Element("Begruendung").Attribute("Schlagwort"));
             Assert.Equal(RConnect.Definitions.Enums.eEinspruchMerker.None, Enum.Parse(typeof(RConnect.Definitions.Enums.eEinspruchMerker), (string)kopie.Attribute("Einspruchstatusinfo")));
         }
+
+        [Fact]
+        public void GridMenueUndAnsichten_WirkenAufDerUebersicht()
+        {
+            string rootVorher = Dorrinex.Configuration.ProfileHelper.Root;
+            Dorrinex.Configuration.ProfileHelper.Root = Path.Combine(Path.GetTempPath(), "eEinspruchProfile" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Oeffne("");
+                var tabelle = Feld<DataGridView>(Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview"), "_table");
+                var kopf = tabelle.GetColumnDisplayRectangle(0, false);
+                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(tabelle, new object[] { new MouseEventArgs(MouseButtons.Right, 1, kopf.X + 5, kopf.Y + 5, 0) });
+                var controller = Feld<Dorrinex.Windows.DX.GridProfileController>(_control, "gridProfileController1");
+                var menue = (PopupMenu)typeof(Dorrinex.Windows.DX.GridProfileController).GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller);
+                Assert.NotEmpty(menue.ItemLinks);
+                menue.HidePopup();
+
+                View.Columns["Zeitraum"].Visible = false;
+                Dorrinex.Windows.DX.GridProfileController.SaveView("Kompakt", View, false);
+                Assert.True(controller.LoadView(Dorrinex.Windows.DX.GridProfileController.StandardViewName, View, false));
+                Assert.True(View.Columns["Zeitraum"].Visible);
+                Assert.True(controller.LoadView("Kompakt", View, false));
+                Assert.False(View.Columns["Zeitraum"].Visible);
+            }
+            finally
+            {
+                Dorrinex.Configuration.ProfileHelper.Root = rootVorher;
+            }
+        }
     }
 }

@@ -29,7 +29,7 @@ namespace DevExpress.XtraGrid {
     public class StyleFormatConditionCollection : List<StyleFormatCondition> { }
 
     public class ViewCollection : Collection<BaseView> {
-        public void AddRange(BaseView[] views) { foreach(var view in views) Add(view); }
+        public void AddRange(BaseView[] views) { foreach(var view in views) if(!Contains(view)) Add(view); }
     }
 
     public partial class GridControl : Control, ISupportInitialize {
