@@ -1,7 +1,8 @@
 // Stand-in for DevExpress.XtraTreeList (TreeList and its nodes, columns and view info), as 004's
 // reasons tree calls it. The tree builds its nodes from a list bound by KeyFieldName/ParentFieldName
 // ("ID"/"ParentID"), one column per other public property; cell values are read from and written
-// back to the bound objects. The view info lays out one row of cells per visible node.
+// back to the bound objects. The view info lays out one row of cells per visible node. A double
+// click edits the focused node's cell with the editor that CustomNodeCellEdit chooses.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -234,14 +235,24 @@ namespace DevExpress.XtraTreeList
             var cancel = new CancelEventArgs();
             ShowingEditor?.Invoke(this, cancel);
             if (cancel.Cancel) return;
-            GetEditor(_focusedNode, column);
+            RepositoryItem item = GetEditor(_focusedNode, column);
             if (column.Property.PropertyType == typeof(bool))
             {
                 _focusedNode.SetValue(column, !Convert.ToBoolean(_focusedNode.GetValue(column)));
+                (item as RepositoryItemCheckEdit)?.RaiseCheckedChanged(this);
                 return;
             }
             _editColumn = column;
-            _editor = new TextBox { Multiline = (_focusedNode.Id & 1) != 0, Text = Convert.ToString(_focusedNode.GetValue(column)) };
+            _editor = new TextBox { Multiline = item is RepositoryItemMemoEdit, Text = Convert.ToString(_focusedNode.GetValue(column)) };
+            var textItem = item as RepositoryItemTextEdit;
+            string bisher = _editor.Text;
+            _editor.TextChanged += (s, e) =>
+            {
+                // A change that EditValueChanging cancels is taken back.
+                if (textItem != null && _editor.Text != bisher && !textItem.RaiseEditValueChanging(bisher, _editor.Text))
+                    _editor.Text = bisher;
+                bisher = _editor.Text;
+            };
             _editor.Bounds = new Rectangle(0, 0, Width, _focusedNode.RowHeight);
             Controls.Add(_editor);
             _editor.Focus();
