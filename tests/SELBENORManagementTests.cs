@@ -58,13 +58,14 @@ namespace Dorrinex.Tests
             return Run("mono", Path.Combine(BinDir, "cmd.exe") + " /c \"" + batch + "\"", null, env);
         }
 
-        private static int FreePort()
+        /// <summary>Distinct free ports: all are held until each is known.</summary>
+        private static int[] FreePorts(int count)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            var listeners = Enumerable.Range(0, count).Select(i => new TcpListener(IPAddress.Loopback, 0)).ToList();
+            listeners.ForEach(l => l.Start());
+            var ports = listeners.Select(l => ((IPEndPoint)l.LocalEndpoint).Port).ToArray();
+            listeners.ForEach(l => l.Stop());
+            return ports;
         }
 
         private static string HttpGet(int port, string path)
@@ -86,7 +87,8 @@ namespace Dorrinex.Tests
         public void GatewayHostStartsAndStopsPostgresAndWebServer()
         {
             var root = Path.Combine(Path.GetTempPath(), "selbenor-demo-" + Guid.NewGuid().ToString("N"));
-            int dbPort = FreePort(), httpPort = FreePort(), shutdownPort = FreePort();
+            var ports = FreePorts(3);
+            int dbPort = ports[0], httpPort = ports[1], shutdownPort = ports[2];
             var setup = Path.Combine(RepoDir, "examples", "GatewayHost", "setup-demo.sh");
             Assert.Equal(0, Run("/bin/sh", $"\"{setup}\" \"{root}\" {dbPort} {httpPort} {shutdownPort}"));
             File.WriteAllText(Path.Combine(root, "dorrinex.exe"), "");  // integrated install: the plug-in logs to the gateway's logger
@@ -103,12 +105,15 @@ namespace Dorrinex.Tests
             try
             {
                 string configurationJs = null;
-                var deadline = DateTime.Now.AddSeconds(120);
-                while (DateTime.Now < deadline && (configurationJs == null || !configurationJs.Contains("port: \"" + httpPort + "\"") || select1() != 0))
+                // A start step that fails logs "Error [" (e.g. no openssl.exe: server.xml stays unconfigured).
+                Func<string> hostLog = () => File.Exists(Path.Combine(root, "host.log")) ? File.ReadAllText(Path.Combine(root, "host.log")) : "";
+                var deadline = DateTime.Now.AddSeconds(180);
+                while (DateTime.Now < deadline && !host.HasExited && !hostLog().Contains("Error [") && (configurationJs == null || !configurationJs.Contains("port: \"" + httpPort + "\"") || select1() != 0))
                 {
                     Thread.Sleep(1000);
                     configurationJs = HttpGet(httpPort, "/js/configuration.js");
                 }
+                Assert.True(configurationJs != null && !hostLog().Contains("Error ["), hostLog());
                 Assert.Contains("baseUrl: \"http://localhost:" + httpPort + "\"", configurationJs);
                 Assert.Equal(0, select1());
                 Assert.Contains("<h1>SELBENOR</h1>", HttpGet(httpPort, "/"));
@@ -132,9 +137,20 @@ namespace Dorrinex.Tests
             }
             finally
             {
-                if (!host.HasExited)
+                host.StandardInput.Close();
+                if (!host.WaitForExit(60000))
                 {
                     host.Kill();
+                }
+                try
+                {
+                    using (var client = new TcpClient("127.0.0.1", shutdownPort))
+                    {
+                        client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("SHUTDOWN"), 0, 8);
+                    }
+                }
+                catch (SocketException)
+                {
                 }
                 if (File.Exists(Path.Combine(home, "db", "postmaster.pid")))
                 {
