@@ -342,6 +342,11 @@ namespace Dorrinex.Tests
                 }
             };
             var editors = System.Diagnostics.Process.GetProcesses().Where(startedEditor).ToList();
+            for (var i = 0; i < 100 && editors.Count == 0; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                editors = System.Diagnostics.Process.GetProcesses().Where(startedEditor).ToList();
+            }
             Assert.NotEmpty(editors);
             editors.ForEach(p => p.Kill());
         }
