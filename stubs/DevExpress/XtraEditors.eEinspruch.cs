@@ -200,12 +200,13 @@ namespace DevExpress.XtraEditors
         }
 
         /// <summary>
-        /// Closing validates the active control only, as Windows Forms does on Windows (Mono's
-        /// close validates every child, so each field's check would run again).
+        /// Closing a dialog validates no field and closing another form the active control only,
+        /// as Windows Forms does on Windows (Mono's close validates every child, so each field's
+        /// check would run again).
         /// </summary>
         public override bool ValidateChildren()
         {
-            return _closing ? Validate() : base.ValidateChildren();
+            return _closing ? Modal || Validate() : base.ValidateChildren();
         }
     }
 
