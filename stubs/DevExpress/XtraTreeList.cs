@@ -420,7 +420,7 @@ namespace DevExpress.XtraTreeList
 namespace DevExpress.XtraTreeList.ViewInfo
 {
     [Flags]
-    public enum TreeNodeCellState { Dirty = 0, Focused = 1, FocusedCell = 2, Selected = 4 }
+    public enum TreeNodeCellState { Dirty = 0, Focused = 1, FocusedCell = 2 }
 
     public class RowInfo
     {

@@ -103,7 +103,6 @@ namespace RConnect.Definitions
 
     public class Mitarbeiter
     {
-        public int Nummer { get; set; }
         public string Vorname { get; set; }
         public string Nachname { get; set; }
         public string Kurzbezeichnung { get; set; }
