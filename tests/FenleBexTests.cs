@@ -144,7 +144,7 @@ namespace Dorrinex.Tests
         }
 
         /// <summary>A plain SMTP server on 127.0.0.1 that takes one mail and hands back the whole dialogue.</summary>
-        private static Task<string> Listen(out int port)
+        internal static Task<string> Listen(out int port)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

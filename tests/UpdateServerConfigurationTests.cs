@@ -308,10 +308,8 @@ namespace Dorrinex.Tests
         [Fact]
         public async Task TestMailGoesOutThroughFenleBex()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var smtp = Task.Run(() => Receive(listener));
-            Assert.Equal("", SendTestMail(((IPEndPoint)listener.LocalEndpoint).Port));
+            var smtp = FenleBexTests.Listen(out var port);
+            Assert.Equal("", SendTestMail(port));
             var mail = await smtp;
             Assert.Contains("RCPT TO:<chef@kanzlei.example>", mail);
             Assert.Contains("Subject: Internet-Assistent Test-E-Mail", mail);
@@ -349,28 +347,6 @@ namespace Dorrinex.Tests
             }
             Assert.NotEmpty(editors);
             editors.ForEach(p => p.Kill());
-        }
-
-        /// <summary>A plain SMTP server that takes one mail and gives back the dialogue.</summary>
-        private static string Receive(TcpListener listener)
-        {
-            var dialogue = new StringBuilder();
-            using (var client = listener.AcceptTcpClient())
-            using (var reader = new StreamReader(client.GetStream(), Encoding.GetEncoding("iso-8859-1")))
-            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-            {
-                writer.WriteLine("220 test");
-                var data = false;
-                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
-                {
-                    dialogue.AppendLine(line);
-                    data = data ? line != "." : line.StartsWith("DATA");
-                    if (!data || line.StartsWith("DATA")) writer.WriteLine(line.StartsWith("DATA") ? "354 go" : "250 ok");
-                }
-                writer.WriteLine("221 bye");
-            }
-            listener.Stop();
-            return dialogue.ToString();
         }
 
         [Fact]
