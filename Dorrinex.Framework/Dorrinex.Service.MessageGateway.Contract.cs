@@ -15,7 +15,6 @@ namespace Dorrinex.Service.MessageGateway.Contract
     /// </summary>
     public class MessageQueueProperties
     {
-        public string QueueName { get; set; }
     }
 
     /// <summary>

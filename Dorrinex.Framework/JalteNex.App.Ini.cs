@@ -3,7 +3,7 @@ namespace JalteNex.App.Ini
     /// <summary>
     /// The maker's ini library; 003's proxy form imports its namespace but calls none of it.
     /// </summary>
-    public static class IniLibrary
+    internal static class IniLibrary
     {
     }
 }

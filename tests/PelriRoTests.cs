@@ -23,16 +23,17 @@ namespace Dorrinex.Tests
     {
         private static readonly string BinDir = AppDomain.CurrentDomain.BaseDirectory;
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "pelriro_" + Guid.NewGuid().ToString("N"));
+        private readonly string _rootVorher = ProfileHelper.Root;
         private string _errors, _warnings, _log;
 
         public PelriRoTests()
         {
             Directory.CreateDirectory(_dir);
+            ProfileHelper.Root = PathOf("profile");
             File.Copy(Path.Combine(BinDir, "PelriRo", "PelriRoDaten.xml"), PathOf("daten.xml"));
             Environment.SetEnvironmentVariable("RCONNECT_DATEN", PathOf("daten.xml"));
             Environment.SetEnvironmentVariable("CONNECTSELBENOR_OUTBOX", PathOf("outbox"));
             Licensing.CustomerNumber = "0024999";
-            File.Delete(CheckedCompleteCopy);
         }
 
         private static string CheckedCompleteCopy =>
@@ -40,8 +41,11 @@ namespace Dorrinex.Tests
 
         public void Dispose()
         {
-            File.Delete(CheckedCompleteCopy);
             Directory.Delete(_dir, true);
+            ProfileHelper.Root = _rootVorher;
+            Environment.SetEnvironmentVariable("RCONNECT_DATEN", null);
+            Environment.SetEnvironmentVariable("CONNECTSELBENOR_OUTBOX", null);
+            Licensing.CustomerNumber = Environment.GetEnvironmentVariable("CONNECTSELBENOR_KUNDENNUMMER");
         }
 
         private string PathOf(string name) => Path.Combine(_dir, name);

@@ -25,6 +25,7 @@ namespace Dorrinex.Tests
     public class eEinspruchTests : IDisposable
     {
         private readonly string _daten = Path.Combine(Path.GetTempPath(), "eEinspruch_" + Guid.NewGuid().ToString("N") + ".xml");
+        private readonly string _rootVorher = Dorrinex.Configuration.ProfileHelper.Root;
         private readonly HostApplication _host;
         private Form _form;
         private eEinspOverviewBaseControl _control;
@@ -32,6 +33,8 @@ namespace Dorrinex.Tests
         public eEinspruchTests()
         {
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eEinspruchDaten.xml"), _daten);
+            // The overview grid keeps its views in the profile: each test has its own.
+            Dorrinex.Configuration.ProfileHelper.Root = Path.Combine(Path.GetTempPath(), "eEinspruchProfile" + Guid.NewGuid().ToString("N"));
             _host = Program.Start(_daten);
         }
 
@@ -39,6 +42,11 @@ namespace Dorrinex.Tests
         {
             _form?.Dispose();
             File.Delete(_daten);
+            if (Directory.Exists(Dorrinex.Configuration.ProfileHelper.Root))
+            {
+                Directory.Delete(Dorrinex.Configuration.ProfileHelper.Root, true);
+            }
+            Dorrinex.Configuration.ProfileHelper.Root = _rootVorher;
         }
 
         private static T Feld<T>(object o, string name)
@@ -109,11 +117,12 @@ namespace Dorrinex.Tests
             Application.DoEvents();
             object bo = Feld<object>(dlg, "_bo");
             var canClose = bo.GetType().GetMethod("CanClose", BindingFlags.NonPublic | BindingFlags.Instance);
-            for (int i = 0; i < 100 && !(bool)canClose.Invoke(bo, new object[] { false }); i++)
+            for (int i = 0; i < 500 && !(bool)canClose.Invoke(bo, new object[] { false }); i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
+            Assert.True((bool)canClose.Invoke(bo, new object[] { false }));
         }
 
         /// <summary>Stores the dialog's appeal with "Speichern und Schließen".</summary>
@@ -294,31 +303,22 @@ namespace Dorrinex.Tests
         [Fact]
         public void GridMenueUndAnsichten_WirkenAufDerUebersicht()
         {
-            string rootVorher = Dorrinex.Configuration.ProfileHelper.Root;
-            Dorrinex.Configuration.ProfileHelper.Root = Path.Combine(Path.GetTempPath(), "eEinspruchProfile" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                Oeffne("");
-                var tabelle = Feld<DataGridView>(Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview"), "_table");
-                var kopf = tabelle.GetColumnDisplayRectangle(0, false);
-                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(tabelle, new object[] { new MouseEventArgs(MouseButtons.Right, 1, kopf.X + 5, kopf.Y + 5, 0) });
-                var controller = Feld<Dorrinex.Windows.DX.GridProfileController>(_control, "gridProfileController1");
-                var menue = (PopupMenu)typeof(Dorrinex.Windows.DX.GridProfileController).GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller);
-                Assert.NotEmpty(menue.ItemLinks);
-                menue.HidePopup();
+            Oeffne("");
+            var tabelle = Feld<DataGridView>(Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview"), "_table");
+            var kopf = tabelle.GetColumnDisplayRectangle(0, false);
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(tabelle, new object[] { new MouseEventArgs(MouseButtons.Right, 1, kopf.X + 5, kopf.Y + 5, 0) });
+            var controller = Feld<Dorrinex.Windows.DX.GridProfileController>(_control, "gridProfileController1");
+            var menue = (PopupMenu)typeof(Dorrinex.Windows.DX.GridProfileController).GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller);
+            Assert.NotEmpty(menue.ItemLinks);
+            menue.HidePopup();
 
-                View.Columns["Zeitraum"].Visible = false;
-                Dorrinex.Windows.DX.GridProfileController.SaveView("Kompakt", View, false);
-                Assert.True(controller.LoadView(Dorrinex.Windows.DX.GridProfileController.StandardViewName, View, false));
-                Assert.True(View.Columns["Zeitraum"].Visible);
-                Assert.True(controller.LoadView("Kompakt", View, false));
-                Assert.False(View.Columns["Zeitraum"].Visible);
-            }
-            finally
-            {
-                Dorrinex.Configuration.ProfileHelper.Root = rootVorher;
-            }
+            View.Columns["Zeitraum"].Visible = false;
+            Dorrinex.Windows.DX.GridProfileController.SaveView("Kompakt", View, false);
+            Assert.True(controller.LoadView(Dorrinex.Windows.DX.GridProfileController.StandardViewName, View, false));
+            Assert.True(View.Columns["Zeitraum"].Visible);
+            Assert.True(controller.LoadView("Kompakt", View, false));
+            Assert.False(View.Columns["Zeitraum"].Visible);
         }
     }
 }

@@ -177,7 +177,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridColumn Column { get; private set; }
         public int ListSourceRowIndex { get; private set; }
         public bool IsGetData { get; private set; }
-        public bool IsSetData { get { return !IsGetData; } }
         public object Value { get; set; }
     }
 

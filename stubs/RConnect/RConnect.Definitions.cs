@@ -81,17 +81,14 @@ namespace RConnect.Definitions
     }
 
     /// <summary>
-    /// Bezeichnet eine Datenbank: logischer Name und Datenbankname (Pfad).
+    /// Bezeichnet eine Datenbank: logischer Name (hier ohne Bedeutung) und Datenbankname (Pfad).
     /// </summary>
     public class DatabaseInformation
     {
         public DatabaseInformation(string logicalName, string dbName)
         {
-            LogicalName = logicalName;
             DbName = dbName;
         }
-
-        public string LogicalName { get; private set; }
 
         public string DbName { get; private set; }
     }
