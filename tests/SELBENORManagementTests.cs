@@ -134,6 +134,7 @@ namespace Dorrinex.Tests
                 Assert.Null(HttpGet(httpPort, "/"));
                 Assert.False(File.Exists(Path.Combine(home, "db", "postmaster.pid")));
                 Assert.Contains("[SELBENOR] [On-Premise SELBENOR] Beendet: PostgreSQL", File.ReadAllText(Path.Combine(root, "host.log")));
+                Assert.Contains("[SELBENOR] [On-Premise SELBENOR] Beendet: Tomcat", File.ReadAllText(Path.Combine(root, "host.log")));
             }
             finally
             {

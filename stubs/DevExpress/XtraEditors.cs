@@ -36,8 +36,44 @@ namespace DevExpress.XtraEditors
 
     public partial class LabelControl : Label
     {
+        private LabelAutoSizeMode autoSizeMode;
+
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public LabelAutoSizeMode AutoSizeMode { get; set; }
+
+        /// <summary>
+        /// Vertical: the height follows the text wrapped at the label's width, at most MaximumSize.Height;
+        /// the text is drawn without Mono's line limit, as Mono's lines are a pixel taller than the designer's.
+        /// </summary>
+        public LabelAutoSizeMode AutoSizeMode
+        {
+            get { return autoSizeMode; }
+            set { autoSizeMode = value; FitHeight(); }
+        }
+
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); FitHeight(); }
+
+        protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); FitHeight(); }
+
+        protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); FitHeight(); }
+
+        private void FitHeight()
+        {
+            if (autoSizeMode == LabelAutoSizeMode.Vertical)
+            {
+                var height = TextRenderer.MeasureText(Text, Font, new Size(Width, 0), TextFormatFlags.WordBreak).Height;
+                Height = MaximumSize.Height > 0 ? Math.Min(height, MaximumSize.Height) : height;
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (autoSizeMode != LabelAutoSizeMode.Vertical)
+            {
+                base.OnPaint(e);
+                return;
+            }
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, ForeColor, TextFormatFlags.WordBreak);
+        }
     }
 
     public class PanelControl : Panel, ISupportInitialize

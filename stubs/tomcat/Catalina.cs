@@ -88,6 +88,9 @@ namespace TomcatStandIn
                     var read = reader.ReadBlock(buffer, 0, buffer.Length);
                     if (new string(buffer, 0, read) == shutdownCommand)
                     {
+                        // The client closes first, so that no closed connection stays on this port.
+                        client.ReceiveTimeout = 5000;
+                        try { while (reader.Read() >= 0) { } } catch (IOException) { }
                         return;
                     }
                 }

@@ -8,7 +8,8 @@
 #include <errno.h>
 #include <stdio.h>
 #include <string.h>
-#include "inifile.h"
+/* The settings file and the .inf files are ini files, read and written by the kernel32 stand-in's code. */
+#include "../kernel32/ini.c"
 
 #define FLAG_ISETUP_CONTEXT 0x08
 #define FLAG_SERVICE_CONTEXT 0x10
@@ -28,6 +29,19 @@ static void settings_path(char *out, size_t size)
         snprintf(out, size, "%.*s/extsetup.ini", (int)(dir_end - info.dli_fname), info.dli_fname);
     else
         snprintf(out, size, "extsetup.ini");
+}
+
+/* Returns 1 when section/key is in the file, else 0 and an empty string. */
+static int ini_get(const char *path, const char *section, const char *key, char *out, int size)
+{
+    Ini ini;
+    size_t len = 0;
+    const char *v;
+    ini_load(path, &ini);
+    v = lookup(&ini, section, key, &len);
+    copy_out(out, size, v ? v : "", v ? len : 0);
+    ini_free(&ini);
+    return v != NULL;
 }
 
 static const char *context(unsigned int flags)
@@ -55,7 +69,7 @@ int NetWriteSetting(int key, const char *setting, unsigned int flags)
     char path[4096];
     if (key < 0 || key >= (int)(sizeof key_names / sizeof *key_names)) return 0;
     settings_path(path, sizeof path);
-    return ini_set(path, context(flags), key_names[key], setting);
+    return WritePrivateProfileString(context(flags), key_names[key], setting, path);
 }
 
 int ISetupIsValidPatch(const char *inf)
@@ -90,5 +104,5 @@ int ISetupGetPatchStatus(const char *inf)
 
 int ISetupSetPatchStatus(const char *inf, int installationEnabled)
 {
-    return ini_set(inf, "Patch", "Status", installationEnabled ? "1" : "0");
+    return WritePrivateProfileString("Patch", "Status", installationEnabled ? "1" : "0", inf);
 }
