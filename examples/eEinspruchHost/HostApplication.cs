@@ -67,7 +67,14 @@ namespace eEinspruchHost
                     OpenLink(link).Show();
                 return;
             }
-            Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
+            try
+            {
+                Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                MessageBox.Show("Der Link " + link + " kann nicht geöffnet werden: " + ex.Message, "Hinweis");
+            }
         }
 
         public void CloseLink(string link)

@@ -404,6 +404,7 @@ namespace RConnect.Xml
                     KanzleiStandortNr = (int)_kanzlei.AktuelleStandortNummer,
                     Einspruchsdatum = DateTime.Today,
                     Einspruchsfuehrer = eEinspruchsBeteiligte.Steuerpflichtiger,
+                    Einspruchstatus = "0",
                 };
             }
             var e = Element(einspruchsNr);
@@ -441,7 +442,7 @@ namespace RConnect.Xml
         }
 
         /// <summary>
-        /// A new appeal gets the next number and the status "angelegt"; a new job is stored with it.
+        /// A new appeal (status "0", not yet stored) gets the next number and the status "angelegt"; a new job is stored with it.
         /// Without sperreBehalten the record lock is released.
         /// </summary>
         public int Store(IeEinspruch einspruch, bool sperreBehalten)
@@ -450,7 +451,7 @@ namespace RConnect.Xml
             if (esp.EinspruchsNr == 0)
             {
                 esp.EinspruchsNr = _library.Db.Elements("Einspruch").Select(e => (int)e.Attribute("EinspruchsNr")).DefaultIfEmpty(0).Max() + 1;
-                if (String.IsNullOrEmpty(esp.Einspruchstatus))
+                if (String.IsNullOrEmpty(esp.Einspruchstatus) || esp.Einspruchstatus == "0")
                     esp.Einspruchstatus = ((int)eEinspruchState.EINSPRUCH_ANGELEGT).ToString();
                 if (sperreBehalten)
                     Sperren(esp);
@@ -613,7 +614,7 @@ namespace RConnect.Definitions
         /// Checks the appeal data of the job for what ELSTER needs: each party with a name and an
         /// address, a file number, the notice date and at least one reason. Each missing part is an
         /// error naming its field as "$/path$"; with vorschau the data is written to
-        /// ElsterVorschau.xml in the temp folder and opened.
+        /// ElsterVorschau.xml in the temp folder and opened where a program shows it.
         /// </summary>
         public int ValidateElsterAuftrag(IAuftrag auftrag, List<Tuple<int, int, string>> meldungen, bool vorschau)
         {
@@ -644,7 +645,14 @@ namespace RConnect.Definitions
             {
                 string datei = Path.Combine(Path.GetTempPath(), "ElsterVorschau.xml");
                 daten.Save(datei);
-                Process.Start(new ProcessStartInfo(datei) { UseShellExecute = true });
+                try
+                {
+                    Process.Start(new ProcessStartInfo(datei) { UseShellExecute = true });
+                }
+                catch (Win32Exception)
+                {
+                    // No program on this machine shows the file; it stays in the temp folder.
+                }
             }
             return fehler.Count > 0 ? -1 : 0;
         }
