@@ -6,17 +6,31 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace Dorrinex.Configuration {
-    /// <summary>Private Profile gehören dem angemeldeten Benutzer, öffentliche (globale) allen.</summary>
+    /// <summary>Konfigurationswerte, die das Framework kennt.</summary>
+    public enum KnownConfigElement {
+        ConfigApplicationPath
+    }
+
+    public static class ConfigValues {
+        /// <summary>ConfigApplicationPath: das Verzeichnis der laufenden Anwendung.</summary>
+        public static string GetConfigValue(KnownConfigElement element) {
+            return AppDomain.CurrentDomain.BaseDirectory;
+        }
+    }
+
+    /// <summary>
+    /// Private Profile gehören dem angemeldeten Benutzer, öffentliche (globale) allen, Firmenprofile
+    /// einem Mandanten (ContextName).
+    /// </summary>
     public enum ProfileType {
         Private,
         Public,
-        None,
         Company
     }
 
     public enum ModuleNumber {
-        None = -1,
-        AnyApplication = 0
+        None,
+        AnyApplication
     }
 
     /// <summary>Beschreibt, wessen Profilordner gemeint ist: Art, Modul und Name.</summary>
@@ -33,18 +47,22 @@ namespace Dorrinex.Configuration {
             Name = name;
         }
 
-        public ProfileContext(ProfileType profileType, ModuleNumber moduleNumber, int number, string name) : this(profileType, moduleNumber, name) {
+        public ProfileContext(ProfileType profileType, ModuleNumber module, int number, string name) : this(profileType, module, name) {
             Number = number;
         }
 
         public ProfileType ProfileType { get; set; }
         public ModuleNumber Module { get; set; }
-        public ModuleNumber ModuleNumber { get { return Module; } set { Module = value; } }
-        public int Number { get; set; }
         public string Name { get; set; }
-
+        public int Number { get; set; }
         /// <summary>Z. B. die Mandantennummer eines Firmenprofils.</summary>
         public string ContextName { get; set; }
+    }
+
+    public class FileSystemProfileProvider {
+        public string GetProfileLocation(ProfileContext context) {
+            return ProfileHelper.GetProfileLocation(context);
+        }
     }
 
     /// <summary>
@@ -64,7 +82,7 @@ namespace Dorrinex.Configuration {
         }
 
         private static string TypeFolder(ProfileType profileType) {
-            return profileType == ProfileType.Public ? "Global" : Path.Combine("Benutzer", Environment.UserName);
+            return profileType == ProfileType.Public ? "Global" : profileType == ProfileType.Company ? "Firma" : Path.Combine("Benutzer", Environment.UserName);
         }
 
         private static string Ensure(params string[] parts) {
@@ -80,7 +98,8 @@ namespace Dorrinex.Configuration {
         }
 
         public static string GetProfileLocation(ProfileContext context) {
-            return Ensure(TypeFolder(context.ProfileType), context.Module == ModuleNumber.None || context.Module == ModuleNumber.AnyApplication ? null : context.Module.ToString(), context.Name);
+            return Ensure(TypeFolder(context.ProfileType), context.ContextName, context.Module == ModuleNumber.None ? null : context.Module.ToString(),
+                context.Number == 0 ? null : context.Number.ToString(), context.Name);
         }
 
         /// <summary>Der private Ordner eines Steuerelements.</summary>
@@ -97,53 +116,5 @@ namespace Dorrinex.Configuration {
         public static string[] GetProfileEntries(Control control, ProfileContext context, Regex pattern) {
             return Directory.GetFiles(GetProfileLocation(control, context)).Where(f => pattern.IsMatch(Path.GetFileName(f))).OrderBy(f => f).ToArray();
         }
-    }
-
-    /// <summary>
-    /// Konfigurationswerte, die das Framework kennt.
-    /// </summary>
-    public enum KnownConfigElement
-    {
-      ConfigApplicationPath,
-      ConfigProfilePath,
-    }
-
-    /// <summary>
-    /// Liefert Konfigurationswerte: das Verzeichnis der laufenden Anwendung, die Profile darunter in
-    /// "Profiles".
-    /// </summary>
-    public static class ConfigValues
-    {
-      public static string GetConfigValue(KnownConfigElement element)
-      {
-        string appPath = AppDomain.CurrentDomain.BaseDirectory;
-        return element == KnownConfigElement.ConfigProfilePath ? Path.Combine(appPath, "Profiles") : appPath;
-      }
-    }
-
-    /// <summary>
-    /// Profile als Verzeichnisse unter dem Profilpfad:
-    /// &lt;Profilpfad&gt;\&lt;Typ&gt;\&lt;Kontext&gt;\&lt;Modul&gt;\&lt;Nummer&gt;\&lt;Name&gt;.
-    /// </summary>
-    public class FileSystemProfileProvider
-    {
-      /// <summary>
-      /// Liefert das Verzeichnis des Profils und legt es an; null, wenn das nicht gelingt.
-      /// </summary>
-      public string GetProfileLocation(ProfileContext context)
-      {
-        try
-        {
-          string path = Path.Combine(ConfigValues.GetConfigValue(KnownConfigElement.ConfigProfilePath), context.ProfileType.ToString(),
-            string.IsNullOrEmpty(context.ContextName) ? "__DORRINEX__" : context.ContextName,
-            ((int)context.ModuleNumber).ToString(), context.Number.ToString(), context.Name ?? "");
-          Directory.CreateDirectory(path);
-          return path;
-        }
-        catch (Exception)
-        {
-          return null;
-        }
-      }
     }
 }

@@ -42,7 +42,7 @@ namespace DevExpress.XtraBars {
     }
 
     /// <summary>Liste von Verweisen auf Einträge, aus der ein Menü gebaut wird.</summary>
-    public class BarLinksHolder {
+    public class BarLinksHolder : Component {
         private readonly List<BarItemLink> _links = new List<BarItemLink>();
 
         public IList<BarItemLink> ItemLinks { get { return _links; } }
@@ -166,9 +166,6 @@ namespace DevExpress.XtraBars {
         public PopupMenu(BarManager manager) { Manager = manager; }
 
         public BarManager Manager { get; private set; }
-
-        /// <summary>Das zuletzt geöffnete Menü.</summary>
-        public ContextMenuStrip Strip { get { return _strip; } }
 
         public void ShowPopup(Point screenPoint) {
             HidePopup();

@@ -37,7 +37,7 @@ namespace DevExpress.XtraEditors
     public partial class LabelControl : Label
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public new LabelAutoSizeMode AutoSizeMode { get; set; }
+        public LabelAutoSizeMode AutoSizeMode { get; set; }
     }
 
     public class PanelControl : Panel, ISupportInitialize
@@ -151,7 +151,7 @@ namespace DevExpress.XtraEditors
         /// <summary>Set when the user changes the text; cleared after a passed validation.</summary>
         public bool IsModified { get; set; }
 
-        /// <summary>Error shown for the editor; cleared when its value changes or it is validated again.</summary>
+        /// <summary>Error shown for the editor; cleared when its value changes.</summary>
         public string ErrorText
         {
             get { return _errorText; }
@@ -233,11 +233,18 @@ namespace DevExpress.XtraEditors
             base.OnLeave(e);
         }
 
+        /// <summary>Validating and Validated reach the handlers only while the editor is modified.</summary>
         protected override void OnValidating(CancelEventArgs e)
         {
             TakeText();
-            ErrorText = "";
-            base.OnValidating(e);
+            if (IsModified) base.OnValidating(e);
+        }
+
+        protected override void OnValidated(EventArgs e)
+        {
+            if (!IsModified) return;
+            base.OnValidated(e);
+            IsModified = false;
         }
 
         /// <summary>
@@ -250,7 +257,6 @@ namespace DevExpress.XtraEditors
             OnValidating(e);
             if (e.Cancel) return false;
             OnValidated(EventArgs.Empty);
-            IsModified = false;
             return string.IsNullOrEmpty(ErrorText);
         }
 

@@ -29,10 +29,10 @@ namespace DevExpress.XtraGrid {
     public class StyleFormatConditionCollection : List<StyleFormatCondition> { }
 
     public class ViewCollection : Collection<BaseView> {
-        public void AddRange(BaseView[] views) { foreach(var view in views) Add(view); }
+        public void AddRange(BaseView[] views) { foreach(var view in views) if(!Contains(view)) Add(view); }
     }
 
-    public partial class GridControl : UserControl, ISupportInitialize {
+    public partial class GridControl : Control, ISupportInitialize {
         private readonly DataGridView _table;
         private readonly Label _groupPanel, _filterPanel;
         private BaseView _mainView;
@@ -55,6 +55,12 @@ namespace DevExpress.XtraGrid {
                 if(_table.IsCurrentCellDirty && _table.CurrentCell is DataGridViewCheckBoxCell) _table.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
             _table.CellValueChanged += table_CellValueChanged;
+            _table.CellBeginEdit += (s, e) => {
+                // Die Filterzeile ist immer editierbar, Datenzeilen nur bei Editable und AllowEdit.
+                var view = _mainView as GridView;
+                var column = _table.Columns[e.ColumnIndex].Tag as GridColumn;
+                e.Cancel = e.RowIndex >= FilterRowOffset && (view == null || !view.OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit);
+            };
             _table.ColumnWidthChanged += (s, e) => {
                 var column = e.Column.Tag as GridColumn;
                 if(!_filling && column != null) column.SetWidth(e.Column.Width);
@@ -75,7 +81,8 @@ namespace DevExpress.XtraGrid {
                     if(!ViewCollection.Contains(value)) ViewCollection.Add(value);
                     value.GridControl = this;
                 }
-                ShowView();
+                if(value is ColumnView) ((ColumnView)value).RefreshData();
+                else ShowView();
             }
         }
 
@@ -143,16 +150,17 @@ namespace DevExpress.XtraGrid {
                     tableColumn.Width = Math.Max(column.Width, 5);
                     tableColumn.Tag = column;
                     tableColumn.ToolTipText = column.ToolTip;
-                    tableColumn.ReadOnly = !view.OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit;
                     tableColumn.Frozen = column.Fixed == FixedStyle.Left;
+                    if(view.OptionsView.ColumnAutoWidth) {
+                        tableColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                        tableColumn.FillWeight = Math.Max(column.Width, 5);
+                    }
                     _table.Columns.Add(tableColumn);
                 }
                 if(view.OptionsView.ShowAutoFilterRow && columns.Count > 0) {
                     var index = _table.Rows.Add();
                     foreach(var column in columns) {
-                        var cell = new DataGridViewTextBoxCell { Value = column.FilterInfo.Value };
-                        _table.Rows[index].Cells[columns.IndexOf(column)] = cell;
-                        cell.ReadOnly = false;
+                        _table.Rows[index].Cells[columns.IndexOf(column)] = new DataGridViewTextBoxCell { Value = column.FilterInfo.Value };
                     }
                     _table.Rows[index].Frozen = true;
                     _table.Rows[index].DefaultCellStyle.BackColor = SystemColors.Info;
@@ -642,7 +650,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
         public bool ShowGroupPanel { get { return _showGroupPanel; } set { _showGroupPanel = value; _view.LayoutChanged(); } }
         public bool ShowAutoFilterRow { get { return _showAutoFilterRow; } set { _showAutoFilterRow = value; _view.LayoutChanged(); } }
         public ShowFilterPanelMode ShowFilterPanelMode { get { return _showFilterPanelMode; } set { _showFilterPanelMode = value; _view.LayoutChanged(); } }
-        public bool ColumnAutoWidth { get { return _columnAutoWidth; } set { _columnAutoWidth = value; } }
+        public bool ColumnAutoWidth { get { return _columnAutoWidth; } set { _columnAutoWidth = value; _view.LayoutChanged(); } }
         public bool ShowIndicator { get { return _showIndicator; } set { _showIndicator = value; } }
         public bool EnableAppearanceEvenRow { get; set; }
         public bool ShowGroupedColumns { get; set; }
