@@ -430,7 +430,7 @@ namespace Dorrinex.Tests
         public void Begruendungen_HoechstensZehn_LoeschenUndZeichengrenzen()
         {
             var werte = new List<object>();
-            Antworte(Enumerable.Repeat(Mit(DialogResult.OK), 1).Concat(new[] { Mit(DialogResult.Yes), Mit(DialogResult.Yes) }).ToArray());
+            Antworte(Mit(DialogResult.OK), Mit(DialogResult.Yes), Mit(DialogResult.OK), Mit(DialogResult.Yes));
             Dialog(Nr1, d =>
             {
                 var c = Feld<object>(d, "eEinspruchBegruendungControl1");
@@ -461,6 +461,7 @@ namespace Dorrinex.Tests
             Assert.Equal(new object[] { 20, 8, 14, 99 }, werte);
             Assert.Equal("Max. 10 Begründungen sind erlaubt.", _meldungen[0]);
             Assert.Contains("gewählten Begründungen", _meldungen[1]);
+            Assert.Equal("Mehr als 99 Zeichen sind nicht zulässig", _meldungen[2]);
             Assert.Equal(8, Einspruch(1).Elements("Begruendung").Count());
         }
 
