@@ -349,11 +349,9 @@ namespace Common.App.Kanzlei.eEinspruch
                         int loopCount = 0;
                         for (; loopCount < 10; ++loopCount)
                         {
-                            // Waits at most 10 retries of 100 ms each, so about one second in all,
-                            // before giving up on a running check; the check reports its result on
-                            // this thread, so its messages are let through.
+                            // Blocks the UI thread for at most 10 retries of 100 ms each, so about
+                            // one second in all, before giving up on a running check.
                             System.Threading.Thread.Sleep(100);
-                            Application.DoEvents();
                             if (_bo.CanClose(false))
                             {
                                 break;
