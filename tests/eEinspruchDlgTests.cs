@@ -492,5 +492,34 @@ namespace Dorrinex.Tests
             Assert.Equal(eEinspruchMerker.EDA, Wert<eEinspruchMerker>(esp, "Einspruchstatusinfo"));
             Assert.Equal("Bescheid_2022.pdf", (string)esp.Element("Verknuepfung").Attribute("Betreff"));
         }
+
+        [Fact]
+        public void Regeln_StatusMandantUndFeldnamen()
+        {
+            var bo = typeof(eEinspruchDlg).GetProperty("Bo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(new eEinspruchDlg());
+            Func<string, object[], object> rufe = (name, argumente) => bo.GetType().GetMethods()
+                .First(m => m.Name == name && m.GetParameters().Select(p => p.ParameterType.Name.TrimEnd('&')).SequenceEqual(argumente.Select(a => a.GetType().Name)))
+                .Invoke(bo, argumente);
+            Assert.Equal("Elsterauftrag angelegt", rufe("MapStatus", new object[] { "2" }));
+            Assert.Equal("", rufe("MapStatus", new object[] { "x" }));
+
+            var mandant = new object[] { 1u, "", MandantenType.Einkunftsart };
+            Assert.Equal(true, rufe("CheckMandant", mandant));
+            Assert.Equal(new object[] { 1u, "Erika Musterfrau", MandantenType.Steuerpflichtiger }, mandant);
+            mandant = new object[] { 9u, "", MandantenType.Einkunftsart };
+            Assert.Equal(false, rufe("CheckMandant", mandant));
+            Assert.Equal("", mandant[1]);
+
+            var feld = new object[] { "ERROR: '$/Verwaltungsakt/Bescheiddatum$' ist nicht korrekt ausgefüllt.", "", null, 0 };
+            var extrahiere = bo.GetType().GetMethod("ExtractFieldname");
+            Assert.Equal("ERROR: Bescheiddatum ist nicht korrekt ausgefüllt.", extrahiere.Invoke(bo, feld));
+            Assert.Equal(3, feld[3]);
+            feld = new object[] { "ERROR: $/Einspruchsfuehrer[2]/Name$ fehlt.", "", null, 0 };
+            Assert.Equal("ERROR: Name fehlt.", extrahiere.Invoke(bo, feld));
+            Assert.Equal(13, feld[3]);
+            feld = new object[] { "Der Zeitraum fehlt.", "Verwaltungsakt_Zeitraum", null, 0 };
+            Assert.Equal("Der Zeitraum fehlt.", extrahiere.Invoke(bo, feld));
+            Assert.Equal(1, feld[3]);
+        }
     }
 }
