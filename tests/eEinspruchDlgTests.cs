@@ -174,11 +174,20 @@ namespace Dorrinex.Tests
         [Fact]
         public void Bearbeiten_AbbrechenBleibtOffen_JaSpeichertDieNotiz()
         {
+            var geladen = new List<object>();
             Antworte(Mit(DialogResult.Cancel));
             int ret = Dialog(Nr1,
-                d => Steuer<DevExpress.XtraEditors.MemoEdit>(d, "eEinspuchNotizControl1", "memoEditNotiz").Text = "Rückruf am Montag",
+                d =>
+                {
+                    geladen.Add(d.Text);
+                    geladen.Add(Steuer<Control>(d, "eEinspruchBeteiligtenControl1", "textMdtName").Text);
+                    geladen.Add(Steuer<Control>(d, "eEinspruchVerwaltungsControl1", "comboBoxVerwAkt").Text);
+                    geladen.Add(Steuer<Control>(d, "eEinspuchNotizControl1", "textStatus").Text);
+                    Steuer<DevExpress.XtraEditors.MemoEdit>(d, "eEinspuchNotizControl1", "memoEditNotiz").Text = "Rückruf am Montag";
+                },
                 d => d.Close(),
                 d => Antworte(Mit(DialogResult.Yes)));
+            Assert.Equal(new object[] { "Fiscora eEinspruch - Einspruchnummer <1>", "Erika Musterfrau", "Einkommensteuer - Festsetzung", "eEinspruch angelegt" }, geladen);
             Assert.Equal(1, ret);
             Assert.Equal(2, _meldungen.Count);
             Assert.Contains("Sollen die Änderungen gespeichert werden?", _meldungen[0]);
@@ -257,12 +266,19 @@ namespace Dorrinex.Tests
         }
 
         [Fact]
-        public void Generieren_LegtDenElsterauftragAn_UndBietetDieAuftragslisteAn()
+        public void Generieren_LegtDenElsterauftragAn_Elsterauftraege_OeffnetDieAuftragsliste()
         {
-            Antworte(Mit(DialogResult.Yes), Mit(DialogResult.OK));
-            Assert.Equal(1, Dialog(Nr1, d => Klick(d, "barButtonItemSend"), d => Assert.True(false, "noch offen")));
+            bool elsterauftraege = false;
+            Antworte(Mit(DialogResult.No));
+            Assert.Equal(1, Dialog(Nr1, d => Klick(d, "barButtonItemSend"), d =>
+            {
+                elsterauftraege = Steuer<BarButtonItem>(d, "eEinspruchBaseControl1", "barButtonElsterView").Enabled;
+                Klick(d, "barButtonElsterView");
+            }, d => Assert.True(false, "noch offen")));
+            Assert.True(elsterauftraege);
             Assert.Contains("Wollen Sie in die Elster-Auftragsliste wechseln?", _meldungen[0]);
             Assert.Contains("dorrinex-net://Dorrinex/App/Global/Elster/ElsterViewer?mandant=1", _meldungen[1]);
+            Assert.Equal(2, _meldungen.Count);
             var esp = Einspruch(1);
             Assert.Equal("2", (string)esp.Attribute("Einspruchstatus"));
             var auftrag = XDocument.Load(_daten).Descendants("ElsterAuftrag").Single();
@@ -284,9 +300,16 @@ namespace Dorrinex.Tests
         {
             string vorschau = Path.Combine(Path.GetTempPath(), "ElsterVorschau.xml");
             File.Delete(vorschau);
+            string status = null;
             Dialog(Nr1, d => Klick(d, "barButtonItemVerify"),
-                d => Feld<Button>(Application.OpenForms.OfType<ERICReport>().Single(), "btnVorschau").PerformClick(),
+                d =>
+                {
+                    var report = Application.OpenForms.OfType<ERICReport>().Single();
+                    status = Feld<Control>(report, "lblGeneralStatus").Text;
+                    Feld<Button>(report, "btnVorschau").PerformClick();
+                },
                 d => Application.OpenForms.OfType<ERICReport>().Single().Close());
+            Assert.Equal("Die Elsterprüfung war erfolgreich", status);
             Assert.Contains("Musterfrau", File.ReadAllText(vorschau));
         }
 
@@ -468,6 +491,9 @@ namespace Dorrinex.Tests
         [Fact]
         public void Notiz_DokumenteHinzufuegenOeffnenLoeschen_Status()
         {
+            var daten = XDocument.Load(_daten);
+            daten.Root.Element("Datenbank").Add(new XElement("Dokument", new XAttribute("Mandant", 1), new XAttribute("Quelle", 2), new XAttribute("Titel", "Einspruchsschreiben"), new XAttribute("Art", "DocuWare"), new XAttribute("Link", "DW-4711")));
+            daten.Save(_daten);
             int zeilen = -1;
             Antworte(Waehle(0), Mit(DialogResult.OK), Mit(DialogResult.Yes), Waehle(0), Mit(DialogResult.Yes));
             Dialog(Nr1, d =>
@@ -483,14 +509,14 @@ namespace Dorrinex.Tests
             }, d =>
             {
                 zeilen = Steuer<DevExpress.XtraGrid.Views.Grid.GridView>(d, "eEinspuchNotizControl1", "gridViewVerweise").RowCount;
-                Steuer<ToolStripMenuItem>(d, "eEinspuchNotizControl1", "dokumentAusDemOfficemanagerHinzufügenToolStripMenuItem").PerformClick();
+                Steuer<ToolStripMenuItem>(d, "eEinspuchNotizControl1", "dokumentAusDocuWareHinzufügenToolStripMenuItem").PerformClick();
                 Steuer<DevExpress.XtraEditors.ComboBoxEdit>(d, "eEinspuchNotizControl1", "comboBoxStatus").SelectedIndex = 1;
             });
             Assert.Equal(0, zeilen);
             Assert.Contains("Der Link Bescheid_2022.pdf kann nicht geöffnet werden", _meldungen[0]);
             var esp = Einspruch(1);
             Assert.Equal(eEinspruchMerker.EDA, Wert<eEinspruchMerker>(esp, "Einspruchstatusinfo"));
-            Assert.Equal("Bescheid_2022.pdf", (string)esp.Element("Verknuepfung").Attribute("Betreff"));
+            Assert.Equal("DW-4711", (string)esp.Element("Verknuepfung").Attribute("Betreff"));
         }
 
         [Fact]
