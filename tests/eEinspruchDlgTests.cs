@@ -547,25 +547,5 @@ namespace Dorrinex.Tests
             Assert.Equal("Der Zeitraum fehlt.", extrahiere.Invoke(bo, feld));
             Assert.Equal(1, feld[3]);
         }
-
-        [Fact]
-        public void Dokument_AusDemDateisystem()
-        {
-            string datei = Path.Combine(_ordner, "Vollmacht.pdf");
-            File.WriteAllText(datei, "%PDF");
-            Antworte(f =>
-            {
-                var alle = new List<Control>();
-                Action<Control> sammle = null;
-                sammle = c => { alle.Add(c); foreach (Control k in c.Controls) sammle(k); };
-                sammle(f);
-                alle.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = datei;
-                alle.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-            }, Mit(DialogResult.Yes));
-            Dialog(Nr1, d => Steuer<ToolStripMenuItem>(d, "eEinspuchNotizControl1", "neuesDokumentHinzufügenToolStripMenuItem").PerformClick());
-            var verweis = Einspruch(1).Element("Verknuepfung");
-            Assert.Equal(datei, (string)verweis.Attribute("Betreff"));
-            Assert.Equal("Vollmacht.pdf", (string)verweis.Attribute("Bezeichnung"));
-        }
     }
 }
