@@ -268,31 +268,23 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         public ServiceState GetServiceStatus()
         {
             ServiceStatus = ServiceState.None;
-            var manager = WinApiIniFunctions.OpenSCManager(null, null, SC_MANAGER_ALL_ACCESS);
-            if (manager == IntPtr.Zero)
-            {
-                return ServiceStatus;
-            }
-
-            var service = WinApiIniFunctions.OpenService(manager, ServiceName, SERVICE_ALL_ACCESS);
-            if (service == IntPtr.Zero)
-            {
-                if (Marshal.GetLastWin32Error() == ERROR_SERVICE_DOES_NOT_EXIST)
-                {
-                    ServiceStatus = ServiceState.NotInstalled;
-                }
-            }
-            else
+            OnService(null, "", (manager, service) =>
             {
                 var status = new SERVICE_STATUS();
-                if (QueryServiceStatus(service, ref status))
+                if (service == IntPtr.Zero)
+                {
+                    if (Marshal.GetLastWin32Error() == ERROR_SERVICE_DOES_NOT_EXIST)
+                    {
+                        ServiceStatus = ServiceState.NotInstalled;
+                    }
+                }
+                else if (QueryServiceStatus(service, ref status))
                 {
                     ServiceStatus = status.dwCurrentState == SERVICE_STOPPED || status.dwCurrentState == SERVICE_STOP_PENDING
                                         ? ServiceState.Stopped : ServiceState.Running;
                 }
-                WinApiIniFunctions.CloseServiceHandle(service);
-            }
-            WinApiIniFunctions.CloseServiceHandle(manager);
+                return true;
+            });
             return ServiceStatus;
         }
 
