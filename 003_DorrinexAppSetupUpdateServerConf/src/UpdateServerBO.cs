@@ -142,7 +142,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
             SmtpHost = ReadString("SMTPHost");
             SmtpPort = ReadString("SMTPPort");
             SmtpUser = ReadString("SMTPUser");
-            SmtpPassword = Decrypt(ReadString("SMTPPassword").Replace(@"\=", "="), "<decryption-password>");
+            SmtpPassword = Decrypt(ReadString("SMTPPassword").Replace(@"\=", "="));
             SmtpSpa = ReadInt("SMTPSpa", 0) != 0;
             SmtpSsl = ReadInt("SMTPSsl", 0) != 0;
             SmtpSender = ReadString("SMTPSender");
@@ -180,7 +180,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         /// </summary>
         public bool SaveMailSettings()
         {
-            var password = string.IsNullOrEmpty(SmtpPassword) ? "" : Encrypt(SmtpPassword, "<decryption-password>").Replace("=", @"\=");
+            var password = string.IsNullOrEmpty(SmtpPassword) ? "" : Encrypt(SmtpPassword).Replace("=", @"\=");
             return Write("SMTPHost", SmtpHost) & Write("SMTPPort", SmtpPort) & Write("SMTPUser", SmtpUser) & Write("SMTPPassword", password) &
                    Write("SMTPSpa", SmtpSpa ? 1 : 0) & Write("SMTPSsl", SmtpSsl ? 1 : 0) & Write("SMTPSender", SmtpSender) &
                    Write("SMTPRecipient", SmtpRecipients);
@@ -534,20 +534,12 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         /// <summary>
         /// Counterpart of the notification program's decryption of SMTPPassword.
         /// </summary>
-        private static string Encrypt(string plainText, string password, string salt = "<salt>", string hashAlgorithm = "SHA1",
-                                      int passwordIterations = 2, string initialVector = "<init-vector-16>", int keySize = 256)
+        private static string Encrypt(string plainText)
         {
-            var key = new PasswordDeriveBytes(password, Encoding.ASCII.GetBytes(salt), hashAlgorithm, passwordIterations).GetBytes(keySize / 8);
-            using (var symmetricKey = new RijndaelManaged { Mode = CipherMode.CBC })
-            using (var encryptor = symmetricKey.CreateEncryptor(key, Encoding.ASCII.GetBytes(initialVector)))
-            {
-                var plain = Encoding.UTF8.GetBytes(plainText);
-                return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
-            }
+            return Convert.ToBase64String(Rijndael(Encoding.UTF8.GetBytes(plainText), true));
         }
 
-        private static string Decrypt(string cipherText, string password, string salt = "<salt>", string hashAlgorithm = "SHA1",
-                                      int passwordIterations = 2, string initialVector = "<init-vector-16>", int keySize = 256)
+        private static string Decrypt(string cipherText)
         {
             if (string.IsNullOrEmpty(cipherText))
             {
@@ -556,17 +548,25 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
 
             try
             {
-                var key = new PasswordDeriveBytes(password, Encoding.ASCII.GetBytes(salt), hashAlgorithm, passwordIterations).GetBytes(keySize / 8);
-                using (var symmetricKey = new RijndaelManaged { Mode = CipherMode.CBC })
-                using (var decryptor = symmetricKey.CreateDecryptor(key, Encoding.ASCII.GetBytes(initialVector)))
-                {
-                    var cipher = Convert.FromBase64String(cipherText);
-                    return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(cipher, 0, cipher.Length));
-                }
+                return Encoding.UTF8.GetString(Rijndael(Convert.FromBase64String(cipherText), false));
             }
             catch
             {
                 return "";
+            }
+        }
+
+        /// <summary>
+        /// AES-CBC with the key, salt and vector of the notification program.
+        /// </summary>
+        private static byte[] Rijndael(byte[] input, bool encrypt)
+        {
+            var key = new PasswordDeriveBytes("<decryption-password>", Encoding.ASCII.GetBytes("<salt>"), "SHA1", 2).GetBytes(256 / 8);
+            var initialVector = Encoding.ASCII.GetBytes("<init-vector-16>");
+            using (var symmetricKey = new RijndaelManaged { Mode = CipherMode.CBC })
+            using (var transform = encrypt ? symmetricKey.CreateEncryptor(key, initialVector) : symmetricKey.CreateDecryptor(key, initialVector))
+            {
+                return transform.TransformFinalBlock(input, 0, input.Length);
             }
         }
     }
