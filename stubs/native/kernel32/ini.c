@@ -140,6 +140,16 @@ static int find_key(Ini *ini, int sec, const char *key)
     return -1;
 }
 
+/* Appends the header of a new section (after a blank line); returns its line */
+static int append_section(Ini *ini, const char *section)
+{
+    char *text = malloc(strlen(section) + 3);
+    if (ini->count > 0 && ini->line[ini->count - 1][0]) ini_insert(ini, ini->count, strdup(""));
+    sprintf(text, "[%s]", section);
+    ini_insert(ini, ini->count, text);
+    return ini->count - 1;
+}
+
 /* Copies s[0..len) to buf, cut to size - 1; returns the copied length */
 static unsigned copy_out(char *buf, unsigned size, const char *s, size_t len)
 {
@@ -244,13 +254,7 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
         else if ((k = find_key(&ini, sec, key)) >= 0) ini_remove(&ini, k, k + 1);
         else { ini_free(&ini); return 1; }
     } else {
-        if (sec < 0) {
-            if (ini.count > 0 && ini.line[ini.count - 1][0]) ini_insert(&ini, ini.count, strdup(""));
-            text = malloc(strlen(section) + 3);
-            sprintf(text, "[%s]", section);
-            ini_insert(&ini, ini.count, text);
-            sec = ini.count - 1;
-        }
+        if (sec < 0) sec = append_section(&ini, section);
         if ((k = find_key(&ini, sec, key)) >= 0) {
             key = key_name(ini.line[k], &len);
             key = span_trim(key, &len);
@@ -279,14 +283,8 @@ int WritePrivateProfileSection(const char *section, const char *list, const char
     if (!list) return WritePrivateProfileString(section, NULL, NULL, file);
     ini_load(file, &ini);
     sec = find_section(&ini, section);
-    if (sec < 0) {
-        if (ini.count > 0 && ini.line[ini.count - 1][0]) ini_insert(&ini, ini.count, strdup(""));
-        ini_insert(&ini, ini.count, malloc(strlen(section) + 3));
-        sprintf(ini.line[ini.count - 1], "[%s]", section);
-        sec = ini.count - 1;
-    } else {
-        ini_remove(&ini, sec + 1, section_end(&ini, sec));
-    }
+    if (sec < 0) sec = append_section(&ini, section);
+    else ini_remove(&ini, sec + 1, section_end(&ini, sec));
     for (at = sec + 1; *list; list += strlen(list) + 1) ini_insert(&ini, at++, strdup(list));
     ok = ini_save(file, &ini);
     ini_free(&ini);
