@@ -4,11 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Dorrinex.App.Setup.NotificationSMTPClient;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 
 namespace Dorrinex.Tests
 {
@@ -125,7 +125,7 @@ namespace Dorrinex.Tests
         private static string Hash(string bodyPath)
         {
             object smtp = Activator.CreateInstance(typeof(SMTPNotification), true);
-            return typeof(SMTPNotification).GetMethod("GetHash", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(smtp, new object[] { bodyPath }).ToString();
+            return Rufe(smtp, "GetHash", bodyPath).ToString();
         }
 
         /// <summary>Starts FenleBex.exe as the start command does (own process: SMTPNotification is a singleton).</summary>

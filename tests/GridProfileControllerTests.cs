@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid;
@@ -13,6 +12,7 @@ using Dorrinex.Configuration;
 using Dorrinex.Framework.Base;
 using Dorrinex.Windows.DX;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 
 namespace Dorrinex.Tests
 {
@@ -74,9 +74,8 @@ namespace Dorrinex.Tests
                 var table = Grid.Controls.OfType<DataGridView>().Single();
                 var column = table.Columns.Cast<DataGridViewColumn>().First(c => ((GridColumn)c.Tag).Name == spalte);
                 var rect = table.GetColumnDisplayRectangle(column.Index, false);
-                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(table, new object[] { new MouseEventArgs(MouseButtons.Right, 1, rect.X + 5, rect.Y + 5, 0) });
-                return (PopupMenu)typeof(GridProfileController).GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Controller);
+                Rufe(table, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, rect.X + 5, rect.Y + 5, 0));
+                return Feld<PopupMenu>(Controller, "_menu");
             }
 
             public void Dispose()
@@ -163,7 +162,7 @@ namespace Dorrinex.Tests
                 // "Speichern als": Name eingeben und Enter drücken
                 var editor = ((BarEditItem)Eintrag(menu, "&Ansichten", "Speichern als")).Edit.CreateEditor();
                 editor.Text = "Umsatz vorn";
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new KeyEventArgs(Keys.Return) });
+                Rufe(editor, "OnKeyDown", new KeyEventArgs(Keys.Return));
                 Assert.Equal("Umsatz vorn", m.Controller.GetCurrentView(m.View));
 
                 Eintrag(m.Menue("colName").ItemLinks, "Filter löschen").PerformClick();

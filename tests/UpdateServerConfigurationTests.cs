@@ -13,6 +13,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using Dorrinex.App.Setup.UpdateServerConfiguration;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 using Timer = System.Windows.Forms.Timer;
 
 namespace Dorrinex.Tests
@@ -34,28 +35,18 @@ namespace Dorrinex.Tests
         {
             File.WriteAllText(IniPath, "[Update Server]\r\n" + keys);
             var form = new UpdateServerConfigurationForm("");
-            Call(form, "LoadIniFile", dir);
+            Rufe(form, "LoadIniFile", dir);
             return form;
-        }
-
-        private static T Get<T>(object owner, string field)
-        {
-            return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static object Call(object owner, string method, params object[] args)
-        {
-            return owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
         }
 
         private static void Click(object form, string handler)
         {
-            Call(form, handler, null, EventArgs.Empty);
+            Rufe(form, handler, null, EventArgs.Empty);
         }
 
         private static void Select(object form, string page)
         {
-            Get<XtraTabControl>(form, "xtraTabControlOptions").SelectedTabPage = Get<XtraTabPage>(form, page);
+            Feld<XtraTabControl>(form, "xtraTabControlOptions").SelectedTabPage = Feld<XtraTabPage>(form, page);
         }
 
         /// <summary>Runs the action and answers every message box it shows; gives their texts.</summary>
@@ -87,20 +78,20 @@ namespace Dorrinex.Tests
             using (var form = Open("SMTPHost=alt.example\r\nSMTPPort=25\r\n"))
             {
                 Select(form, "xtraTabPageMail");
-                Assert.Equal("alt.example", Get<TextEdit>(form, "textEditMailserver").Text);
-                Get<TextEdit>(form, "textEditMailserver").Text = " smtp.kanzlei.example ";
-                Get<TextEdit>(form, "textEditMailSender").Text = "server@kanzlei.example";
-                Get<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example;it@kanzlei.example";
-                Get<TextEdit>(form, "textEditMailPassword").Text = "geheim";
-                Get<CheckEdit>(form, "checkEditMailSsl").Checked = true;
-                Assert.True(Get<bool>(form, "_isUnsavedMail"));
+                Assert.Equal("alt.example", Feld<TextEdit>(form, "textEditMailserver").Text);
+                Feld<TextEdit>(form, "textEditMailserver").Text = " smtp.kanzlei.example ";
+                Feld<TextEdit>(form, "textEditMailSender").Text = "server@kanzlei.example";
+                Feld<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example;it@kanzlei.example";
+                Feld<TextEdit>(form, "textEditMailPassword").Text = "geheim";
+                Feld<CheckEdit>(form, "checkEditMailSsl").Checked = true;
+                Assert.True(Feld<bool>(form, "_isUnsavedMail"));
 
                 Click(form, "simpleButtonSave_Click");
-                Assert.False(Get<bool>(form, "_isUnsavedMail"));
+                Assert.False(Feld<bool>(form, "_isUnsavedMail"));
 
-                Get<TextEdit>(form, "textEditMailserver").Text = "verworfen.example";
+                Feld<TextEdit>(form, "textEditMailserver").Text = "verworfen.example";
                 Click(form, "simpleButtonReset_Click");
-                Assert.Equal("smtp.kanzlei.example", Get<TextEdit>(form, "textEditMailserver").Text);
+                Assert.Equal("smtp.kanzlei.example", Feld<TextEdit>(form, "textEditMailserver").Text);
             }
 
             var ini = File.ReadAllText(IniPath);
@@ -150,36 +141,36 @@ namespace Dorrinex.Tests
         {
             using (var form = Open("SMTPHost=smtp.kanzlei.example\r\nSMTPRecipient=chef@kanzlei.example\r\n"))
             {
-                var tabs = Get<XtraTabControl>(form, "xtraTabControlOptions");
+                var tabs = Feld<XtraTabControl>(form, "xtraTabControlOptions");
                 Select(form, "xtraTabPageMail");
-                var sender = Get<TextEdit>(form, "textEditMailSender");
+                var sender = Feld<TextEdit>(form, "textEditMailSender");
                 sender.Text = "kein Absender";
-                Assert.False((bool)Call(form, "ValidateMailSettings"));
+                Assert.False((bool)Rufe(form, "ValidateMailSettings"));
                 Assert.Equal("Keine gültige E-Mail-Adresse", sender.ErrorText);
                 Select(form, "xtraTabPageInstallation");
-                Assert.Same(Get<XtraTabPage>(form, "xtraTabPageMail"), tabs.SelectedTabPage);
+                Assert.Same(Feld<XtraTabPage>(form, "xtraTabPageMail"), tabs.SelectedTabPage);
 
                 sender.Text = "";
-                Assert.False((bool)Call(form, "ValidateMailSettings"));
+                Assert.False((bool)Rufe(form, "ValidateMailSettings"));
                 Assert.Equal("Bitte Absender eingeben.", sender.ErrorText);
-                Get<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example;falsch";
+                Feld<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example;falsch";
                 sender.Text = "server@kanzlei.example";
-                Assert.False((bool)Call(form, "ValidateMailSettings"));
-                Assert.Equal("Keine gültige/n E-Mail-Adresse/n: falsch", Get<MemoEdit>(form, "memoEditMailRecipients").ErrorText);
-                Get<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example";
+                Assert.False((bool)Rufe(form, "ValidateMailSettings"));
+                Assert.Equal("Keine gültige/n E-Mail-Adresse/n: falsch", Feld<MemoEdit>(form, "memoEditMailRecipients").ErrorText);
+                Feld<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example";
                 Select(form, "xtraTabPageInstallation");
-                Assert.Same(Get<XtraTabPage>(form, "xtraTabPageInstallation"), tabs.SelectedTabPage);
+                Assert.Same(Feld<XtraTabPage>(form, "xtraTabPageInstallation"), tabs.SelectedTabPage);
 
                 // 20:00 to 03:00 is 7 hours, 22:00 to 03:00 passes
-                var start = Get<TimeEdit>(form, "timeEditInstallationStart");
-                var end = Get<TimeEdit>(form, "timeEditInstallationEnd");
+                var start = Feld<TimeEdit>(form, "timeEditInstallationStart");
+                var end = Feld<TimeEdit>(form, "timeEditInstallationEnd");
                 start.Time = DateTime.Today.AddHours(20);
                 end.Time = DateTime.Today.AddHours(3);
-                Assert.False((bool)Call(form, "ValidateInstallationSettings"));
-                Assert.StartsWith("Der Installationszeitraum kann maximal 6 Stunden betragen.", Get<TimeEdit>(form, "timeEditInstaIndividualEnd").ErrorText);
+                Assert.False((bool)Rufe(form, "ValidateInstallationSettings"));
+                Assert.StartsWith("Der Installationszeitraum kann maximal 6 Stunden betragen.", Feld<TimeEdit>(form, "timeEditInstaIndividualEnd").ErrorText);
                 start.Time = DateTime.Today.AddHours(22);
-                Assert.True((bool)Call(form, "ValidateInstallationSettings"));
-                Assert.Equal(22, Get<TimeEdit>(form, "timeEditInstaIndividualStart").Time.Hour);
+                Assert.True((bool)Rufe(form, "ValidateInstallationSettings"));
+                Assert.Equal(22, Feld<TimeEdit>(form, "timeEditInstaIndividualStart").Time.Hour);
             }
         }
 
@@ -188,12 +179,12 @@ namespace Dorrinex.Tests
         {
             using (var form = Open(""))
             {
-                var bo = Get<UpdateServerBO>(form, "_bo");
+                var bo = Feld<UpdateServerBO>(form, "_bo");
                 if (bo.GetServiceStatus() != UpdateServerBO.ServiceState.NotInstalled) bo.UninstallService(null, "");
-                var install = Get<SimpleButton>(form, "simpleButtonInstall");
-                Call(form, "RefreshServiceStatus");
+                var install = Feld<SimpleButton>(form, "simpleButtonInstall");
+                Rufe(form, "RefreshServiceStatus");
                 Assert.Equal("Installieren", install.Text);
-                Assert.Equal(7, Get<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
+                Assert.Equal(7, Feld<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
 
                 Click(form, "simpleButtonInstall_Click");
                 Assert.Equal("Starten", install.Text);
@@ -202,8 +193,8 @@ namespace Dorrinex.Tests
                 Assert.Equal("", bo.GetWrongStartPathWarning(out installPath));
                 Click(form, "simpleButtonInstall_Click");
                 Assert.Equal("Anhalten", install.Text);
-                Assert.Equal("DORRINEX Update Server Dienst installiert und gestartet", Get<LabelControl>(form, "labelServiceStatus").Text);
-                Assert.Equal(6, Get<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
+                Assert.Equal("DORRINEX Update Server Dienst installiert und gestartet", Feld<LabelControl>(form, "labelServiceStatus").Text);
+                Assert.Equal(6, Feld<XtraTabPage>(form, "xtraTabPageService").ImageIndex);
                 Click(form, "simpleButtonInstall_Click");
                 Assert.Equal("Starten", install.Text);
                 Click(form, "simpleButtonDeinstall_Click");
@@ -222,15 +213,15 @@ namespace Dorrinex.Tests
         {
             using (var form = Open(""))
             {
-                var path = Get<ButtonEdit>(form, "buttonEditDownloadPath");
+                var path = Feld<ButtonEdit>(form, "buttonEditDownloadPath");
                 path.Text = Path.Combine(dir, "download") + " ";
                 path.IsModified = true;
-                Assert.True((bool)Call(form, "ValidateGeneralSettings"));
+                Assert.True((bool)Rufe(form, "ValidateGeneralSettings"));
                 Assert.Equal(Path.Combine(dir, "download"), path.Text);
                 Assert.True(Directory.Exists(path.Text));
 
                 File.WriteAllText(Path.Combine(path.Text, "isetup.exe"), "");
-                var shown = Answer(DialogResult.OK, () => Assert.False((bool)Call(form, "ValidateGeneralSettings")));
+                var shown = Answer(DialogResult.OK, () => Assert.False((bool)Rufe(form, "ValidateGeneralSettings")));
                 Assert.Contains("beinhaltet DORRINEX-Anwendungen", shown);
                 Assert.Contains("beinhaltet DORRINEX-Anwendungen", path.ErrorText);
             }
@@ -246,8 +237,8 @@ namespace Dorrinex.Tests
             {
                 Assert.Equal(new[] { "Basis", "Lohn" }, form.Updates.Select(u => u.Name).OrderBy(n => n));
                 var lohn = form.Updates.First(u => u.Name == "Lohn");
-                var view = Get<GridView>(form, "gridViewUpdates");
-                var shown = Answer(DialogResult.OK, () => view.SetRowCellValue(form.Updates.IndexOf(lohn), Get<GridColumn>(form, "colIsActivated"), true));
+                var view = Feld<GridView>(form, "gridViewUpdates");
+                var shown = Answer(DialogResult.OK, () => view.SetRowCellValue(form.Updates.IndexOf(lohn), Feld<GridColumn>(form, "colIsActivated"), true));
                 Assert.Contains("Basis", shown);
                 Assert.True(form.Updates.All(u => u.Selected));
                 Click(form, "simpleButtonOk_Click");
@@ -274,10 +265,10 @@ namespace Dorrinex.Tests
             {
                 using (var dialog = new UpdateServerProxyForm(bo))
                 {
-                    Get<CheckEdit>(dialog, "checkEditUpdateServerProxy").Checked = true;
-                    Get<CheckEdit>(dialog, "checkEditProxyCustom").Checked = true;
-                    Get<TextEdit>(dialog, "textEditProxyIp").Text = host;
-                    Get<TextEdit>(dialog, "textEditProxyPort").Text = port;
+                    Feld<CheckEdit>(dialog, "checkEditUpdateServerProxy").Checked = true;
+                    Feld<CheckEdit>(dialog, "checkEditProxyCustom").Checked = true;
+                    Feld<TextEdit>(dialog, "textEditProxyIp").Text = host;
+                    Feld<TextEdit>(dialog, "textEditProxyPort").Text = port;
                     Click(dialog, button);
                 }
             };
@@ -356,7 +347,7 @@ namespace Dorrinex.Tests
             File.WriteAllText(Path.Combine(internet, "ISetup.ini"), "[Update Server]\r\n");
             using (var form = new UpdateServerConfigurationForm("proxy"))
             {
-                Call(form, "LoadIniFile", internet);
+                Rufe(form, "LoadIniFile", internet);
                 var shown = Answer(DialogResult.OK, () => Click(form, "simpleButtonHelp_Click"));
                 Assert.Contains("Hilfe konnte unter " + Path.Combine(dir, @"Hilfe\Allgemein\Internet-Assistent.pdf") + " nicht gefunden werden.", shown);
             }

@@ -12,6 +12,7 @@ using DevExpress.XtraBars;
 using eEinspruchHost;
 using RConnect.Definitions.Enums;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 
 namespace Dorrinex.Tests
 {
@@ -39,11 +40,6 @@ namespace Dorrinex.Tests
         public void Dispose()
         {
             Directory.Delete(_ordner, true);
-        }
-
-        private static T Feld<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         private XElement Einspruch(int nr)
@@ -140,11 +136,6 @@ namespace Dorrinex.Tests
         private static T Steuer<T>(eEinspruchDlg dlg, string control, string feld)
         {
             return Feld<T>(Feld<object>(dlg, control), feld);
-        }
-
-        private static void Rufe(object o, string methode, params object[] argumente)
-        {
-            o.GetType().GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, argumente);
         }
 
         private static void Klick(eEinspruchDlg dlg, string item)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Common.App.Kanzlei.eEinspruch;
@@ -9,6 +8,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
 using eEinspruchHost;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 
 namespace Dorrinex.Tests
 {
@@ -47,11 +47,6 @@ namespace Dorrinex.Tests
                 Directory.Delete(Dorrinex.Configuration.ProfileHelper.Root, true);
             }
             Dorrinex.Configuration.ProfileHelper.Root = _rootVorher;
-        }
-
-        private static T Feld<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         private GridView View { get { return Feld<GridView>(_control, "gridViewEinsprueche"); } }
@@ -116,13 +111,12 @@ namespace Dorrinex.Tests
             dlg.ActiveControl = dlg.Controls.Find("memoEditNotiz", true)[0];
             Application.DoEvents();
             object bo = Feld<object>(dlg, "_bo");
-            var canClose = bo.GetType().GetMethod("CanClose", BindingFlags.NonPublic | BindingFlags.Instance);
-            for (int i = 0; i < 500 && !(bool)canClose.Invoke(bo, new object[] { false }); i++)
+            for (int i = 0; i < 500 && !(bool)Rufe(bo, "CanClose", false); i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
-            Assert.True((bool)canClose.Invoke(bo, new object[] { false }));
+            Assert.True((bool)Rufe(bo, "CanClose", false));
         }
 
         /// <summary>Stores the dialog's appeal with "Speichern und Schließen".</summary>
@@ -259,7 +253,7 @@ namespace Dorrinex.Tests
             {
                 var mandant = dlg.Controls.Find("textMdtNr", true)[0];
                 mandant.Text = "2";
-                typeof(Control).GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mandant, new object[] { new System.ComponentModel.CancelEventArgs() });
+                Rufe(mandant, "OnValidating", new System.ComponentModel.CancelEventArgs());
                 SpeichernUndSchliessen(dlg);
             });
             Klick("barButtonItemNew");
@@ -283,7 +277,7 @@ namespace Dorrinex.Tests
             var zelle = tabelle.GetCellDisplayRectangle(0, tabelle.Rows.Count - 2, false);
             Cursor.Position = tabelle.PointToScreen(new System.Drawing.Point(zelle.X + 5, zelle.Y + 5));
             Antworte(f => f is eEinspruchDlg, schliessen);
-            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tabelle, new object[] { EventArgs.Empty });
+            Rufe(tabelle, "OnDoubleClick", EventArgs.Empty);
             Assert.Equal(new[] { 1, 2 }, geoeffnet);
         }
 
@@ -306,10 +300,9 @@ namespace Dorrinex.Tests
             Oeffne("");
             var tabelle = Feld<DataGridView>(Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview"), "_table");
             var kopf = tabelle.GetColumnDisplayRectangle(0, false);
-            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(tabelle, new object[] { new MouseEventArgs(MouseButtons.Right, 1, kopf.X + 5, kopf.Y + 5, 0) });
+            Rufe(tabelle, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, kopf.X + 5, kopf.Y + 5, 0));
             var controller = Feld<Dorrinex.Windows.DX.GridProfileController>(_control, "gridProfileController1");
-            var menue = (PopupMenu)typeof(Dorrinex.Windows.DX.GridProfileController).GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller);
+            var menue = Feld<PopupMenu>(controller, "_menu");
             Assert.NotEmpty(menue.ItemLinks);
             menue.HidePopup();
 
