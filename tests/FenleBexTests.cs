@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -136,11 +135,7 @@ namespace Dorrinex.Tests
             {
                 arguments.Append(" \"" + arg.Replace("\"", "\\\"") + "\"");
             }
-            using (Process process = Process.Start(new ProcessStartInfo("mono", arguments.ToString()) { UseShellExecute = false }))
-            {
-                process.WaitForExit();
-                return process.ExitCode;
-            }
+            return RunProcess("mono", arguments.ToString());
         }
 
         /// <summary>A plain SMTP server on 127.0.0.1 that takes one mail and hands back the whole dialogue.</summary>

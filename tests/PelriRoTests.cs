@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -11,6 +10,7 @@ using Ionic.Zip;
 using RConnect.Definitions;
 using RConnect.Definitions.Enums;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 using PelriRoAction = Common.App.PelriRo.NorraTor.SchedulerAction;
 
 namespace Dorrinex.Tests
@@ -99,14 +99,7 @@ namespace Dorrinex.Tests
             var properties = new[] { "all", "selbenorTargetFinanzReport", "Mandant=1", "von=01.01.2024", "bis=31.03.2024", "bwa", "kostenstellenstamm", "AktBuPeriode=3", "AuswertungsKreisNr=1", "TileImmediately=1" };
             File.WriteAllText(PathOf("config.xml"), "<SchedulerConfiguration Tenant=\"0024999\" xmlns=\"http://tempuri.org/SchedulerActionDescription.xsd\"><Database><dbName>c:\\db\\pelriro</dbName><logicalName>StandardDB</logicalName><Tasks><Task><Name>PelriRo -NorraTor</Name><Properties>" +
                 string.Concat(properties.Select(p => "<Property><Name>ExportBeschreibung</Name><Value>" + p + "</Value></Property>")) + "</Properties></Task></Tasks></Database></SchedulerConfiguration>");
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(BinDir, "SELBENOR.Deployment.RConnectExport.exe") + "\" \"/configFile:" + PathOf("config.xml") + "\" \"/logfilePath:" + PathOf("log") + "\"") { UseShellExecute = false };
-            psi.EnvironmentVariables["TMPDIR"] = _dir;
-            psi.EnvironmentVariables["XDG_DATA_HOME"] = _dir;
-            using (var process = Process.Start(psi))
-            {
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-            }
+            Assert.Equal(0, RunProcess("mono", "\"" + Path.Combine(BinDir, "SELBENOR.Deployment.RConnectExport.exe") + "\" \"/configFile:" + PathOf("config.xml") + "\" \"/logfilePath:" + PathOf("log") + "\"", "TMPDIR", _dir, "XDG_DATA_HOME", _dir));
 
             var nachricht = Nachrichten().Single();
             Assert.Equal("All", (string)nachricht.Element("format"));

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManagement;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 
 namespace Dorrinex.Tests
 {
@@ -39,33 +40,9 @@ namespace Dorrinex.Tests
             return create(Path.Combine(home, "selbenor.conf"));
         }
 
-        private static int Run(string file, string args, string stdinText = null, params string[] env)
-        {
-            var startInfo = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardInput = stdinText != null };
-            for (var i = 0; i < env.Length; i += 2)
-            {
-                startInfo.EnvironmentVariables[env[i]] = env[i + 1];
-            }
-            using (var process = Process.Start(startInfo))
-            {
-                process.WaitForExit();
-                return process.ExitCode;
-            }
-        }
-
         private static int RunBatch(string batch, params string[] env)
         {
-            return Run("mono", Path.Combine(BinDir, "cmd.exe") + " /c \"" + batch + "\"", null, env);
-        }
-
-        /// <summary>Distinct free ports: all are held until each is known.</summary>
-        private static int[] FreePorts(int count)
-        {
-            var listeners = Enumerable.Range(0, count).Select(i => new TcpListener(IPAddress.Loopback, 0)).ToList();
-            listeners.ForEach(l => l.Start());
-            var ports = listeners.Select(l => ((IPEndPoint)l.LocalEndpoint).Port).ToArray();
-            listeners.ForEach(l => l.Stop());
-            return ports;
+            return RunProcess("mono", Path.Combine(BinDir, "cmd.exe") + " /c \"" + batch + "\"", env);
         }
 
         private static string HttpGet(int port, string path)
@@ -90,11 +67,11 @@ namespace Dorrinex.Tests
             var ports = FreePorts(3);
             int dbPort = ports[0], httpPort = ports[1], shutdownPort = ports[2];
             var setup = Path.Combine(RepoDir, "examples", "GatewayHost", "setup-demo.sh");
-            Assert.Equal(0, Run("/bin/sh", $"\"{setup}\" \"{root}\" {dbPort} {httpPort} {shutdownPort}"));
+            Assert.Equal(0, RunProcess("/bin/sh", $"\"{setup}\" \"{root}\" {dbPort} {httpPort} {shutdownPort}"));
             File.WriteAllText(Path.Combine(root, "dorrinex.exe"), "");  // integrated install: the plug-in logs to the gateway's logger
             var home = Path.Combine(root, "selbenor");
             var psql = Path.Combine(home, "postgresql-9.4", "bin", "psql");
-            Func<int> select1 = () => Run(psql, $"-h localhost -p {dbPort} -U postgres -c \"select 1\"", null, "PGPASSWORD", "password", "PGCONNECT_TIMEOUT", "3");
+            Func<int> select1 = () => RunProcess(psql, $"-h localhost -p {dbPort} -U postgres -c \"select 1\"", "PGPASSWORD", "password", "PGCONNECT_TIMEOUT", "3");
 
             var command = $"umask 077; cd '{root}/MessageGateway' && PATH=\"$PWD:$PATH\" LANG=de_DE.UTF-8 MONO_IOMAP=all exec mono GatewayHost.exe /primary:net.tcp://localhost:1 /secondary:net.tcp://localhost:2 > '{root}/host.log' 2>&1";
             var startInfo = IsRoot ? new ProcessStartInfo("runuser", "-u postgres -- /bin/sh -c \"" + command.Replace("\"", "\\\"").Replace("$", "\\$") + "\"")
@@ -155,7 +132,7 @@ namespace Dorrinex.Tests
                 }
                 if (File.Exists(Path.Combine(home, "db", "postmaster.pid")))
                 {
-                    Run(IsRoot ? "runuser" : Path.Combine(home, "postgresql-9.4", "bin", "pg_ctl"), (IsRoot ? "-u postgres -- " + Path.Combine(home, "postgresql-9.4", "bin", "pg_ctl") + " " : "") + $"stop -D \"{home}/db\" -m immediate");
+                    RunProcess(IsRoot ? "runuser" : Path.Combine(home, "postgresql-9.4", "bin", "pg_ctl"), (IsRoot ? "-u postgres -- " + Path.Combine(home, "postgresql-9.4", "bin", "pg_ctl") + " " : "") + $"stop -D \"{home}/db\" -m immediate");
                 }
                 Directory.Delete(root, true);
             }
@@ -250,7 +227,7 @@ namespace Dorrinex.Tests
             Assert.Equal(4, RunBatch(bo.ScriptStartPostgres));
             // pg_ctl.exe stands for pg_ctl; its arguments, the @SET variables and the redirection reach it.
             File.WriteAllText(Path.Combine(bin, "pg_ctl"), "#!/bin/sh\necho \"$PGPORT $*\"\nexit 7\n");
-            Run("chmod", "+x " + Path.Combine(bin, "pg_ctl"));
+            RunProcess("chmod", "+x " + Path.Combine(bin, "pg_ctl"));
             Assert.Equal(7, RunBatch(bo.ScriptStartPostgres));
             Assert.Equal("55999 start -w -D " + home + "/db", File.ReadAllText(Path.Combine(home, "logs", "start_postgres.log")).Trim());
             File.WriteAllText(bo.PostgresPostmasterPidFile, "1");

@@ -1,8 +1,12 @@
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 
 namespace Dorrinex.Tests
 {
-    /// <summary>What several test classes share: private members of the forms.</summary>
+    /// <summary>What several test classes share: private members of the forms, processes, free ports.</summary>
     internal static class TestHelpers
     {
         /// <summary>A private instance field of o.</summary>
@@ -15,6 +19,31 @@ namespace Dorrinex.Tests
         internal static object Rufe(object o, string methode, params object[] argumente)
         {
             return o.GetType().GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, argumente);
+        }
+
+        /// <summary>Runs a program to its end and gives its exit code; env holds name and value in turn.</summary>
+        internal static int RunProcess(string file, string args, params string[] env)
+        {
+            var startInfo = new ProcessStartInfo(file, args) { UseShellExecute = false };
+            for (var i = 0; i < env.Length; i += 2)
+            {
+                startInfo.EnvironmentVariables[env[i]] = env[i + 1];
+            }
+            using (var process = Process.Start(startInfo))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        /// <summary>Distinct free ports: all are held until each is known.</summary>
+        internal static int[] FreePorts(int count)
+        {
+            var listeners = Enumerable.Range(0, count).Select(i => new TcpListener(IPAddress.Loopback, 0)).ToList();
+            listeners.ForEach(l => l.Start());
+            var ports = listeners.Select(l => ((IPEndPoint)l.LocalEndpoint).Port).ToArray();
+            listeners.ForEach(l => l.Stop());
+            return ports;
         }
     }
 }

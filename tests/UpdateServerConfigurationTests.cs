@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
@@ -311,10 +309,7 @@ namespace Dorrinex.Tests
         [Fact]
         public void FailedTestMailShowsItsErrorLogInTheEditor()
         {
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            var port = ((IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
+            var port = FreePorts(1)[0];
             var before = DateTime.Now.AddSeconds(-1);
             Assert.Equal("", SendTestMail(port));
             Assert.Contains("Connection refused", File.ReadAllText(Path.Combine(dir, "Protokoll", "email.err")));
