@@ -1,14 +1,13 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Dorrinex.App.Setup.NotificationSMTPClient;
 using Xunit;
+using static Dorrinex.Tests.TestHelpers;
 
 namespace Dorrinex.Tests
 {
@@ -125,7 +124,7 @@ namespace Dorrinex.Tests
         private static string Hash(string bodyPath)
         {
             object smtp = Activator.CreateInstance(typeof(SMTPNotification), true);
-            return typeof(SMTPNotification).GetMethod("GetHash", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(smtp, new object[] { bodyPath }).ToString();
+            return Rufe(smtp, "GetHash", bodyPath).ToString();
         }
 
         /// <summary>Starts FenleBex.exe as the start command does (own process: SMTPNotification is a singleton).</summary>
@@ -136,11 +135,7 @@ namespace Dorrinex.Tests
             {
                 arguments.Append(" \"" + arg.Replace("\"", "\\\"") + "\"");
             }
-            using (Process process = Process.Start(new ProcessStartInfo("mono", arguments.ToString()) { UseShellExecute = false }))
-            {
-                process.WaitForExit();
-                return process.ExitCode;
-            }
+            return RunProcess("mono", arguments.ToString());
         }
 
         /// <summary>A plain SMTP server on 127.0.0.1 that takes one mail and hands back the whole dialogue.</summary>
