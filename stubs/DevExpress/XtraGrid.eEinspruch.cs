@@ -35,7 +35,6 @@ namespace DevExpress.XtraGrid
     public class GridLevelNode
     {
         public string RelationName { get; set; }
-        public List<GridLevelNode> Nodes { get; } = new List<GridLevelNode>();
     }
 
     public class GridLevelTree
@@ -45,10 +44,6 @@ namespace DevExpress.XtraGrid
 
     public class GridLevelNodeCollection : List<GridLevelNode>
     {
-        public new void AddRange(IEnumerable<GridLevelNode> nodes)
-        {
-            base.AddRange(nodes);
-        }
     }
 
     public partial class GridControl
@@ -142,10 +137,6 @@ namespace DevExpress.XtraGrid.Columns
 
     public class GridColumnSortInfoCollection : List<GridColumnSortInfo>
     {
-        public new void AddRange(IEnumerable<GridColumnSortInfo> infos)
-        {
-            base.AddRange(infos);
-        }
     }
 
     public partial class OptionsColumn
