@@ -77,10 +77,7 @@ namespace DevExpress.XtraGrid {
             get { return _mainView; }
             set {
                 _mainView = value;
-                if(value != null) {
-                    if(!ViewCollection.Contains(value)) ViewCollection.Add(value);
-                    value.GridControl = this;
-                }
+                if(value != null) value.GridControl = this;
                 if(value is ColumnView) ((ColumnView)value).RefreshData();
                 else ShowView();
             }
