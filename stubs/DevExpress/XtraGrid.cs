@@ -381,7 +381,6 @@ namespace DevExpress.XtraGrid.Views.Base {
 
         /// <summary>Tritt vor der Übernahme eines im Grid geänderten Werts ein; e.Value ist der neue Wert.</summary>
         public event CellValueChangedEventHandler CellValueChanging;
-        public event CellValueChangedEventHandler CellValueChanged;
 
         private IList DataList {
             get {
@@ -423,7 +422,7 @@ namespace DevExpress.XtraGrid.Views.Base {
             return CustomDisplayText(rowHandle, column, column.DisplayFormat.GetDisplayText(GetRowCellValue(rowHandle, column)));
         }
 
-        /// <summary>Übernimmt einen Wert in die Zeile: CellValueChanging, Wert setzen, CellValueChanged.</summary>
+        /// <summary>Übernimmt einen Wert in die Zeile: CellValueChanging, dann Wert setzen.</summary>
         public void SetRowCellValue(int rowHandle, GridColumn column, object value) {
             var row = GetRow(rowHandle);
             var property = GetProperty(column);
@@ -431,7 +430,6 @@ namespace DevExpress.XtraGrid.Views.Base {
             var args = new CellValueChangedEventArgs(rowHandle, column, value);
             if(CellValueChanging != null) CellValueChanging(this, args);
             property.SetValue(row, value);
-            if(CellValueChanged != null) CellValueChanged(this, args);
             LayoutChanged();
         }
 
