@@ -143,7 +143,7 @@ namespace DevExpress.XtraGrid {
                 foreach(var column in columns) {
                     var type = view.GetColumnType(column);
                     DataGridViewColumn tableColumn = type == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
-                    tableColumn.HeaderText = column.Caption == string.Empty ? column.FieldName : column.Caption;
+                    tableColumn.HeaderText = column.HeaderText;
                     tableColumn.Width = Math.Max(column.Width, 5);
                     tableColumn.Tag = column;
                     tableColumn.ToolTipText = column.ToolTip;
@@ -289,6 +289,9 @@ namespace DevExpress.XtraGrid.Columns {
         public int Width { get { return _width; } set { _width = value; Changed(); } }
         public FixedStyle Fixed { get { return _fixed; } set { _fixed = value; Changed(); } }
 
+        /// <summary>Die Spaltenüberschrift: Caption, ohne sie der Feldname.</summary>
+        internal string HeaderText { get { return _caption == string.Empty ? FieldName : _caption; } }
+
         public ColumnFilterInfo FilterInfo {
             get { return _filterInfo; }
             set { _filterInfo = value ?? ColumnFilterInfo.Empty; if(View != null) View.RefreshData(); }
@@ -320,7 +323,7 @@ namespace DevExpress.XtraGrid.Columns {
         public void BestFit() {
             var view = View;
             var font = view != null && view.GridControl != null ? view.GridControl.Font : Control.DefaultFont;
-            var width = TextRenderer.MeasureText(Caption == string.Empty ? FieldName : Caption, font).Width;
+            var width = TextRenderer.MeasureText(HeaderText, font).Width;
             if(view != null) {
                 for(var rowHandle = 0; rowHandle < view.RowCount; rowHandle++)
                     width = Math.Max(width, TextRenderer.MeasureText(view.GetRowCellDisplayText(rowHandle, this), font).Width);
@@ -519,7 +522,7 @@ namespace DevExpress.XtraGrid.Views.Base {
 
         private List<string[]> ExportRows() {
             var columns = VisibleColumns;
-            var rows = new List<string[]> { columns.Select(c => c.Caption == string.Empty ? c.FieldName : c.Caption).ToArray() };
+            var rows = new List<string[]> { columns.Select(c => c.HeaderText).ToArray() };
             for(var rowHandle = 0; rowHandle < RowCount; rowHandle++)
                 rows.Add(columns.Select(c => GetRowCellDisplayText(rowHandle, c)).ToArray());
             return rows;
@@ -544,7 +547,7 @@ namespace DevExpress.XtraGrid.Views.Base {
             using(var package = new OfficeOpenXml.ExcelPackage()) {
                 var sheet = package.Workbook.Worksheets.Add(string.IsNullOrEmpty(Name) ? "Tabelle" : Name);
                 for(var col = 0; col < columns.Count; col++) {
-                    sheet.Cells[1, col + 1].Value = columns[col].Caption == string.Empty ? columns[col].FieldName : columns[col].Caption;
+                    sheet.Cells[1, col + 1].Value = columns[col].HeaderText;
                     sheet.Cells[1, col + 1].Style.Font.Bold = true;
                     for(var rowHandle = 0; rowHandle < RowCount; rowHandle++) {
                         var value = GetRowCellValue(rowHandle, columns[col]);
