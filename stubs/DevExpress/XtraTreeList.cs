@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.ViewInfo;
 
@@ -398,7 +399,7 @@ namespace DevExpress.XtraTreeList
         public TreeListColumn Column { get; private set; }
         public Rectangle Bounds { get; set; }
         public TreeNodeCellState State { get; set; }
-        public EditorViewInfo EditorViewInfo { get; } = new EditorViewInfo();
+        public BaseEditViewInfo EditorViewInfo { get; } = new BaseEditViewInfo();
 
         public void CalcViewInfo(Graphics g, Point mousePos)
         {
@@ -409,11 +410,6 @@ namespace DevExpress.XtraTreeList
         {
             Bounds = bounds;
         }
-    }
-
-    public class EditorViewInfo
-    {
-        public Rectangle Bounds { get; set; }
     }
 }
 
