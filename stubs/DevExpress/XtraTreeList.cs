@@ -159,12 +159,9 @@ namespace DevExpress.XtraTreeList
         /// </summary>
         public void RefreshDataSource()
         {
-            CloseEditor();
             var expanded = new HashSet<int>();
             foreach (TreeListNode n in AllNodes()) if (n.Expanded) expanded.Add(n.Id);
-            Nodes.Clear();
-            Selection.Clear();
-            _focusedNode = null;
+            ClearNodes();
             IList list = _dataSource as IList;
             if (list == null) { Invalidate(); return; }
             Type t = ListBindingHelper.GetListItemType(list);
