@@ -82,7 +82,7 @@ namespace DevExpress.XtraBars {
             ImageIndex = -1;
         }
 
-        public BarManager Manager { get; private set; }
+        public BarManager Manager { get; internal set; }
         public string Caption { get; set; }
         public object Tag { get; set; }
         public int ImageIndex { get; set; }

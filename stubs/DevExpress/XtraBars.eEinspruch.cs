@@ -112,7 +112,7 @@ namespace DevExpress.XtraBars
         private void BuildBars()
         {
             var top = DockControls.FirstOrDefault(d => d.Dock == DockStyle.Top);
-            foreach (var item in Items.Where(i => i.Manager == null)) item.SetManager(this);
+            foreach (var item in Items.Where(i => i.Manager == null)) item.Manager = this;
             if (top == null) return;
             foreach (var bar in Bars.Where(b => b.DockStyle == BarDockStyle.Top))
             {
@@ -134,11 +134,6 @@ namespace DevExpress.XtraBars
         private BarItemVisibility _visibility;
 
         protected BarItem() : this(null, null) { }
-
-        internal void SetManager(BarManager manager)
-        {
-            Manager = manager;
-        }
 
         public int Id { get; set; }
         public string Name { get; set; }
