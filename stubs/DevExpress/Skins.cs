@@ -1,7 +1,6 @@
 // Stand-in for DevExpress.Skins and the maker's skin assembly
 // DevExpress.UserSkins.Dorrinex (DevExpress WinForms suite, not served by any registry). Skins are
 // looks only: the names are kept, nothing is painted differently.
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace DevExpress.Skins
@@ -10,18 +9,12 @@ namespace DevExpress.Skins
     {
         public static SkinManager Default { get; } = new SkinManager();
 
-        public static bool FormSkinsEnabled { get; private set; }
-
-        public List<Assembly> RegisteredAssemblies { get; } = new List<Assembly>();
-
         public void RegisterAssembly(Assembly assembly)
         {
-            if (!RegisteredAssemblies.Contains(assembly)) RegisteredAssemblies.Add(assembly);
         }
 
         public static void EnableFormSkins()
         {
-            FormSkinsEnabled = true;
         }
     }
 }
