@@ -120,11 +120,11 @@ namespace DevExpress.XtraEditors.Repository
         public Controls.RadioGroupItemCollection Items { get; private set; }
         public DevExpress.Utils.AppearanceObject AppearanceReadOnly { get; } = new DevExpress.Utils.AppearanceObject();
 
-        private bool _readOnly;
-        public bool ReadOnly
+        /// <summary>RepositoryItem.ReadOnly; changing it rebuilds the buttons.</summary>
+        public new bool ReadOnly
         {
-            get { return _readOnly; }
-            set { _readOnly = value; ((RadioGroup)OwnerEdit).BuildButtons(); }
+            get { return base.ReadOnly; }
+            set { base.ReadOnly = value; ((RadioGroup)OwnerEdit).BuildButtons(); }
         }
     }
 }
