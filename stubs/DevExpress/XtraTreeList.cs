@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.ViewInfo;
 
@@ -158,12 +159,9 @@ namespace DevExpress.XtraTreeList
         /// </summary>
         public void RefreshDataSource()
         {
-            CloseEditor();
             var expanded = new HashSet<int>();
             foreach (TreeListNode n in AllNodes()) if (n.Expanded) expanded.Add(n.Id);
-            Nodes.Clear();
-            Selection.Clear();
-            _focusedNode = null;
+            ClearNodes();
             IList list = _dataSource as IList;
             if (list == null) { Invalidate(); return; }
             Type t = ListBindingHelper.GetListItemType(list);
@@ -398,7 +396,7 @@ namespace DevExpress.XtraTreeList
         public TreeListColumn Column { get; private set; }
         public Rectangle Bounds { get; set; }
         public TreeNodeCellState State { get; set; }
-        public EditorViewInfo EditorViewInfo { get; } = new EditorViewInfo();
+        public BaseEditViewInfo EditorViewInfo { get; } = new BaseEditViewInfo();
 
         public void CalcViewInfo(Graphics g, Point mousePos)
         {
@@ -409,11 +407,6 @@ namespace DevExpress.XtraTreeList
         {
             Bounds = bounds;
         }
-    }
-
-    public class EditorViewInfo
-    {
-        public Rectangle Bounds { get; set; }
     }
 }
 
