@@ -69,7 +69,7 @@ namespace Dorrinex.Windows.DX {
         private string FileNameZusatzdaten { get { return Path.ChangeExtension(FileNameAnsicht, ".data.xml"); } }
 
         public bool IsAnsichtChanged {
-            get { return OriginalLayout == null || !LeseLayout().ToArray().SequenceEqual(OriginalLayout.ToArray()); }
+            get { return !LeseLayout().ToArray().SequenceEqual(OriginalLayout.ToArray()); }
         }
 
         public bool IsAdditionalDataChanged {
