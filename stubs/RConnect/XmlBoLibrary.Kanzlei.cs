@@ -85,11 +85,6 @@ namespace RConnect.Xml
             return element == null ? null : XmlFelder.Lesen(element, new Mitarbeiter());
         }
 
-        internal void Save()
-        {
-            Speichern();
-        }
-
         internal string DataFilePath { get { return _dataFile; } }
     }
 
@@ -467,7 +462,7 @@ namespace RConnect.Xml
                 alt.ReplaceWith(esp.Schreiben());
             else
                 _library.Db.Add(esp.Schreiben());
-            _library.Save();
+            _library.Speichern();
             if (!sperreBehalten)
                 esp.Dispose();
             return 0;
@@ -490,7 +485,7 @@ namespace RConnect.Xml
             if (auftrag != null && (string)auftrag.Attribute("Status") == AuftragStatus.ERFASST.ToString())
                 auftrag.Remove();
             e.Remove();
-            _library.Save();
+            _library.Speichern();
             return 0;
         }
 
