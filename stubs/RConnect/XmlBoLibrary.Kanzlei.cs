@@ -455,7 +455,7 @@ namespace RConnect.Xml
             }
             if (esp.Auftrag != null)
             {
-                esp.GUIDVerarbeitung = SchreibeAuftrag(esp.Auftrag, esp.MandantNr, esp.GUIDVerarbeitung);
+                esp.GUIDVerarbeitung = ElsterAuftrag.Ablegen(_library.Db, esp.Auftrag, esp.MandantNr, esp.GUIDVerarbeitung);
             }
             var alt = Element(esp.EinspruchsNr);
             if (alt != null)
@@ -481,7 +481,7 @@ namespace RConnect.Xml
             var e = Element(einspruchsNr);
             if (e == null)
                 return -1;
-            var auftrag = AuftragElement((Guid?)e.Attribute("GUIDVerarbeitung"));
+            var auftrag = ElsterAuftrag.Element(_library.Db, (Guid?)e.Attribute("GUIDVerarbeitung"));
             if (auftrag != null && (string)auftrag.Attribute("Status") == AuftragStatus.ERFASST.ToString())
                 auftrag.Remove();
             e.Remove();
@@ -514,30 +514,10 @@ namespace RConnect.Xml
             return 0;
         }
 
-        private XElement AuftragElement(Guid? guid)
-        {
-            return guid.HasValue ? _library.Db.Elements("ElsterAuftrag").FirstOrDefault(a => (Guid)a.Attribute("Guid") == guid.Value) : null;
-        }
-
         private IAuftrag LeseAuftrag(Guid? guid)
         {
-            var a = AuftragElement(guid);
+            var a = ElsterAuftrag.Element(_library.Db, guid);
             return a == null ? null : ElsterAuftrag.Lesen(a);
-        }
-
-        /// <summary>
-        /// Stores the job under the appeal's processing GUID (a new one for a new job).
-        /// </summary>
-        internal Guid SchreibeAuftrag(IAuftrag auftrag, int mandantNr, Guid? guid)
-        {
-            var alt = AuftragElement(guid);
-            Guid neu = guid ?? Guid.NewGuid();
-            var e = ElsterAuftrag.Schreiben(auftrag, neu, mandantNr);
-            if (alt != null)
-                alt.ReplaceWith(e);
-            else
-                _library.Db.Add(e);
-            return neu;
         }
     }
 
@@ -561,7 +541,27 @@ namespace RConnect.Xml
             return VerarbAuftragData != null && VerarbAuftragData.TryGetValue(1u, out roh) ? XElement.Parse(Encoding.Default.GetString(roh.Item1)) : null;
         }
 
-        internal static XElement Schreiben(IAuftrag auftrag, Guid guid, int mandantNr)
+        internal static XElement Element(XElement db, Guid? guid)
+        {
+            return guid.HasValue ? db.Elements("ElsterAuftrag").FirstOrDefault(a => (Guid)a.Attribute("Guid") == guid.Value) : null;
+        }
+
+        /// <summary>
+        /// Stores the job in the database under the appeal's processing GUID (a new one for a new job).
+        /// </summary>
+        internal static Guid Ablegen(XElement db, IAuftrag auftrag, int mandantNr, Guid? guid)
+        {
+            var alt = Element(db, guid);
+            Guid neu = guid ?? Guid.NewGuid();
+            var e = Schreiben(auftrag, neu, mandantNr);
+            if (alt != null)
+                alt.ReplaceWith(e);
+            else
+                db.Add(e);
+            return neu;
+        }
+
+        private static XElement Schreiben(IAuftrag auftrag, Guid guid, int mandantNr)
         {
             var ea = auftrag as ElsterAuftrag;
             var e = new XElement("ElsterAuftrag", new XAttribute("Guid", guid), new XAttribute("Mandant", mandantNr),
@@ -656,13 +656,7 @@ namespace RConnect.Definitions
 
         public int SaveAuftrag(IAuftrag auftrag, IeEinspruch einspruch)
         {
-            var e = RConnect.Xml.ElsterAuftrag.Schreiben(auftrag, einspruch.GUIDVerarbeitung ?? Guid.NewGuid(), einspruch.MandantNr);
-            var alt = _root.Elements("ElsterAuftrag").FirstOrDefault(a => (string)a.Attribute("Guid") == (string)e.Attribute("Guid"));
-            if (alt != null)
-                alt.ReplaceWith(e);
-            else
-                _root.Add(e);
-            einspruch.GUIDVerarbeitung = (Guid)e.Attribute("Guid");
+            einspruch.GUIDVerarbeitung = RConnect.Xml.ElsterAuftrag.Ablegen(_root, auftrag, einspruch.MandantNr, einspruch.GUIDVerarbeitung);
             _save();
             return 0;
         }
