@@ -66,7 +66,7 @@ namespace CmdStandIn
 
         private static string Quote(string s)
         {
-            return s.Contains(' ') ? "\"" + s + "\"" : s;
+            return s.Contains(' ') && Unquote(s) == s ? "\"" + s + "\"" : s;
         }
 
         internal static string MapPath(string path)
