@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using Dorrinex.App.Setup.UpdateServerConfiguration;
 using Xunit;
@@ -158,17 +157,35 @@ namespace Dorrinex.Tests
                 Feld<MemoEdit>(form, "memoEditMailRecipients").Text = "chef@kanzlei.example";
                 Select(form, "xtraTabPageInstallation");
                 Assert.Same(Feld<XtraTabPage>(form, "xtraTabPageInstallation"), tabs.SelectedTabPage);
+            }
+        }
 
-                // 20:00 to 03:00 is 7 hours, 22:00 to 03:00 passes
+        [Fact]
+        public void RefusedInstallWindowShowsItsErrorBesideTheEditorUntilItIsMended()
+        {
+            using (var form = Open("InstallStartHr=1\r\nInstallEndHr=3\r\n"))
+            {
+                form.Show();
+                Rufe(form, "LoadIniFile", dir); // Load read the ini beside the assembly
+                Select(form, "xtraTabPageInstallation");
+                Application.DoEvents();
+                // 20:00 to 03:00 is 7 hours: Speichern refuses it and shows why
                 var start = Feld<TimeEdit>(form, "timeEditInstallationStart");
                 var end = Feld<TimeEdit>(form, "timeEditInstallationEnd");
                 start.Time = DateTime.Today.AddHours(20);
                 end.Time = DateTime.Today.AddHours(3);
-                Assert.False((bool)Rufe(form, "ValidateInstallationSettings"));
-                Assert.StartsWith("Der Installationszeitraum kann maximal 6 Stunden betragen.", Feld<TimeEdit>(form, "timeEditInstaIndividualEnd").ErrorText);
+                Feld<SimpleButton>(form, "simpleButtonSave").PerformClick();
+                Assert.Contains("InstallStartHr=1\r\n", File.ReadAllText(IniPath));
+                var errors = (ErrorProvider)typeof(TextEdit).GetField("_fehleranzeige", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(end);
+                Assert.StartsWith("Der Installationszeitraum kann maximal 6 Stunden betragen.", errors.GetError(end));
+                Func<bool> iconShown = () => end.Parent.Controls.Cast<Control>().Any(c => c.GetType().Name == "ErrorWindow" && c.Visible && c.Left >= end.Right);
+                Assert.True(iconShown());
+
+                // 22:00 to 03:00 passes: Speichern stores it, and the icon goes
                 start.Time = DateTime.Today.AddHours(22);
-                Assert.True((bool)Rufe(form, "ValidateInstallationSettings"));
-                Assert.Equal(22, Feld<TimeEdit>(form, "timeEditInstaIndividualStart").Time.Hour);
+                Feld<SimpleButton>(form, "simpleButtonSave").PerformClick();
+                Assert.Contains("InstallStartHr=22", File.ReadAllText(IniPath));
+                Assert.False(iconShown());
             }
         }
 
@@ -234,12 +251,19 @@ namespace Dorrinex.Tests
             using (var form = new ChooseUpdatesForm(dir))
             {
                 Assert.Equal(new[] { "Basis", "Lohn" }, form.Updates.Select(u => u.Name).OrderBy(n => n));
-                var lohn = form.Updates.First(u => u.Name == "Lohn");
-                var view = Feld<GridView>(form, "gridViewUpdates");
-                var shown = Answer(DialogResult.OK, () => view.SetRowCellValue(form.Updates.IndexOf(lohn), Feld<GridColumn>(form, "colIsActivated"), true));
+                form.Show();
+                Application.DoEvents();
+                // a left click on the check box cell of "Lohn", as Mono's window hands it on: down, click, up
+                var table = Feld<Control>(form, "gridControlUpdates").Controls.OfType<DataGridView>().Single();
+                var column = table.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == Feld<GridColumn>(form, "colIsActivated"));
+                var row = table.Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => "Lohn".Equals(c.Value)));
+                var cell = table.GetCellDisplayRectangle(column.Index, row.Index, false);
+                var click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+                var shown = Answer(DialogResult.OK, () => { Rufe(table, "OnMouseDown", click); Rufe(table, "OnMouseClick", click); Rufe(table, "OnMouseUp", click); });
                 Assert.Contains("Basis", shown);
                 Assert.True(form.Updates.All(u => u.Selected));
-                Click(form, "simpleButtonOk_Click");
+                Feld<SimpleButton>(form, "simpleButtonOk").PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
             }
             Assert.True(ChooseUpdatesForm.GetUpdateList(dir).All(u => u.Selected));
         }

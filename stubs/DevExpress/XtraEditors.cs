@@ -2,6 +2,7 @@
 // form, buttons, labels, panels and value editors that the designers place. Each derives from the
 // nearest Windows Forms control. Values flow: EditValue/Text/Checked, IsModified, ErrorText,
 // DoValidate raising Validating/Validated, EditValueChanged/CheckedChanged when a value changes.
+// An ErrorText is shown as an error icon beside the editor, with the text as its tooltip.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -169,6 +170,7 @@ namespace DevExpress.XtraEditors
         private object _editValue;
         private int _updating;
         private string _errorText = "";
+        private ErrorProvider _fehleranzeige;
 
         public TextEdit()
         {
@@ -187,11 +189,26 @@ namespace DevExpress.XtraEditors
         /// <summary>Set when the user changes the text; cleared after a passed validation.</summary>
         public bool IsModified { get; set; }
 
-        /// <summary>Error shown for the editor; cleared when its value changes.</summary>
+        /// <summary>
+        /// Error shown for the editor (an error icon beside it, the text as its tooltip); cleared
+        /// when its value changes.
+        /// </summary>
         public string ErrorText
         {
             get { return _errorText; }
-            set { _errorText = value ?? ""; }
+            set
+            {
+                _errorText = value ?? "";
+                if (_fehleranzeige == null && _errorText.Length == 0) return;
+                if (_fehleranzeige == null) _fehleranzeige = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
+                _fehleranzeige.SetError(this, _errorText);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) _fehleranzeige?.Dispose();
+            base.Dispose(disposing);
         }
 
         public object EditValue

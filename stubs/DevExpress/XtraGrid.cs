@@ -37,7 +37,7 @@ namespace DevExpress.XtraGrid {
         private readonly Label _groupPanel, _filterPanel;
         private BaseView _mainView;
         private object _dataSource;
-        private bool _loaded, _filling, _inTableEvent, _showPending;
+        private bool _loaded, _filling, _inTableEvent, _showPending, _spaceDown;
 
         public GridControl() {
             ViewCollection = new ViewCollection();
@@ -51,8 +51,14 @@ namespace DevExpress.XtraGrid {
             Controls.Add(_table);
             Controls.Add(_groupPanel);
             Controls.Add(_filterPanel);
-            _table.CurrentCellDirtyStateChanged += (s, e) => {
-                if(_table.IsCurrentCellDirty && _table.CurrentCell is DataGridViewCheckBoxCell) _table.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            // Ein Klick auf das Kontrollkästchen übernimmt den Wert sofort, die Leertaste beim Loslassen
+            // (sonst schlösse ihr Loslassen die Meldung, die die Übernahme zeigt).
+            _table.KeyDown += (s, e) => _spaceDown = e.KeyCode == Keys.Space;
+            _table.CellContentClick += (s, e) => { if(!_spaceDown) CommitCheckBox(); };
+            _table.KeyUp += (s, e) => {
+                if(e.KeyCode != Keys.Space || !_spaceDown) return;
+                _spaceDown = false;
+                CommitCheckBox();
             };
             _table.CellValueChanged += table_CellValueChanged;
             _table.CellBeginEdit += (s, e) => {
@@ -200,6 +206,10 @@ namespace DevExpress.XtraGrid {
                 _showPending = false;
                 BeginInvokeOrShow();
             }
+        }
+
+        private void CommitCheckBox() {
+            if(_table.CurrentCell is DataGridViewCheckBoxCell) _table.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
         private void BeginInvokeOrShow() {

@@ -1,7 +1,9 @@
 // Stand-in for DevExpress.XtraTab (DevExpress WinForms suite, not served by any registry): a tab
-// control whose page change can be refused in SelectedPageChanging, by a click and in code alike.
+// control whose page change can be refused in SelectedPageChanging, by a click and in code alike;
+// a page with PageEnabled false can't be selected.
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -12,10 +14,16 @@ namespace DevExpress.XtraTab
     {
         public bool PageVisible { get; set; } = true;
 
+        private bool _pageEnabled = true;
+
         public bool PageEnabled
         {
-            get { return Enabled; }
-            set { Enabled = value; }
+            get { return _pageEnabled; }
+            set
+            {
+                _pageEnabled = Enabled = value;
+                Parent?.Invalidate();
+            }
         }
     }
 
@@ -56,6 +64,11 @@ namespace DevExpress.XtraTab
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public object Images { get; set; }
 
+        public XtraTabControl()
+        {
+            DrawMode = TabDrawMode.OwnerDrawFixed;
+        }
+
         public event TabPageChangingEventHandler SelectedPageChanging;
         public event TabPageChangedEventHandler SelectedPageChanged;
 
@@ -64,7 +77,7 @@ namespace DevExpress.XtraTab
             get { return _current ?? SelectedTab as XtraTabPage; }
             set
             {
-                if (value == null || !TabPages.Contains(value) || value == _current) return;
+                if (value == null || !TabPages.Contains(value) || value == _current || !value.PageEnabled) return;
                 if (!AllowChange(value)) return;
                 _settingPage = true;
                 try
@@ -101,7 +114,7 @@ namespace DevExpress.XtraTab
             base.OnSelecting(e);
             if (!_settingPage && !e.Cancel && e.TabPage is XtraTabPage page)
             {
-                e.Cancel = !AllowChange(page);
+                e.Cancel = !page.PageEnabled || !AllowChange(page);
             }
         }
 
@@ -109,6 +122,14 @@ namespace DevExpress.XtraTab
         {
             base.OnSelectedIndexChanged(e);
             if (!_settingPage) RaiseChanged();
+        }
+
+        /// <summary>The caption of a disabled page is grey.</summary>
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            var page = TabPages[e.Index];
+            TextRenderer.DrawText(e.Graphics, page.Text, Font, e.Bounds, (page as XtraTabPage)?.PageEnabled == false ? SystemColors.GrayText : ForeColor);
+            base.OnDrawItem(e);
         }
 
         public void BeginInit()
