@@ -1,6 +1,6 @@
 // Stand-in for the portal sign-in and upload service (Common.Foundation.Global.ConnectSELBENOR).
 // Sign-in accepts a set customer number (Licensing.CustomerNumber, preset from the environment
-// variable CONNECTSELBENOR_KUNDENNUMMER); an upload is copied into the outbox folder that
+// variable CONNECTSELBENOR_KUNDENNUMMER); an upload is moved into the outbox folder that
 // CONNECTSELBENOR_OUTBOX names (else "Outbox" next to the program).
 using System;
 using System.IO;
@@ -125,7 +125,9 @@ namespace Common.Foundation.Global.ConnectSELBENOR
                 message = String.Format("Die Nachricht {0} konnte nicht hochgeladen werden.", messageId);
                 return false;
             }
-            File.Copy(messageFile, Path.Combine(Outbox, Path.GetFileName(messageFile)), true);
+            string ziel = Path.Combine(Outbox, Path.GetFileName(messageFile));
+            File.Delete(ziel);
+            File.Move(messageFile, ziel);
             return true;
         }
     }

@@ -140,7 +140,7 @@ namespace RConnect.Definitions
                 new XAttribute("empfaenger", description.ReceiverNetworkMemberId ?? ""),
                 new XAttribute("beschreibung", description.Description ?? ""),
                 new XAttribute("datum", description.ContentDate),
-                new XElement("userdata", string.IsNullOrEmpty(description.UserDataXml) ? null : XElement.Parse(description.UserDataXml))).Save(Path.Combine(ausgang, name + ".xml"));
+                string.IsNullOrEmpty(description.UserDataXml) ? null : XElement.Parse(description.UserDataXml)).Save(Path.Combine(ausgang, name + ".xml"));
             return 0;
         }
 
