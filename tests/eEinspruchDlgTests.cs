@@ -247,6 +247,10 @@ namespace Dorrinex.Tests
                     Assert.True(tabelle.Rows.Count > 0);
                     var gitter = Feld<Control>(report, "gridControl1").Controls.OfType<DataGridView>().Single();
                     var zeile = tabelle.Rows.Cast<eEinspruchDataSet.ErrorReportTableRow>().ToList().FindIndex(r => r.Code == 3);
+                    // the row shows every line of the message
+                    var text = ((eEinspruchDataSet.ErrorReportTableRow)tabelle.Rows[zeile]).Text;
+                    Assert.Contains("\n", text);
+                    Assert.True(gitter.Rows[zeile].Height >= TextRenderer.MeasureText(text, gitter.Font).Height);
                     var zelle = gitter.GetCellDisplayRectangle(0, zeile, false);
                     Rufe(gitter, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, zelle.X + 2, zelle.Y + 2, 0));
                 },

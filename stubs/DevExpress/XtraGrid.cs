@@ -1,6 +1,6 @@
 // Stand-in for DevExpress.XtraGrid (the DevExpress WinForms grid), which no registry serves.
 // GridControl shows the rows of its main view in a DataGridView: rows come from DataSource,
-// filtered by the columns' filters; row handles are indexes into the filtered rows. Columns keep
+// filtered by the columns' filters and sorted by the view; row handles are indexes into those rows. Columns keep
 // visibility, order, width and fixing; a view saves and restores its layout to a stream and
 // exports its rows. Appearance members are plain properties.
 using System;
@@ -70,6 +70,7 @@ namespace DevExpress.XtraGrid {
             _table.ColumnWidthChanged += (s, e) => {
                 var column = e.Column.Tag as GridColumn;
                 if(!_filling && column != null) column.SetWidth(e.Column.Width);
+                if(!_filling) FitRowHeights();
             };
             _table.MouseUp += table_MouseUp;
             HookTable();
@@ -158,7 +159,12 @@ namespace DevExpress.XtraGrid {
                         tableColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                         tableColumn.FillWeight = Math.Max(column.Width, 5);
                     }
+                    // Mit RowAutoHeight zeigt ein Memo-Editor seinen ganzen Text umbrochen, die Zeile wächst mit.
+                    if(view.OptionsView.RowAutoHeight && column.ColumnEdit is XtraEditors.Repository.RepositoryItemMemoEdit)
+                        tableColumn.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+                    tableColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
                     _table.Columns.Add(tableColumn);
+                    tableColumn.HeaderCell.SortGlyphDirection = view.GetSortGlyph(column);
                 }
                 if(view.OptionsView.ShowAutoFilterRow && columns.Count > 0) {
                     var index = _table.Rows.Add();
@@ -172,6 +178,7 @@ namespace DevExpress.XtraGrid {
                     var values = columns.Select(c => view.GetColumnType(c) == typeof(bool) ? view.GetRowCellValue(rowHandle, c) : view.GetRowCellDisplayText(rowHandle, c)).ToArray();
                     _table.Rows.Add(values);
                 }
+                FitRowHeights();
                 FocusedRow = focused;
                 _groupPanel.Visible = view.OptionsView.ShowGroupPanel;
                 var filter = string.Join(" und ", view.Columns.Where(c => !c.FilterInfo.IsEmpty).Select(c => string.Format("[{0}] beginnt mit '{1}'", c.Caption, c.FilterInfo.Value)));

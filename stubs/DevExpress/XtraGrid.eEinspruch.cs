@@ -1,8 +1,10 @@
 // Stand-in for DevExpress.XtraGrid (DevExpress WinForms suite, not served by any registry): what
 // the appeal screens (004) use beyond the grid of 002: data rows and selected row handles, hit
-// tests, double click and mouse down on the view, selection changes, unbound columns filled by
-// CustomUnboundColumnData, display texts changed by CustomColumnDisplayText, sorting by SortInfo,
-// and a grid that follows the changes of its bound list.
+// tests, double click and mouse down on the view, selection changes, memo cells wrapped in rows
+// that grow with them (RowAutoHeight), unbound columns filled by
+// CustomUnboundColumnData, display texts changed by CustomColumnDisplayText, sorting by SortInfo
+// (a left click on a column header sorts by that column), and a grid that follows the changes of
+// its bound list.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -82,6 +84,43 @@ namespace DevExpress.XtraGrid
             _table.SelectionChanged += (s, e) => { if (!_filling) (_mainView as ColumnView)?.RaiseSelectionChanged(); };
             _table.DoubleClick += (s, e) => (_mainView as GridView)?.RaiseDoubleClick();
             _table.MouseDown += (s, e) => (_mainView as GridView)?.RaiseMouseDown(new MouseEventArgs(e.Button, e.Clicks, e.X + _table.Left, e.Y + _table.Top, e.Delta));
+            _table.CellPainting += table_CellPainting;
+            _table.ColumnHeaderMouseClick += (s, e) =>
+            {
+                if (e.Button == MouseButtons.Left) (_mainView as ColumnView)?.SortByHeader(_table.Columns[e.ColumnIndex].Tag as GridColumn);
+            };
+        }
+
+        private const TextFormatFlags MemoText = TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.TextBoxControl;
+
+        /// <summary>
+        /// With RowAutoHeight every row is as high as the wrapped text of its memo cells (cells whose
+        /// style wraps): Mono's DataGridView neither wraps nor measures a wrapped text.
+        /// </summary>
+        private void FitRowHeights()
+        {
+            if (!((_mainView as GridView)?.OptionsView.RowAutoHeight ?? false)) return;
+            foreach (DataGridViewRow row in _table.Rows)
+            {
+                int height = _table.RowTemplate.Height;
+                foreach (DataGridViewCell cell in row.Cells)
+                {
+                    if (cell.InheritedStyle.WrapMode != DataGridViewTriState.True) continue;
+                    var size = new Size(cell.OwningColumn.Width - 4, 0);
+                    height = Math.Max(height, TextRenderer.MeasureText(Convert.ToString(cell.FormattedValue), cell.InheritedStyle.Font, size, MemoText).Height + 4);
+                }
+                row.Height = height;
+            }
+        }
+
+        /// <summary>Draws the text of a memo cell wrapped, line by line.</summary>
+        private void table_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || e.CellStyle.WrapMode != DataGridViewTriState.True) return;
+            e.Paint(e.ClipBounds, DataGridViewPaintParts.All & ~DataGridViewPaintParts.ContentForeground);
+            var color = (e.State & DataGridViewElementStates.Selected) != 0 ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor;
+            TextRenderer.DrawText(e.Graphics, Convert.ToString(e.FormattedValue), e.CellStyle.Font, Rectangle.Inflate(e.CellBounds, -2, -2), color, MemoText);
+            e.Handled = true;
         }
 
         /// <summary>Row handles of the selected data rows, in ascending order.</summary>
@@ -241,6 +280,29 @@ namespace DevExpress.XtraGrid.Views.Base
             };
             handles.Sort(compare);
             return handles.Select(h => rows[h]).ToList();
+        }
+
+        /// <summary>
+        /// A left click on a column header: the view sorts by that column alone, ascending, or
+        /// descending when it was sorted ascending by it; the focused row stays on its record.
+        /// </summary>
+        internal void SortByHeader(GridColumn column)
+        {
+            if (column == null) return;
+            var order = SortInfo.Count == 1 && SortInfo[0].Column == column && SortInfo[0].SortOrder == ColumnSortOrder.Ascending
+                ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
+            int focused = GetDataSourceRowIndex(FocusedRowHandle);
+            SortInfo.Clear();
+            SortInfo.Add(new GridColumnSortInfo(column, order));
+            RefreshData();
+            if (focused >= 0) FocusedRowHandle = _rows.IndexOf(focused);
+        }
+
+        internal SortOrder GetSortGlyph(GridColumn column)
+        {
+            var info = SortInfo.FirstOrDefault(i => i.Column == column);
+            if (info == null || info.SortOrder == ColumnSortOrder.None) return SortOrder.None;
+            return info.SortOrder == ColumnSortOrder.Ascending ? SortOrder.Ascending : SortOrder.Descending;
         }
 
         private static object Key(object value)

@@ -453,6 +453,12 @@ namespace RConnect.Xml
                 if (sperreBehalten)
                     Sperren(esp);
             }
+            // As the database does, the appeal gets the id of the client with its number.
+            using (var mandant = _library.GetMandant((uint)esp.MandantNr, false))
+            {
+                if (mandant != null)
+                    esp.MandantId = mandant.MandantId;
+            }
             if (esp.Auftrag != null)
             {
                 esp.GUIDVerarbeitung = ElsterAuftrag.Ablegen(_library.Db, esp.Auftrag, esp.MandantNr, esp.GUIDVerarbeitung);
