@@ -23,11 +23,18 @@ namespace DevExpress.XtraBars {
     public partial class BarManager : Component, ISupportInitialize {
         public BarManager() { }
         public BarManager(IContainer container) { container.Add(this); }
+        internal readonly List<PopupMenu> Menus = new List<PopupMenu>();
         public Control Form { get; set; }
         public object Images { get; set; }
         public int MaxItemId { get; set; }
         void ISupportInitialize.BeginInit() { }
         void ISupportInitialize.EndInit() { BuildBars(); }
+
+        /// <summary>Schließt die Menüs des Managers, so dass ihre Editoren im UI-Thread freigegeben werden.</summary>
+        protected override void Dispose(bool disposing) {
+            if(disposing) foreach(var menu in Menus) menu.HidePopup();
+            base.Dispose(disposing);
+        }
 
         internal Image GetImage(int index) {
             var images = Images as ImageList;
@@ -61,6 +68,18 @@ namespace DevExpress.XtraBars {
             foreach(var link in _links) {
                 if(link.BeginGroup && target.Count > 0) target.Add(new ToolStripSeparator());
                 target.Add(link.Item.CreateMenuItem(link));
+            }
+        }
+
+        /// <summary>
+        /// Gibt die Einträge samt Untermenüs frei. Monos ToolStrip lässt beim Freigeben die Einträge
+        /// der Untermenüs (und jeden zweiten) übrig; deren Editoren gäbe sonst der Finalizer-Thread frei.
+        /// </summary>
+        internal static void DisposeItems(ToolStripItemCollection items) {
+            foreach(var item in items.Cast<ToolStripItem>().ToList()) {
+                var dropDownItem = item as ToolStripDropDownItem;
+                if(dropDownItem != null && dropDownItem.HasDropDownItems) DisposeItems(dropDownItem.DropDownItems);
+                item.Dispose();
             }
         }
 
@@ -163,7 +182,10 @@ namespace DevExpress.XtraBars {
     public class PopupMenu : BarLinksHolder {
         private ContextMenuStrip _strip;
 
-        public PopupMenu(BarManager manager) { Manager = manager; }
+        public PopupMenu(BarManager manager) {
+            Manager = manager;
+            if(manager != null) manager.Menus.Add(this);
+        }
 
         public BarManager Manager { get; private set; }
 
@@ -178,6 +200,7 @@ namespace DevExpress.XtraBars {
         public void HidePopup() {
             if(_strip == null) return;
             _strip.Close();
+            DisposeItems(_strip.Items);
             _strip.Dispose();
             _strip = null;
         }

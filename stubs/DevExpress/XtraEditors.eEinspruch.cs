@@ -230,6 +230,14 @@ namespace DevExpress.XtraEditors
     /// <summary>The base of the screens' user controls.</summary>
     public class XtraUserControl : System.Windows.Forms.UserControl
     {
+        /// <summary>
+        /// An auto-scaling parent scales the control's size too, as on Windows (Mono moves a nested
+        /// container control only, though the control has scaled its contents itself).
+        /// </summary>
+        protected override void ScaleControl(System.Drawing.SizeF factor, System.Windows.Forms.BoundsSpecified specified)
+        {
+            base.ScaleControl(factor, specified == System.Windows.Forms.BoundsSpecified.Location ? System.Windows.Forms.BoundsSpecified.All : specified);
+        }
     }
 
     /// <summary>
