@@ -93,7 +93,8 @@ namespace eEinspruchHost
 
         /// <summary>
         /// Creates the control of the uri, hands it the arguments through the method that carries
-        /// the uri's "#SetSelection" fragment (as many arguments as given), and shows it in a window.
+        /// the uri's "#SetSelection" fragment (as many arguments as given), and shows it in a window
+        /// named after the control.
         /// </summary>
         public Form OpenLink(string uri, params string[] argumente)
         {
@@ -104,7 +105,7 @@ namespace eEinspruchHost
                     && m.GetCustomAttributes<NavigationAttribute>().Any(a => a.Uri.StartsWith(uri + "#SetSelection")));
                 methode.Invoke(control, argumente);
             }
-            var form = new Form { Width = 1100, Height = 650, Text = _titel.ContainsKey(uri) ? _titel[uri] : uri };
+            var form = new Form { Name = control.GetType().Name, Width = 1100, Height = 650, Text = _titel.ContainsKey(uri) ? _titel[uri] : uri };
             control.Dock = DockStyle.Fill;
             form.Controls.Add(control);
             var shell = control as ISupportControlNotification;

@@ -29,6 +29,8 @@ namespace eEinspruchHost
 
             Application.EnableVisualStyles();
             var host = Start(Arg("daten", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eEinspruchDaten.xml")));
+            // As the shell: an exception of a screen is shown and the user goes on working.
+            Application.ThreadException += (s, e) => host.ShowException(e.Exception, "");
             string kanzlei = Arg("kanzlei", "1");
             string frist = Arg("dialog", null);
             if (frist != null)
@@ -40,14 +42,15 @@ namespace eEinspruchHost
         }
 
         /// <summary>
-        /// Points the data library at the data file, sets the application object and registers
-        /// the pickers.
+        /// Points the data library at the data file, sets the application object, the German
+        /// texts of the print preview and registers the pickers.
         /// </summary>
         public static HostApplication Start(string datenDatei)
         {
             Environment.SetEnvironmentVariable("RCONNECT_DATEN", Path.GetFullPath(datenDatei));
             BoLibraryConnectionHelper.ConnectionType = ResourceConnection.ConnectionType.Dorrinex;
             BoLibraryConnectionHelper.Datenbank = new DatabaseInformation("eEinspruch", "eEinspruch");
+            DevExpress.XtraPrinting.Localization.PreviewLocalizer.Active = new Dorrinex.Windows.DX.PreviewControlLocalizer();
             var host = new HostApplication();
             ApplicationFactory.Application = host;
             ModelSystemServiceLocator.Instance.Register<IObjectPickerProvider>(new PickerProvider(Path.GetFullPath(datenDatei), "eEinspruch"));
