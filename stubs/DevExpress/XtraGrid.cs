@@ -1,8 +1,8 @@
 // Stand-in for DevExpress.XtraGrid (the DevExpress WinForms grid), which no registry serves.
 // GridControl shows the rows of its main view in a DataGridView: rows come from DataSource,
-// filtered by the columns' filters and sorted by the view; row handles are indexes into those rows. Columns keep
-// visibility, order, width and fixing; a view saves and restores its layout to a stream and
-// exports its rows. Appearance members are plain properties.
+// filtered by the columns' filters and sorted by the view; row handles are indexes into those
+// rows. Columns keep visibility, order, width and fixing; a view saves and restores its layout to
+// a stream and exports its rows. Appearance members are plain properties.
 using System;
 using System.Collections;
 using System.Collections.Generic;

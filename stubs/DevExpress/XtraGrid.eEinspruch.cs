@@ -1,10 +1,9 @@
 // Stand-in for DevExpress.XtraGrid (DevExpress WinForms suite, not served by any registry): what
 // the appeal screens (004) use beyond the grid of 002: data rows and selected row handles, hit
 // tests, double click and mouse down on the view, selection changes, memo cells wrapped in rows
-// that grow with them (RowAutoHeight), unbound columns filled by
-// CustomUnboundColumnData, display texts changed by CustomColumnDisplayText, sorting by SortInfo
-// (a left click on a column header sorts by that column), and a grid that follows the changes of
-// its bound list.
+// that grow with them (RowAutoHeight), unbound columns filled by CustomUnboundColumnData, display
+// texts changed by CustomColumnDisplayText, sorting by SortInfo (a left click on a column header
+// sorts by that column), and a grid that follows the changes of its bound list.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
