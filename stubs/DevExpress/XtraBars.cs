@@ -170,10 +170,14 @@ namespace DevExpress.XtraBars {
         public int Width { get; set; }
 
         internal override ToolStripItem CreateMenuItem(BarItemLink link) {
-            var panel = new Panel { Height = 22, Width = Width + 90 };
+            var label = new Label { Text = Caption, Left = 4, Top = 3, AutoSize = true };
+            var panel = new Panel { Height = 22 };
             var editor = Edit.CreateEditor();
-            editor.SetBounds(90, 0, Width, 20);
-            panel.Controls.Add(new Label { Text = Caption, Left = 4, Top = 3, Width = 84 });
+            // Der Editor steht neben der Beschriftung, die mit der Schrift des Menüs wächst.
+            EventHandler place = (s, e) => { editor.SetBounds(Math.Max(90, label.Right + 4), 0, Width, 20); panel.Width = editor.Right; };
+            label.SizeChanged += place;
+            place(null, EventArgs.Empty);
+            panel.Controls.Add(label);
             panel.Controls.Add(editor);
             return new ToolStripControlHost(panel) { Tag = link };
         }
