@@ -1,12 +1,14 @@
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Windows.Forms;
 
 namespace Dorrinex.Tests
 {
-    /// <summary>What several test classes share: private members of the forms, processes, free ports.</summary>
+    /// <summary>What several test classes share: private members of the forms, clicks, processes, free ports.</summary>
     internal static class TestHelpers
     {
         /// <summary>A private instance field of o.</summary>
@@ -19,6 +21,19 @@ namespace Dorrinex.Tests
         internal static object Rufe(object o, string methode, params object[] argumente)
         {
             return o.GetType().GetMethod(methode, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, argumente);
+        }
+
+        /// <summary>
+        /// A left click at the middle of r, handed to the control as Mono's window does (down, click,
+        /// up); then what the click queued runs.
+        /// </summary>
+        internal static void Klicke(Control control, Rectangle r)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            Rufe(control, "OnMouseDown", e);
+            Rufe(control, "OnMouseClick", e);
+            Rufe(control, "OnMouseUp", e);
+            Application.DoEvents();
         }
 
         /// <summary>Runs a program to its end and gives its exit code; env holds name and value in turn.</summary>

@@ -253,13 +253,11 @@ namespace Dorrinex.Tests
                 Assert.Equal(new[] { "Basis", "Lohn" }, form.Updates.Select(u => u.Name).OrderBy(n => n));
                 form.Show();
                 Application.DoEvents();
-                // a left click on the check box cell of "Lohn", as Mono's window hands it on: down, click, up
+                // a left click on the check box cell of "Lohn"
                 var table = Feld<Control>(form, "gridControlUpdates").Controls.OfType<DataGridView>().Single();
                 var column = table.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == Feld<GridColumn>(form, "colIsActivated"));
                 var row = table.Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => "Lohn".Equals(c.Value)));
-                var cell = table.GetCellDisplayRectangle(column.Index, row.Index, false);
-                var click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
-                var shown = Answer(DialogResult.OK, () => { Rufe(table, "OnMouseDown", click); Rufe(table, "OnMouseClick", click); Rufe(table, "OnMouseUp", click); });
+                var shown = Answer(DialogResult.OK, () => Klicke(table, table.GetCellDisplayRectangle(column.Index, row.Index, false)));
                 Assert.Contains("Basis", shown);
                 Assert.True(form.Updates.All(u => u.Selected));
                 Feld<SimpleButton>(form, "simpleButtonOk").PerformClick();

@@ -279,18 +279,10 @@ namespace Dorrinex.Tests
         {
             Oeffne("");
             var tabelle = Feld<DataGridView>(Feld<DevExpress.XtraGrid.GridControl>(_control, "gridControlOverview"), "_table");
-            Action<System.Drawing.Rectangle> klicke = r =>
-            {
-                var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-                Rufe(tabelle, "OnMouseDown", e);
-                Rufe(tabelle, "OnMouseClick", e);
-                Rufe(tabelle, "OnMouseUp", e);
-                Application.DoEvents();
-            };
-            klicke(tabelle.GetCellDisplayRectangle(0, -1, false)); // the header "E-Nr."
+            Klicke(tabelle, tabelle.GetCellDisplayRectangle(0, -1, false)); // the header "E-Nr."
             Assert.Equal(new[] { 1, 2 }, Nummern());
             var zeile = tabelle.Rows[tabelle.Rows.Count - 1];
-            klicke(tabelle.GetCellDisplayRectangle(0, zeile.Index, false));
+            Klicke(tabelle, tabelle.GetCellDisplayRectangle(0, zeile.Index, false));
             int geoeffnet = 0;
             Antworte(f => f is eEinspruchDlg, dlg => { WarteAufPruefung(dlg); geoeffnet = ((eEinspruchDlg)dlg).Einspruch.EinspruchsNr; dlg.Close(); });
             Klick("barButtonItemDetails");

@@ -68,9 +68,10 @@ namespace DevExpress.XtraGrid {
                 e.Cancel = e.RowIndex >= FilterRowOffset && (view == null || !view.OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit);
             };
             _table.ColumnWidthChanged += (s, e) => {
+                if(_filling) return;
                 var column = e.Column.Tag as GridColumn;
-                if(!_filling && column != null) column.SetWidth(e.Column.Width);
-                if(!_filling) FitRowHeights();
+                if(column != null) column.SetWidth(e.Column.Width);
+                FitRowHeights();
             };
             _table.MouseUp += table_MouseUp;
             HookTable();
