@@ -133,7 +133,7 @@ namespace Dorrinex.ServiceFoundation.IO
                 // come before the text case. Swapped, XML listeners would get a ".txt" name.
                 if (listener is XmlWriterTraceListener)
                 {
-                    fi = typeof(XmlWriterTraceListener).GetField("initializeData",
+                    fi = typeof(TextWriterTraceListener).GetField("fileName",
                                                                   System.Reflection.BindingFlags.Instance |
                                                                   System.Reflection.BindingFlags.NonPublic);
                     if (fi != null)
