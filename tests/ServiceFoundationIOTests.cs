@@ -72,6 +72,8 @@ namespace Dorrinex.Tests
             File.WriteAllText(bom, "äb", new UTF8Encoding(true));
             FileHelper.RemoveByteOrderMark(bom, "utf-8");
             Assert.Equal(Encoding.UTF8.GetBytes("äb"), File.ReadAllBytes(bom));
+            FileHelper.RemoveByteOrderMark(bom, "utf-8");
+            Assert.Equal(Encoding.UTF8.GetBytes("äb"), File.ReadAllBytes(bom));
         }
 
         [Fact]

@@ -103,7 +103,8 @@ namespace Dorrinex.ServiceFoundation.IO
             }
             catch (Exception)
             {
-
+                DeleteFileSafely(theTempFileName, false);
+                throw;
             }
 
             try
@@ -125,7 +126,12 @@ namespace Dorrinex.ServiceFoundation.IO
                 string theTemplateFileName = Path.GetTempFileName();
                 FileStream sourceFile = new FileStream(fileName, FileMode.Open);
                 FileStream destinationFile = new FileStream(theTemplateFileName, FileMode.Append, FileAccess.Write);
-                sourceFile.Seek(preambleLength, SeekOrigin.Begin);
+                byte[] preamble = Encoding.GetEncoding(encodingName).GetPreamble();
+                Byte[] head = new Byte[preambleLength];
+                bool hasPreamble = sourceFile.Read(head, 0, preambleLength) == preambleLength;
+                for (int i = 0; hasPreamble && i < preambleLength; i++)
+                    hasPreamble = head[i] == preamble[i];
+                sourceFile.Seek(hasPreamble ? preambleLength : 0, SeekOrigin.Begin);
                 Byte[] Byte = new Byte[10000];
                 int iTemp = 0;
 
