@@ -161,6 +161,7 @@ namespace Dorrinex.Tests
             Assert.Equal(@"sub\x.txt", PathHelper.MakeRelative(@"C:\Data\sub\x.txt", @"c:\data"));
             Assert.Equal("x.txt", PathHelper.MakeRelative(@"C:\Data\x.txt", @"c:\data\"));
             Assert.Equal(@"d:\x.txt", PathHelper.MakeRelative(@"d:\x.txt", @"c:\data"));
+            Assert.Equal(@"c:\database\x.txt", PathHelper.MakeRelative(@"c:\database\x.txt", @"c:\data"));
             var local = PathHelper.MakeFileNameInLocalDataDirectory("SfioTest", Path.Combine(_dir, "n.txt"));
             Assert.True(Directory.Exists(Path.GetDirectoryName(local)));
             Assert.Equal("n.txt", Path.GetFileName(local));

@@ -96,7 +96,8 @@ namespace Dorrinex.ServiceFoundation.IO
 		{
 			// The prefix match ignores case. For example "C:\\Data\\x.txt" against "c:\\data"
 			// gives "x.txt".
-			if (fileName.StartsWith(path, StringComparison.InvariantCultureIgnoreCase))
+			if (fileName.StartsWith(path, StringComparison.InvariantCultureIgnoreCase)
+				&& (path.EndsWith("\\") || (fileName.Length > path.Length && (fileName[path.Length] == '\\' || fileName[path.Length] == '/'))))
 			{
 				if (path.EndsWith("\\"))
 				{
