@@ -24,7 +24,7 @@ namespace Dorrinex.ServiceFoundation.IO
                 return false;
             }
 
-            if (stream1.Length != stream2.Length)
+            if (!stream1.CanSeek || !stream2.CanSeek || stream1.Length != stream2.Length)
             {
                 return false;
             }
