@@ -136,6 +136,15 @@ namespace Dorrinex.Tests
                 Assert.Equal(123, m.Spalte("colName").Width);
                 Assert.False(m.Spalte("colOrt").Visible);
                 Assert.DoesNotContain("__Current__", GridProfileController.GetAnsichten(m.View, false));
+
+                // The manager, opened and closed on the standard view, leaves it current.
+                m.Controller.SetzeStandardAnsicht(m.View);
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "ProfileManagerForm")?.Close();
+                timer.Start();
+                Eintrag(m.Menue("colName").ItemLinks, "&Ansichten", "Verwaltung").PerformClick();
+                timer.Dispose();
+                Assert.Equal(GridProfileController.StandardViewName, m.Controller.GetCurrentView(m.View));
             }
         }
 

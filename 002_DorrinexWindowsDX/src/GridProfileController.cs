@@ -1117,7 +1117,7 @@ namespace Dorrinex.Windows.DX {
                     currentAnsicht = GridViewAnsicht.EntferneGlobalKennzeichen(currentAnsicht);
                 // If the current view no longer exists, the grid is marked as showing
                 // "__Current__".
-                if(!GetAnsichten(view, global).Contains(currentAnsicht))
+                if(currentAnsicht != StandardViewName && !GetAnsichten(view, global).Contains(currentAnsicht))
                     SetCurrentView(view, CurrentViewName);
             }
         }
@@ -1267,9 +1267,9 @@ namespace Dorrinex.Windows.DX {
         private bool CanChangeGlobaleAnsichten(GridControl grid) {
             // Without a project set for the grid, everyone may change global views.
             var result = true;
-            if(_projects.ContainsKey(grid)) {
+            if(_projects.ContainsKey(grid) && !string.IsNullOrEmpty(_projects[grid])) {
                 var projekt = _projects[grid];
-                if(_rights.ContainsKey(grid)) {
+                if(_rights.ContainsKey(grid) && !string.IsNullOrEmpty(_rights[grid])) {
                     // if project AND right was set then we look on the right with the specified name
                     var right = _rights[grid];
                     // The right name is used only when a project is set as well; any nonzero value
