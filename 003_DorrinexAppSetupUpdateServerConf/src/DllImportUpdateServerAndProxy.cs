@@ -127,7 +127,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                     break;
 
             }
-            DllImportUpdateServerAndProxy.DestinationManagerGetValue(strDest, value, value.MaxCapacity);
+            DllImportUpdateServerAndProxy.DestinationManagerGetValue(strDest, value, value.Capacity);
             return value.ToString();
         }
 
