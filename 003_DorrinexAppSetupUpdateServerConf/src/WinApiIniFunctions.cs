@@ -28,7 +28,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         public static string GetPrivateProfileString(string section, string key, string defaultValue, string fileName)
         {
             StringBuilder sb = new StringBuilder(WinApiIniFunctions.MAXCHARS);
-            WinApiIniFunctions.GetPrivProfString(section, key, defaultValue, sb, sb.MaxCapacity, fileName);
+            WinApiIniFunctions.GetPrivProfString(section, key, defaultValue, sb, sb.Capacity, fileName);
             return sb.ToString();
         }
 
