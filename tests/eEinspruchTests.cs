@@ -229,10 +229,13 @@ namespace Dorrinex.Tests
         {
             Oeffne("");
             var doc = XDocument.Load(_daten);
-            doc.Descendants("Einspruch").First(e => (int)e.Attribute("EinspruchsNr") == 2).SetAttributeValue("TransferTicket", "T-42");
+            var einspruch = doc.Descendants("Einspruch").First(e => (int)e.Attribute("EinspruchsNr") == 2);
+            einspruch.SetAttributeValue("TransferTicket", "T-42");
+            einspruch.SetAttributeValue("Fristende", null);
             doc.Save(_daten);
             _host.OnRaiseTextChanged(this, new Dorrinex.Framework.Base.ChangeEventArgs<string>(null, HostApplication.EintragTopic, "2"));
             Assert.Equal("T-42", View.GetDataRow(0)["Transferticket"]);
+            Assert.Equal(DBNull.Value, View.GetDataRow(0)["Fristende"]);
         }
 
         [Fact]

@@ -164,10 +164,11 @@ namespace Common.App.Kanzlei.eEinspruch {
         private void FillEinspruchsDaten( IeEinspruch esp, ref eEinspruchDataSet.eEinspruchDataTableRow row ) {
             row.AdV = ( esp.AussetzungVollziehung != eAussetzungVollziehung.Ohne );
 
-            // Missing dates are not written, so a freshly created row keeps the column null and
-            // the cell stays blank.
+            // Missing dates are written as null, so the column is null and the cell stays blank.
             if ( esp.Bescheiddatum.HasValue ) {
                 row.Bescheiddatum = esp.Bescheiddatum.Value;
+            } else {
+                row["Bescheiddatum"] = DBNull.Value;
             }
             row.Einspruchsdatum = esp.Einspruchsdatum;
             row.Einspruchsführer = GetBeteiligter( esp.Einspruchsfuehrer );
@@ -176,6 +177,8 @@ namespace Common.App.Kanzlei.eEinspruch {
             row.Finanzamt = esp.Finanzamt;
             if ( esp.Fristende.HasValue ) {
                 row.Fristende = esp.Fristende.Value;
+            } else {
+                row["Fristende"] = DBNull.Value;
             }
             row.FristenkontollbuchNr = esp.FristenkontrollbuchNr;
             row.Hauptansprechpartner = _bo.LoadMitarbeiternameFromCache( esp.Hauptansprechpartner );
@@ -194,6 +197,8 @@ namespace Common.App.Kanzlei.eEinspruch {
             row.Steuernummer = esp.Steuernummer;
             row.Transferticket = esp.TransferTicket;
             row.Verwaltungsakt = eEinspruchVerwaltungsControl.GetVerwaltungsAktName( esp.Verwaltungsakt );
+            row["Stichdatum"] = DBNull.Value;
+            row["Zeitraum"] = DBNull.Value;
             // Only these two kinds of Verwaltungsakt show a Stichdatum. Every other kind may show
             // a Zeitraum instead.
             if ( esp.Verwaltungsakt == eEinspruchType.Pauschalierung619 || esp.Verwaltungsakt == eEinspruchType.Durchschnittssatz13a ) {
