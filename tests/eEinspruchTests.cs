@@ -257,24 +257,28 @@ namespace Dorrinex.Tests
                 var mandant = dlg.Controls.Find("textMdtNr", true)[0];
                 mandant.Text = "2";
                 Rufe(mandant, "OnValidating", new System.ComponentModel.CancelEventArgs());
+                ((DevExpress.XtraEditors.ComboBoxEdit)dlg.Controls.Find("comboBoxEBV", true)[0]).SelectedItem = "Kanzlei";
                 SpeichernUndSchliessen(dlg);
             });
             Klick("barButtonItemNew");
             Assert.Equal(new[] { 3, 2, 1 }, Nummern());
             Assert.Equal(2, (int)Einspruch(3).Attribute("MandantNr"));
+            Assert.Equal("KANZLEI", (string)Einspruch(3).Attribute("Emfangsbevollmaechtigter"));
 
-            // reopened, it shows its client
-            string name = null;
+            // reopened, it shows its client and its recipient
+            string name = null, empfaenger = null;
             Waehle(3);
             Antworte(f => f is eEinspruchDlg, dlg =>
             {
                 WarteAufPruefung(dlg);
                 name = dlg.Controls.Find("textMdtName", true)[0].Text;
+                empfaenger = dlg.Controls.Find("comboBoxEBV", true)[0].Text;
                 Antworte(IstMeldung, f => f.DialogResult = DialogResult.No);
                 dlg.Close();
             });
             Klick("barButtonItemDetails");
             Assert.Equal("Muster GmbH", name);
+            Assert.Equal("Kanzlei", empfaenger);
         }
 
         [Fact]

@@ -504,7 +504,11 @@ namespace Common.App.Kanzlei.eEinspruch
 						comboBoxEBV.Properties.Items.Add(string.Empty);
 						comboBoxEBV.Properties.Items.Add(@"Kanzlei");
 					}
-					if (indx > 1)
+					if (_initPhase)
+					{
+						indx = esp.Emfangsbevollmaechtigter == eEinspruchsBeteiligte.Kanzlei ? 1 : 0;
+					}
+					else if (indx > 1)
 					{
 						indx = 0;
 					}
