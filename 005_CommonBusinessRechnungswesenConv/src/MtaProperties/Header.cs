@@ -59,7 +59,7 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
             var result = new Header();
             // On .NET Framework, Encoding.Default is the system's ANSI code page. The file's own
             // CodePage entry is only stored and is not used for decoding.
-            var aktSr = new StreamReader(fileName, Encoding.Default);
+            using var aktSr = new StreamReader(fileName, Encoding.Default);
             while (!aktSr.EndOfStream)
             {
                 var line = aktSr.ReadLine();
