@@ -133,7 +133,7 @@ namespace Common.App.PelriRo.NorraTor
                     {
                       string bezeichnung = row.Bezeichnung;
                       // The absolute values are used so a loss is drawn as a positive bar. The
-                      // sign is lost from the displayed amount as well.
+                      // displayed amount keeps its sign.
                       decimal aktuell = Math.Abs(row.Wert(0));
                       decimal vorjahr = Math.Abs(row.Wert(2));
                       int prozentAktuell = 0;
@@ -169,8 +169,8 @@ namespace Common.App.PelriRo.NorraTor
                       TileDataReports bereich = tile.AddTileDataReports(bezeichnung);
                       // "C" formats with the current thread culture, so the currency symbol and
                       // separators depend on the machine running this.
-                      bereich.AddRow("Aktuell", aktuell.ToString("C"), prozentAktuell, colorAktuell);
-                      bereich.AddRow("Vorjahr", vorjahr.ToString("C"), prozentVorjahr, colorVorjahr);
+                      bereich.AddRow("Aktuell", row.Wert(0).ToString("C"), prozentAktuell, colorAktuell);
+                      bereich.AddRow("Vorjahr", row.Wert(2).ToString("C"), prozentVorjahr, colorVorjahr);
                     }
                   }
                 }
