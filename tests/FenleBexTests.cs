@@ -55,12 +55,13 @@ namespace Dorrinex.Tests
             string body = WriteBody("");
             try
             {
-                // an empty section also falls back to ISetup.ini
-                foreach (string[] inifile in new[] { new string[0], new[] { "-inifile", other, "" } })
+                // an empty section also falls back to ISetup.ini; the sender may come URL-escaped
+                var absender = "\"Max Muster\" <max@example.org>";
+                foreach (var (inifile, von) in new[] { (new string[0], absender), (new[] { "-inifile", other, "" }, Uri.EscapeDataString(absender)) })
                 {
                     Task<string> smtp = Listen(out int port);
                     WriteIni(iSetup, "Update Server", port);
-                    Assert.Equal(0, Run(inifile.Concat(new[] { body, Hash(body), "\"Max Muster\" <max@example.org>", "x@example.org;y@example.org" }).ToArray()));
+                    Assert.Equal(0, Run(inifile.Concat(new[] { body, Hash(body), von, "x@example.org;y@example.org" }).ToArray()));
                     string mail = await smtp;
                     Assert.Contains("RCPT TO:<x@example.org>", mail);
                     Assert.Contains("RCPT TO:<y@example.org>", mail);

@@ -31,12 +31,12 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
     {
       if (_instance == null)
       {
-        _instance = new SMTPNotification();
         if (string.IsNullOrEmpty(bodyPath))
         {
           return null;
         }
 
+        _instance = new SMTPNotification();
         _instance._bodyPath = bodyPath;
         _instance._pathHash = hash;
         _instance.client = new SmtpClient();
@@ -259,7 +259,7 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
           if (startFound >= 1)
           {
             int length = displayname.LastIndexOf("\"") - 1 - startFound + 1;
-            if ((startFound + (length - 1)) < displayname.Length)
+            if (length >= 0 && (startFound + (length - 1)) < displayname.Length)
             {
               displayname = displayname.Substring(startFound, length);
             }
@@ -285,7 +285,7 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
 
           if (!string.IsNullOrEmpty(from))
           {
-            mail.ReplyToList.Add(new MailAddress(from));
+            mail.ReplyToList.Add(new MailAddress(Uri.UnescapeDataString(from)));
           }
           else
           {
