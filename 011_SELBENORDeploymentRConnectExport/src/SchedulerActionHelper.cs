@@ -104,13 +104,13 @@ namespace SELBENOR.Deployment.RConnectExport
 
                // Debugging Logfile, write to configured logfilePath
                var targetLogFile = "";
-               // Copy and then delete amounts to a move into the log folder. File.Copy throws if a
-               // file with that name already exists there.
+               // Copy and then delete amounts to a move into the log folder. A file with that
+               // name already there is overwritten.
                if (!String.IsNullOrEmpty(logFileResult))
                {
                   var fileName = Path.GetFileName(logFileResult);
                   targetLogFile = Path.Combine(Static.LogfilePath, fileName);
-                  File.Copy(logFileResult, targetLogFile);
+                  File.Copy(logFileResult, targetLogFile, true);
                   File.Delete(logFileResult);
                }
 
