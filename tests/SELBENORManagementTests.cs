@@ -254,21 +254,48 @@ namespace Dorrinex.Tests
             Directory.Delete(Path.GetDirectoryName(home), true);
         }
 
+        /// <summary>Mono has no Windows access rules; the migration grants none here.</summary>
+        private class MigrationOhneWindowsRechte : PsqlMigration93To94
+        {
+            public MigrationOhneWindowsRechte(string conf) : base(conf)
+            {
+            }
+
+            protected override void SetFilesystemRights(string directory)
+            {
+            }
+        }
+
         [Fact]
-        public void Migration93To94RunsOnlyOnA93DataFolder()
+        public void Migration93To94ExportsFrom93AndResumesTheImportOn94()
         {
             var home = NewInstall();
             var db = Path.Combine(home, "db");
             Environment.SetEnvironmentVariable("PATH", BinDir + ":" + Environment.GetEnvironmentVariable("PATH"));
             var dump = Path.Combine(home, "data", "psql93_selbenor.sqldump");
 
-            // 9.4 (or newer) with a successful dump: nothing to do, nothing touched.
+            // Newer than 9.4: nothing to do, nothing touched.
             File.WriteAllText(Path.Combine(db, "PG_VERSION"), "15\n");
             NewBo(home, c => new PsqlMigration93To94(c)).Run();
+            Assert.False(File.Exists(Path.Combine(home, "start_postgres93.bat")));
+
+            // 9.4 with a successful dump, as after a stop during the import: the import is resumed on
+            // a configured 9.4 server; when that does not come up (here: the service stops), the dump stays.
             File.WriteAllText(Path.Combine(db, "PG_VERSION"), "9.4\n");
+            File.WriteAllText(Path.Combine(db, "postgresql.conf"), "");
+            File.WriteAllText(Path.Combine(db, "pg_hba.conf"), "");
             File.WriteAllText(dump, "--");
             File.WriteAllText(dump + "result", "0 \n");
-            NewBo(home, c => new PsqlMigration93To94(c)).Run();
+            SELBENORManagementPlugin.StopService = true;
+            try
+            {
+                NewBo(home, c => new MigrationOhneWindowsRechte(c)).Run();
+            }
+            finally
+            {
+                SELBENORManagementPlugin.StopService = false;
+            }
+            Assert.Contains("listen_addresses", File.ReadAllText(Path.Combine(db, "postgresql.conf")));
             Assert.True(File.Exists(dump));
             Assert.False(File.Exists(Path.Combine(home, "start_postgres93.bat")));
 

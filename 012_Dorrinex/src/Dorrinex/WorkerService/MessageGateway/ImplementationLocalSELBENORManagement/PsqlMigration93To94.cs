@@ -62,7 +62,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
         /// </summary>
         public void Run()
         {
-            if (IsPg93Database())
+            if (IsPg93Database() || IsPg94Database())
             {
                 MigrationStep1ExportPsql93();
             }
@@ -379,7 +379,8 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
                     if (File.Exists(Psql93SqlDumpResultFile))
                     {
-                        Log(LogPrefix + "Datenexport PostgreSQL 9.3 abgeschlossen. Daten geschrieben: " + new FileInfo(Psql93SqlDumpFile).Length / 1024 / 1024 + " MB (" + new FileInfo(Psql93SqlDumpFile).Length + " Bytes)");
+                        var dumpLength = File.Exists(Psql93SqlDumpFile) ? new FileInfo(Psql93SqlDumpFile).Length : 0;
+                        Log(LogPrefix + "Datenexport PostgreSQL 9.3 abgeschlossen. Daten geschrieben: " + dumpLength / 1024 / 1024 + " MB (" + dumpLength + " Bytes)");
                         break;
                     }
                 } while (!SELBENORManagementPlugin.StopService);
