@@ -149,11 +149,11 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
             // Postgres 9.3 wird gestartet
 
-            var pg93StartBat = Path.Combine(SelbenorApplicationHome, "stop_postgres93.bat");
+            var pg93StopBat = Path.Combine(SelbenorApplicationHome, "stop_postgres93.bat");
             {
-                // Despite its variable name, this batch holds "pg_ctl stop -m fast" for the 9.3
-                // server. It is reused on every abort path and to shut down 9.3 after the export.
-                var batchLines = CreateBatchHeaderLines(pg93StartBat);
+                // This batch holds "pg_ctl stop -m fast" for the 9.3 server. It is reused on every
+                // abort path and to shut down 9.3 after the export.
+                var batchLines = CreateBatchHeaderLines(pg93StopBat);
 
                 GetPostgresEnv().ForEach(kvp =>
                 {
@@ -165,15 +165,15 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
                 batchLines.Add(String.Format(@"""{0}"" {1}", pg_ctl, pg_ctlArgs));
 
-                CreateBatch(pg93StartBat, batchLines);
+                CreateBatch(pg93StopBat, batchLines);
             }
 
-            var pg94StartBat = Path.Combine(SelbenorApplicationHome, "start_postgres93.bat");
+            var pg93StartBat = Path.Combine(SelbenorApplicationHome, "start_postgres93.bat");
             {
                 Log(LogPrefix + "Starte PostgreSQL 9.3.");
 
                 // Batch: PostgreSQL 9.3 starten
-                var batchLines = CreateBatchHeaderLines(pg94StartBat);
+                var batchLines = CreateBatchHeaderLines(pg93StartBat);
                 batchLines.AddRange(CreateBatchLinesUserContextCheck());
                 batchLines.AddRange(CreateBatchLinesPsqlRunningCheck(DbDatapath));
                 batchLines.AddRange(CreateBatchLinesPgCtlExistCheck(Postgres93Home));
@@ -194,9 +194,9 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
                 batchLines.Add(String.Format(@"""{0}"" {1}", pg_ctl, pg_ctlArgs));
 
-                CreateBatch(pg94StartBat, batchLines);
+                CreateBatch(pg93StartBat, batchLines);
 
-                StartBatch(pg94StartBat);
+                StartBatch(pg93StartBat);
 
                 //Warten bis PG-ServerStatus geprüft werden kann oder zu viel Zeit vergangen ist (30 sec)
                 //beim Erstaufbau dauert die Initialisierung des PSQl-Servers etwa 20 sec + kann schon mal
@@ -220,7 +220,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
                         Static.TryExecute(() => WriteFileContentToLog(logfile));
 
-                        StartBatch(pg93StartBat);
+                        StartBatch(pg93StopBat);
                         Thread.Sleep(TimeSpan.FromSeconds(10)); // warten bis Postgres gestoppt ist
                         return;
                     }
@@ -240,7 +240,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                 // is run so that 9.3 is not left running.
                 if (!pg93Running)
                 {
-                    StartBatch(pg93StartBat);
+                    StartBatch(pg93StopBat);
                     return;
                 }
             }
@@ -408,7 +408,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
             Log(LogPrefix + "Stoppe PostgreSQL 9.3.");
 
-            StartBatch(pg93StartBat);
+            StartBatch(pg93StopBat);
             var pg93Stopped = false;
             // Polls every 10 seconds until the server reports it is down. Step 2 moves the 9.3
             // data folder, which must not happen while 9.3 is still running.
@@ -431,14 +431,14 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                 return;
             }
 
+            if (File.Exists(pg93StopBat))
+            {
+                File.Delete(pg93StopBat);
+            }
+
             if (File.Exists(pg93StartBat))
             {
                 File.Delete(pg93StartBat);
-            }
-
-            if (File.Exists(pg94StartBat))
-            {
-                File.Delete(pg94StartBat);
             }
 
             Log(LogPrefix + String.Format("Datenexport PostgreSQL 9.3 beendet. ({0})", SuccessfulPsql93SqlDumpExist() ? "erfolgreich" : "fehlgeschlagen"));
