@@ -32,10 +32,10 @@ namespace Dorrinex.WorkerService.MessageGateway.Contract
                     // The chunk that reaches the end is sent as Append|Close, even when it is also
                     // the first. For example, 250000 bytes go as 100000 Create, then 100000
                     // Append, then 50000 Append|Close at offset 200000.
-                    var case3 = _transmittedBytes + bytesCount >= stream.Length
+                    var writeMode = _transmittedBytes + bytesCount >= stream.Length
                         ? FileStreamWriteMode.Append | FileStreamWriteMode.Close
                         : _transmittedBytes == 0 ? FileStreamWriteMode.Create : FileStreamWriteMode.Append;
-                    this._gateway.UploadMessageStream(Guid.Parse(description.MessageId), buffer, _transmittedBytes, bytesCount, case3);
+                    this._gateway.UploadMessageStream(Guid.Parse(description.MessageId), buffer, _transmittedBytes, bytesCount, writeMode);
                     _transmittedBytes += bytesCount;
                     Static.Trace.TraceInformation("-- {0} bytes send.", _transmittedBytes);
                 } while (_transmittedBytes < content.Length);
