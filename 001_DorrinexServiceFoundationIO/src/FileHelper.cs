@@ -123,26 +123,26 @@ namespace Dorrinex.ServiceFoundation.IO
 
             if (preambleLength > 0)
             {
-                string theTemplateFileName = Path.GetTempFileName();
+                string theTempFileName = Path.GetTempFileName();
                 FileStream sourceFile = new FileStream(fileName, FileMode.Open);
-                FileStream destinationFile = new FileStream(theTemplateFileName, FileMode.Append, FileAccess.Write);
+                FileStream destinationFile = new FileStream(theTempFileName, FileMode.Append, FileAccess.Write);
                 byte[] preamble = Encoding.GetEncoding(encodingName).GetPreamble();
                 Byte[] head = new Byte[preambleLength];
                 bool hasPreamble = sourceFile.Read(head, 0, preambleLength) == preambleLength;
                 for (int i = 0; hasPreamble && i < preambleLength; i++)
                     hasPreamble = head[i] == preamble[i];
                 sourceFile.Seek(hasPreamble ? preambleLength : 0, SeekOrigin.Begin);
-                Byte[] Byte = new Byte[10000];
-                int iTemp = 0;
+                Byte[] buffer = new Byte[10000];
+                int bytesRead = 0;
 
-                while ((iTemp = sourceFile.Read(Byte, 0, 10000)) > 0)
-                    destinationFile.Write(Byte, 0, iTemp);
+                while ((bytesRead = sourceFile.Read(buffer, 0, 10000)) > 0)
+                    destinationFile.Write(buffer, 0, bytesRead);
 
                 sourceFile.Close();
                 destinationFile.Close();
 
-                File.Copy(theTemplateFileName, fileName, true);
-                File.Delete(theTemplateFileName);
+                File.Copy(theTempFileName, fileName, true);
+                File.Delete(theTempFileName);
             }
         }
 
@@ -176,9 +176,9 @@ namespace Dorrinex.ServiceFoundation.IO
                 if (File.Exists(destinationFile))
                 {
                     FileAttributes attributes = File.GetAttributes(destinationFile);
-                    if (((FileAttributes)attributes & FileAttributes.ReadOnly) > 0)
+                    if ((attributes & FileAttributes.ReadOnly) > 0)
                     {
-                        File.SetAttributes(destinationFile, (FileAttributes)(attributes & ~FileAttributes.ReadOnly));
+                        File.SetAttributes(destinationFile, attributes & ~FileAttributes.ReadOnly);
                     }
                 }
             }
@@ -190,9 +190,9 @@ namespace Dorrinex.ServiceFoundation.IO
             if (File.Exists(fileName))
             {
                 FileAttributes attributes = File.GetAttributes(fileName);
-                if (((FileAttributes)attributes & FileAttributes.ReadOnly) > 0)
+                if ((attributes & FileAttributes.ReadOnly) > 0)
                 {
-                    File.SetAttributes(fileName, (FileAttributes)(attributes & ~FileAttributes.ReadOnly));
+                    File.SetAttributes(fileName, attributes & ~FileAttributes.ReadOnly);
                 }
             }
         }
