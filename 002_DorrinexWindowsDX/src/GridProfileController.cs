@@ -373,10 +373,10 @@ namespace Dorrinex.Windows.DX {
         /// Sets the name of the right to change global views.
         /// </summary>
         /// <param name="target">The GridControl.</param>
-        /// <param name="project">The name of the right.</param>
-        public void SetGlobaleAnsichten_Recht_Rechtname(object target, string project) {
+        /// <param name="rightName">The name of the right.</param>
+        public void SetGlobaleAnsichten_Recht_Rechtname(object target, string rightName) {
             var grid = target as GridControl;
-            _rights[grid] = project;
+            _rights[grid] = rightName;
         }
         #endregion
 
@@ -1231,17 +1231,15 @@ namespace Dorrinex.Windows.DX {
             else
                 exportDir = ProfileHelper.GetProfileLocation(new ProfileContext(ProfileType.Private, default(ModuleNumber), "TabellenExport"));
                                 
-            var saveFileDialog = new SaveFileDialog() {
+            using(var saveFileDialog = new SaveFileDialog() {
                 InitialDirectory = exportDir,
                 Filter = filter,
                 RestoreDirectory = true,
                 AddExtension = true,
                 DefaultExt = extension.Substring(1)
-            };
-
-            using(var openFileDialog = saveFileDialog) {
-                if(openFileDialog.ShowDialog(control) == DialogResult.OK) {
-                    return openFileDialog.FileName;
+            }) {
+                if(saveFileDialog.ShowDialog(control) == DialogResult.OK) {
+                    return saveFileDialog.FileName;
                 }
             }
             // An empty string means the dialog was cancelled; callers skip the export then.
