@@ -121,8 +121,8 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                 UpdateItem updateItem = gridViewUpdates.GetRow(e.RowHandle) as UpdateItem;
                 if (updateItem != null)
                 {
-                    StringBuilder head = new StringBuilder(2048);
-                    bool result = DllImportUpdateServerAndProxy.ISetupGetDependencies(head, head.Capacity, updateItem.Path);
+                    StringBuilder dependencies = new StringBuilder(2048);
+                    bool result = DllImportUpdateServerAndProxy.ISetupGetDependencies(dependencies, dependencies.Capacity, updateItem.Path);
                     int code = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
                     if(result && code == 0)
                     { 
@@ -131,7 +131,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                         // The DLL returns a ';'-separated list such as "a.inf;b.inf". Each entry
                         // must equal an item's file name exactly, including case and extension.
                         // Only the toggled item's direct dependencies are changed here.
-                        foreach(string ptc in head.ToString().Split(new char[] {';'}))
+                        foreach(string ptc in dependencies.ToString().Split(new char[] {';'}))
                         { 
                             foreach(UpdateItem update in Updates)
                             {

@@ -64,9 +64,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                 }
             }
 
-            var outputStr = new string(chr);
-
-            return outputStr;
+            return new string(chr);
         }
 
         public static string DecryptSettingString(string encrypted)
@@ -92,8 +90,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                 }
             }
 
-            var decrypted = new string(chr);
-            return decrypted;
+            return new string(chr);
         }
 
         

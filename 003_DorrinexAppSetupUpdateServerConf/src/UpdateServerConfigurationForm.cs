@@ -237,11 +237,11 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
             if (xtraTabPageProxy.PageVisible && _bo != null)
             {
                 // Any stored mode other than 0 or 1 is shown as custom.
-                if (_bo.InteractiveProxySettings.Enabled == 0)
+                if (_bo.InteractiveProxySettings.Enabled == (int)DllImportUpdateServerAndProxy.ProxyMode.AM_NO_PROXY)
                 {
                     checkEditProxyIngnore.Checked = true;
                 }
-                else if (_bo.InteractiveProxySettings.Enabled == 1)
+                else if (_bo.InteractiveProxySettings.Enabled == (int)DllImportUpdateServerAndProxy.ProxyMode.AM_AUTOMATIC_PROXY_IE_SETTINGS)
                 {
                     checkEditProxyIE.Checked = true;
                 }
@@ -250,31 +250,31 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                     checkEditProxyCustom.Checked = true;
                 }
 
-                string[] temp;
+                string[] parts;
 
-                temp = _bo.InteractiveProxySettings.Server.Split(':');
+                parts = _bo.InteractiveProxySettings.Server.Split(':');
 
                 // Both fields are cleared first, because the loop appends to the host text.
                 textEditProxyIp.Text = "";
                 textEditProxyPort.Text = "";
 
-                if (temp.Length > 1)
+                if (parts.Length > 1)
                 {
-                    for (var i = 0; i < temp.Length - 1; i++)
+                    for (var i = 0; i < parts.Length - 1; i++)
                     {
                         if (i > 0)
                         {
                             textEditProxyIp.Text += ":";
                         }
 
-                        textEditProxyIp.Text += temp[i];
+                        textEditProxyIp.Text += parts[i];
                     }
 
-                    textEditProxyPort.Text = temp[temp.Length - 1];
+                    textEditProxyPort.Text = parts[parts.Length - 1];
                 }
-                else if (temp.Length > 0)
+                else if (parts.Length > 0)
                 {
-                    textEditProxyIp.Text = temp[0];
+                    textEditProxyIp.Text = parts[0];
                 }
 
 
@@ -691,15 +691,15 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
                 // matching the checks in LoadProxySettings.
                 if (checkEditProxyIE.Checked)
                 {
-                    _bo.InteractiveProxySettings.Enabled = 1;
+                    _bo.InteractiveProxySettings.Enabled = (int)DllImportUpdateServerAndProxy.ProxyMode.AM_AUTOMATIC_PROXY_IE_SETTINGS;
                 }
                 else if (checkEditProxyCustom.Checked)
                 {
-                    _bo.InteractiveProxySettings.Enabled = 2;
+                    _bo.InteractiveProxySettings.Enabled = (int)DllImportUpdateServerAndProxy.ProxyMode.AM_FIXED_SERVER_OR_MANUAL_CONFIG;
                 }
                 else
                 {
-                    _bo.InteractiveProxySettings.Enabled = 0;
+                    _bo.InteractiveProxySettings.Enabled = (int)DllImportUpdateServerAndProxy.ProxyMode.AM_NO_PROXY;
                 }
 
                 if (!checkEditProxyCustom.Checked)
@@ -2098,10 +2098,10 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
             }
 
             // The extended proxy dialog works on the same business object.
-            using (var ipProxy = new UpdateServerProxyForm(_bo))
+            using (var proxyForm = new UpdateServerProxyForm(_bo))
             {
-                ipProxy.ShowDialog();
-                _separateUpdateServerProxy = ipProxy.SeparateUpdateServerProxy;
+                proxyForm.ShowDialog();
+                _separateUpdateServerProxy = proxyForm.SeparateUpdateServerProxy;
             }
         }
 

@@ -33,7 +33,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         }
 
         [DllImport("kernel32.dll")]
-        public static extern int GetPrivateProfileInt(string section, string key, int nDevaluefault, string filename);
+        public static extern int GetPrivateProfileInt(string section, string key, int nDefault, string filename);
 
         [DllImport("kernel32.dll", EntryPoint = "WritePrivateProfileString")]
         private static extern int WritePrivProfString(string lpAppName, string lpKeyName, string lpString, string lpFilename);
@@ -54,7 +54,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         public static extern IntPtr OpenSCManager(
             string lpMachineName,
             string lpSCDB,
-            int scParameter);
+            int dwDesiredAccess);
 
         [DllImport("advapi32.dll")]
         public static extern void CloseServiceHandle(
@@ -64,7 +64,7 @@ namespace Dorrinex.App.Setup.UpdateServerConfiguration
         public static extern IntPtr OpenService(
             IntPtr SCHANDLE,
             string lpSvcName,
-            int dwNumServiceArgs);
+            int dwDesiredAccess);
 
 
         [DllImport("kernel32.dll")]
