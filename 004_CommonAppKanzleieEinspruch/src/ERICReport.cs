@@ -66,11 +66,11 @@ namespace Common.App.Kanzlei.eEinspruch
 
                 // Only text with exactly one tab is split, e.g. "msg\tval" gives text "msg" and
                 // field value "val"; otherwise the whole text stays and the field value is empty.
-                string[] fieldname = text.Split('\t');
-                if (fieldname.Length == 2)
+                string[] parts = text.Split('\t');
+                if (parts.Length == 2)
                 {
-                    text = fieldname[0];
-                    feldwert = fieldname[1];
+                    text = parts[0];
+                    feldwert = parts[1];
                 }
 
                 // Only errors get a field code; notes keep -1, so clicking them jumps nowhere.
@@ -109,11 +109,11 @@ namespace Common.App.Kanzlei.eEinspruch
                 if (column != null)
                 {
                     // Code is a hidden column; -1 marks a row without a target field.
-                    int funktions = (int)gridViewStatus.GetRowCellValue(rowHandle, column);
+                    int fieldCode = (int)gridViewStatus.GetRowCellValue(rowHandle, column);
 
-                    if (funktions != -1)
+                    if (fieldCode != -1)
                     {
-                        _parent.DeclareEvent(null, new eEinspruchEventSpecificArgs<int>(eEinspruchEventArgs.EventType._SETFIELDFOCUS, funktions));
+                        _parent.DeclareEvent(null, new eEinspruchEventSpecificArgs<int>(eEinspruchEventArgs.EventType._SETFIELDFOCUS, fieldCode));
                     }
                 }
             }

@@ -19,8 +19,7 @@ namespace Common.App.Kanzlei.eEinspruch
 	  InitializeComponent();
       // The designer title holds a {0} placeholder, so this must follow InitializeComponent;
       // client 42 gives "Mandant 42: Finanzamt auswählen".
-      var s = this.Text;
-      this.Text = string.Format(s, mdtNr);
+      this.Text = string.Format(this.Text, mdtNr);
       _quellDataSet = new eEinspruchDataSet();
     }
 

@@ -113,10 +113,9 @@ namespace Common.App.Kanzlei.eEinspruch {
         /// </summary>
         /// <param name="eEinspruchsNr">Primary key: eEinspNr</param>
         public void RefreshRow( int eEinspruchsNr ) {
-            // bFound stays true until a matching row has been refilled. If it is still true after
-            // the loop, for example because the record is not among the view's rows, the whole
-            // list is reloaded.
-            bool bFound = true;
+            // If no matching row is refilled, for example because the record is not among the
+            // view's rows, the whole list is reloaded.
+            bool bNotFound = true;
             try {
                 // BeginDataUpdate holds back grid repaints while the row is changed. The finally
                 // block makes sure EndDataUpdate runs even if loading the record throws, so the
@@ -132,7 +131,7 @@ namespace Common.App.Kanzlei.eEinspruch {
                             IeEinspruch esp = _bo.GetEinspruch( eEinspruchsNr, true );
                             FillEinspruchsDaten( esp, ref row );
                             esp.Dispose();
-                            bFound = false;
+                            bNotFound = false;
                         }
                     }
                 }
@@ -140,7 +139,7 @@ namespace Common.App.Kanzlei.eEinspruch {
                 gridViewEinsprueche.EndDataUpdate();
             }
 
-            if ( bFound ) { // something wrong -> create a new data set
+            if ( bNotFound ) { // something wrong -> create a new data set
                 RefreshData();
             }
         }
@@ -208,8 +207,7 @@ namespace Common.App.Kanzlei.eEinspruch {
                 // Grundlagenbescheid and a year of 0 get no Zeitraum. Otherwise the period prefix
                 // is joined directly to the year, e.g. code 42 gives "II." followed by the year.
                 if ( esp.Verwaltungsakt != eEinspruchType.Grundlagenbescheid && esp.Veranlagungsjahr != 0 ) {
-                    string sZeitraum = MapZeitraumCodeToString( esp.Zeitraum ) + esp.Veranlagungsjahr.ToString();
-                    row.Zeitraum = sZeitraum;
+                    row.Zeitraum = MapZeitraumCodeToString( esp.Zeitraum ) + esp.Veranlagungsjahr.ToString();
                 }
             }
         }

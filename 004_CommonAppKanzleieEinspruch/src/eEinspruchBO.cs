@@ -27,15 +27,15 @@ namespace Common.App.Kanzlei.eEinspruch
 	internal class eEinspruchBO
 	{
 		/// <summary>
-		/// Filled once by LoadKanzleien; _currentKanzleiNr is an index into this list.
+		/// Filled once by LoadKanzleien; _currentKanzleiIndex points into this list.
 		/// </summary>
 		private List<KanzleiContext>	_lstKanzleien		= null;
 		private IeEinspruch				_einspruch			= null;
 		/// <summary>
-		/// Index into _lstKanzleien, not an office number. It stays -1 until LoadKanzleien finds at
+		/// Index of the current office in _lstKanzleien. It stays -1 until LoadKanzleien finds at
 		/// least one office, and members that index with it assume that has happened.
 		/// </summary>
-		private int						_currentKanzleiNr	= -1;
+		private int						_currentKanzleiIndex	= -1;
 
 		/// <summary>
 		/// Per-client caches keyed by client number. Only non-empty tax office lists are stored, so
@@ -133,7 +133,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			_MdtFinanzaemter = new Dictionary<int, List<SteuernummerFinanzamt>>();
 			_MdtContext = new Dictionary<int, MandantContext>();
 			_einspruch = null;
-			_currentKanzleiNr = -1;
+			_currentKanzleiIndex = -1;
 
 			_pickerProvider = ModelSystemServiceLocator.Instance.GetSessionlessProviderOrDefault<IObjectPickerProvider>();
 
@@ -146,14 +146,14 @@ namespace Common.App.Kanzlei.eEinspruch
 
 		public uint CurrentKanzleiNr
 		{
-			// Throws while _currentKanzleiNr is still -1, so LoadKanzleien must have found an
+			// Throws while _currentKanzleiIndex is still -1, so LoadKanzleien must have found an
 			// office first.
-			get { return _lstKanzleien[_currentKanzleiNr]._topfId; }
+			get { return _lstKanzleien[_currentKanzleiIndex]._topfId; }
 		}
 
 		public uint CurrentStandortNr
 		{
-			get { return _lstKanzleien[_currentKanzleiNr]._currentStandortNr; }
+			get { return _lstKanzleien[_currentKanzleiIndex]._currentStandortNr; }
 		}
 
 		//
@@ -213,7 +213,7 @@ namespace Common.App.Kanzlei.eEinspruch
 						var kanzlei = _lstKanzleien.Where(p => p._topfId == kanzleiTopfId).FirstOrDefault();
 						if (kanzlei != null)
 						{
-							_currentKanzleiNr = _lstKanzleien.IndexOf(kanzlei);
+							_currentKanzleiIndex = _lstKanzleien.IndexOf(kanzlei);
 
 							// 2. hole Einspruch-Objekt
 							var cont = (boLibHelper.BoLibrary.GetKanzlei(kanzlei._kanzleinr) as IKanzlei2).GetEinspruchsContainer();
@@ -256,7 +256,7 @@ namespace Common.App.Kanzlei.eEinspruch
 					using (var boLibHelper = new BoLibraryConnectionHelper())
 					{
 						// 1. hole Kanzlei
-						var kanzlei = _lstKanzleien[_currentKanzleiNr];
+						var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 						if (kanzlei != null)
 						{
 							// 2. hole Kanzleiproxy und entsprechendes Einspruch-Objekt
@@ -268,7 +268,7 @@ namespace Common.App.Kanzlei.eEinspruch
 								kanzlei = _lstKanzleien.Where(p => (long)p._topfId == _einspruch.KanzleiNr).FirstOrDefault();
 								if (kanzlei != null)
 								{
-									_currentKanzleiNr = _lstKanzleien.IndexOf(kanzlei);
+									_currentKanzleiIndex = _lstKanzleien.IndexOf(kanzlei);
 								}
 							}
 						}
@@ -298,7 +298,7 @@ namespace Common.App.Kanzlei.eEinspruch
 						using (var boLibHelper = new BoLibraryConnectionHelper())
 						{
 							// 1. hole Kanzlei
-							var kanzlei = _lstKanzleien[_currentKanzleiNr];
+							var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 							if (kanzlei != null)
 							{
 								// 2. hole Kanzleiproxy und entsprechendes Einspruch-Objekt                    
@@ -306,39 +306,39 @@ namespace Common.App.Kanzlei.eEinspruch
 
 								// nimm Daten aus Bescheid (= pseudo Einspruch)
 								var cont = xKanzlei.GetEinspruchsContainer();
-								var dumpEinspruch = cont.GetEinspruchFromBescheid(fristenKontrollNummer, true);
-								if (dumpEinspruch != null)
+								var bescheidEinspruch = cont.GetEinspruchFromBescheid(fristenKontrollNummer, true);
+								if (bescheidEinspruch != null)
 								{
 									// falls bereits Einspruch besteht, nur die Bescheid Daten übernehmen
 									if (_einspruch != null)
 									{
-										_einspruch.Aktenzeichentyp = dumpEinspruch.Aktenzeichentyp;
-										_einspruch.Auftrag = dumpEinspruch.Auftrag;
-										_einspruch.Bescheiddatum = dumpEinspruch.Bescheiddatum;
-										_einspruch.Einspruchsdatum = dumpEinspruch.Einspruchsdatum;
-										_einspruch.Einspruchstatus = dumpEinspruch.Einspruchstatus;
-										_einspruch.Finanzamt = dumpEinspruch.Finanzamt;
-										_einspruch.Fristende = dumpEinspruch.Fristende;
-										_einspruch.FristenkontrollbuchNr = dumpEinspruch.FristenkontrollbuchNr;
-										_einspruch.GUIDVerarbeitung = dumpEinspruch.GUIDVerarbeitung;
-										_einspruch.Hauptansprechpartner = dumpEinspruch.Hauptansprechpartner;
-										_einspruch.KanzleiNr = dumpEinspruch.KanzleiNr;
-										_einspruch.KanzleiStandortNr = dumpEinspruch.KanzleiStandortNr;
-										_einspruch.MandantId = dumpEinspruch.MandantId;
-										_einspruch.MandantNr = dumpEinspruch.MandantNr;
-										_einspruch.Mitarbeiter = dumpEinspruch.Mitarbeiter;
-										_einspruch.Partner = dumpEinspruch.Partner;
-										_einspruch.Projektname = dumpEinspruch.Projektname;
-										_einspruch.Steuernummer = dumpEinspruch.Steuernummer;
-										_einspruch.Stichdatum = dumpEinspruch.Stichdatum;
-										_einspruch.TransferTicket = dumpEinspruch.TransferTicket;
-										_einspruch.Veranlagungsjahr = dumpEinspruch.Veranlagungsjahr;
-										_einspruch.Verwaltungsakt = dumpEinspruch.Verwaltungsakt;
-										_einspruch.Zeitraum = dumpEinspruch.Zeitraum;
+										_einspruch.Aktenzeichentyp = bescheidEinspruch.Aktenzeichentyp;
+										_einspruch.Auftrag = bescheidEinspruch.Auftrag;
+										_einspruch.Bescheiddatum = bescheidEinspruch.Bescheiddatum;
+										_einspruch.Einspruchsdatum = bescheidEinspruch.Einspruchsdatum;
+										_einspruch.Einspruchstatus = bescheidEinspruch.Einspruchstatus;
+										_einspruch.Finanzamt = bescheidEinspruch.Finanzamt;
+										_einspruch.Fristende = bescheidEinspruch.Fristende;
+										_einspruch.FristenkontrollbuchNr = bescheidEinspruch.FristenkontrollbuchNr;
+										_einspruch.GUIDVerarbeitung = bescheidEinspruch.GUIDVerarbeitung;
+										_einspruch.Hauptansprechpartner = bescheidEinspruch.Hauptansprechpartner;
+										_einspruch.KanzleiNr = bescheidEinspruch.KanzleiNr;
+										_einspruch.KanzleiStandortNr = bescheidEinspruch.KanzleiStandortNr;
+										_einspruch.MandantId = bescheidEinspruch.MandantId;
+										_einspruch.MandantNr = bescheidEinspruch.MandantNr;
+										_einspruch.Mitarbeiter = bescheidEinspruch.Mitarbeiter;
+										_einspruch.Partner = bescheidEinspruch.Partner;
+										_einspruch.Projektname = bescheidEinspruch.Projektname;
+										_einspruch.Steuernummer = bescheidEinspruch.Steuernummer;
+										_einspruch.Stichdatum = bescheidEinspruch.Stichdatum;
+										_einspruch.TransferTicket = bescheidEinspruch.TransferTicket;
+										_einspruch.Veranlagungsjahr = bescheidEinspruch.Veranlagungsjahr;
+										_einspruch.Verwaltungsakt = bescheidEinspruch.Verwaltungsakt;
+										_einspruch.Zeitraum = bescheidEinspruch.Zeitraum;
 									}
 									else
 									{
-										_einspruch = dumpEinspruch;
+										_einspruch = bescheidEinspruch;
 									}
 									bLoaded = true;
 								}
@@ -362,7 +362,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			// ComboBox leeren
 			standorte.Clear();
 
-			var kanzlei = _lstKanzleien[_currentKanzleiNr];
+			var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 
 			// nur einmalig laden
 			if (kanzlei._lstStandorte == null)
@@ -404,7 +404,7 @@ namespace Common.App.Kanzlei.eEinspruch
 
 		public bool SetStandort(int selectedIndex)
 		{
-			var kanzlei = _lstKanzleien[_currentKanzleiNr];
+			var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 			// Only the upper bound is checked. The index comes from the combo filled by
 			// GetStandortAuswahl, so both lists have the same order.
 			if (selectedIndex < kanzlei._lstStandorte.Count)
@@ -583,7 +583,7 @@ namespace Common.App.Kanzlei.eEinspruch
 					if (bSaveOk && _changeFlag > 0)
 					{
 						// aktuelle KanzleiNr ist evtl. anders, darauf passend umstellen
-						var kanzlei = _lstKanzleien[_currentKanzleiNr];
+						var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 						var xKanzlei = boLibHelper.BoLibrary.GetKanzlei(kanzlei._kanzleinr) as IKanzlei2;
 						if (xKanzlei != null)
 						{
@@ -617,7 +617,7 @@ namespace Common.App.Kanzlei.eEinspruch
 					using (var boLibHelper = new BoLibraryConnectionHelper())
 					{
 						// 1. hole Kanzlei
-						var kanzlei = _lstKanzleien[_currentKanzleiNr];
+						var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 						if (kanzlei != null)
 						{
 							// 2. hole Kanzleiproxy und entsprechendes Einspruch-Objekt
@@ -724,7 +724,7 @@ namespace Common.App.Kanzlei.eEinspruch
 						// IKanzlei2, the index 0 points into an empty list.
 						if (kanzleien.Count > 0)
 						{
-							_currentKanzleiNr = 0;
+							_currentKanzleiIndex = 0;
 						}
 					}
 				}
@@ -763,7 +763,7 @@ namespace Common.App.Kanzlei.eEinspruch
 				var kanzlei = _lstKanzleien.Where(p => p._kanzleinr == kanzleiTopfId).FirstOrDefault();
 				if (kanzlei != null)
 				{
-					_currentKanzleiNr = _lstKanzleien.IndexOf(kanzlei);
+					_currentKanzleiIndex = _lstKanzleien.IndexOf(kanzlei);
 				}
 			}
 			else
@@ -771,7 +771,7 @@ namespace Common.App.Kanzlei.eEinspruch
 				var kanzlei = _lstKanzleien.Where(p => p._topfId == kanzleiTopfId).FirstOrDefault();
 				if (kanzlei != null)
 				{
-					_currentKanzleiNr = _lstKanzleien.IndexOf(kanzlei);
+					_currentKanzleiIndex = _lstKanzleien.IndexOf(kanzlei);
 				}
 			}
 		}
@@ -1089,7 +1089,7 @@ namespace Common.App.Kanzlei.eEinspruch
 				using (var boLibHelper = new BoLibraryConnectionHelper())
 				{
 					// 1. hole Kanzlei
-					var kanzlei = _lstKanzleien[_currentKanzleiNr];
+					var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 
 					// 2. hole Kanzleiproxy und entsprechendes Einspruch-Objekt
 					var kanzleiLib = boLibHelper.BoLibrary.GetKanzlei(kanzlei._kanzleinr) as IKanzlei2;
@@ -1113,7 +1113,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			bool bIsOk = false;
 			mitarbeiterName = String.Empty;
 
-			var kanzlei = _lstKanzleien[_currentKanzleiNr];
+			var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 			if (kanzlei._lstMitarbeiter == null)
 			{
 				kanzlei._lstMitarbeiter = new List<Tuple<string, int>>();
@@ -1154,7 +1154,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			{
 				kanzleiNamen.Add(entry._kanzleiname);
 			}
-			return _currentKanzleiNr;
+			return _currentKanzleiIndex;
 		}
 
 		public string LoadKanzleinameFromCache(uint kanzleiTopfId)
@@ -1246,7 +1246,7 @@ namespace Common.App.Kanzlei.eEinspruch
 					try
 					{
 						// 1. hole Kanzlei
-						var kanzlei = _lstKanzleien[_currentKanzleiNr];
+						var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 
 						// 2. hole Kanzleiproxy und entsprechendes Einspruch-Objekt
 						IKanzlei2 kanzleiLib = boLibHelper.BoLibrary.GetKanzlei(kanzlei._kanzleinr) as IKanzlei2;
@@ -1297,7 +1297,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			try
 			{
 				// 1. hole Kanzlei
-				var kanzlei = _lstKanzleien[_currentKanzleiNr];
+				var kanzlei = _lstKanzleien[_currentKanzleiIndex];
 
 				// 2. hole Kanzleiproxy und entsprechendes Einspruch-Objekt
 				IKanzlei2 kanzleiLib = boLibHelper.BoLibrary.GetKanzlei(kanzlei._kanzleinr) as IKanzlei2;
@@ -1353,7 +1353,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			data.Add(eEinspruchBO.ID_EMPFAENGERP, "F");
 
 			data.Add(eEinspruchBO.ID_EMPFAENGER, esp.Finanzamt);
-			data.Add(eEinspruchBO.ID_DATENLIEFERANT, _lstKanzleien[_currentKanzleiNr]._kanzleiname);
+			data.Add(eEinspruchBO.ID_DATENLIEFERANT, _lstKanzleien[_currentKanzleiIndex]._kanzleiname);
 		
 			// Sonderbehandlung für Jahresbescheide mit Jahr = 0
 			data.Add(eEinspruchBO.ID_ZEITRAUM, BuildZeitraum(esp));
@@ -1701,8 +1701,8 @@ namespace Common.App.Kanzlei.eEinspruch
 				}
 				else
 				{
-					var tmpPersObj = kObj.FirmenDaten;
-					xbAdressDaten.Add(new XElement("Name", tmpPersObj.Bezeichnung));
+					var firmenDaten = kObj.FirmenDaten;
+					xbAdressDaten.Add(new XElement("Name", firmenDaten.Bezeichnung));
 				}
 			} 
 			
@@ -1888,44 +1888,44 @@ namespace Common.App.Kanzlei.eEinspruch
 		/// </summary>
 		private ProjektSachgebiet GetSachgebiet(eEinspruchType enType)
 		{
-			ProjektSachgebiet nr = ProjektSachgebiet.ALLGEMEIN;
+			ProjektSachgebiet sachgebiet = ProjektSachgebiet.ALLGEMEIN;
 			switch (enType)
 			{
 			/// Privat A
 			case eEinspruchType.Jahressteuerbescheid:
 			case eEinspruchType.Zwischenbescheid_Gewerbesteuer:
-				nr = ProjektSachgebiet.STEUERN_PRIVATE_STEUERERKLAERUNG; break;
+				sachgebiet = ProjektSachgebiet.STEUERN_PRIVATE_STEUERERKLAERUNG; break;
 
 			/// Gerwerbe
 			case eEinspruchType.Gewerbesteuermessbescheid:
 			case eEinspruchType.Gewerbesteuerbescheid:
 			case eEinspruchType.Gewerbesteuerzerlegungsbescheid:
-				nr = ProjektSachgebiet.STEUERN_UNTERNEHMENS_STEUERERKLAERUNG; break;
+				sachgebiet = ProjektSachgebiet.STEUERN_UNTERNEHMENS_STEUERERKLAERUNG; break;
 
 			/// Umsatz
 			case eEinspruchType.Umsatzsteuerbescheid:
-				nr = ProjektSachgebiet.STEUERN_UMSATZSTEUER_JAHRESERKLAERUNG; break;
+				sachgebiet = ProjektSachgebiet.STEUERN_UMSATZSTEUER_JAHRESERKLAERUNG; break;
 
 			/// Körperschaft
 			case eEinspruchType.Zwischenbescheid_Koerperschaftsteuer:
 			case eEinspruchType.Koerperschaftsteuerbescheid:
-				nr = ProjektSachgebiet.STEUERN_KOERPERSCHAFTSTEUER; break;
+				sachgebiet = ProjektSachgebiet.STEUERN_KOERPERSCHAFTSTEUER; break;
 
 			/// Privat B
 			case eEinspruchType.Jahresgewinnbescheid:
-				nr = ProjektSachgebiet.STEUERN_JAHRESGEWINN; break;
+				sachgebiet = ProjektSachgebiet.STEUERN_JAHRESGEWINN; break;
 			case eEinspruchType.Jahresgewinnbescheid_Erhoehung:
-				nr = ProjektSachgebiet.STEUERN_JAHRESGEWINN_ERHOEHUNG; break;
+				sachgebiet = ProjektSachgebiet.STEUERN_JAHRESGEWINN_ERHOEHUNG; break;
 
 			case eEinspruchType.GrundbesitzbewertungAuskunft:
 			case eEinspruchType.GrundbesitzbewertungBescheid:
-				nr = ProjektSachgebiet.VERMOEGEN_GRUNDBESITZBEWERTUNG; break;
+				sachgebiet = ProjektSachgebiet.VERMOEGEN_GRUNDBESITZBEWERTUNG; break;
 			case eEinspruchType.BescheidUeberSonstigeVerwaltungsakte:
-				nr = ProjektSachgebiet.ALLGEMEIN; break;
+				sachgebiet = ProjektSachgebiet.ALLGEMEIN; break;
 			default:
 				break;
 			}
-			return nr;
+			return sachgebiet;
 		}
 
 		/// <summary>
@@ -1957,7 +1957,7 @@ namespace Common.App.Kanzlei.eEinspruch
 		{
 			if(index >= 0 && index < _lstKanzleien.Count)
 			{
-				_currentKanzleiNr = index;
+				_currentKanzleiIndex = index;
 			}
 		}
 
@@ -2214,11 +2214,11 @@ namespace Common.App.Kanzlei.eEinspruch
 			if (!bClose && bForceClosing)
 			{
 				// Queue komplett leer räumen
-				IeEinspruch dummy = null;
-				while (_pendingQueue.TryDequeue(out dummy))
+				IeEinspruch pendingCopy = null;
+				while (_pendingQueue.TryDequeue(out pendingCopy))
 				{
 					// dispose des Dublikats
-					dummy.Dispose();
+					pendingCopy.Dispose();
 				}
 			}
 			return bClose;
@@ -2450,11 +2450,11 @@ namespace Common.App.Kanzlei.eEinspruch
 								string fieldDescr = String.Empty;
 
 								// Meldung und Feldbeschreibung sind durch '\t' getrennt
-								string[] testData = dispMsg.Split('\t');
-								if (testData.Length > 1)
+								string[] parts = dispMsg.Split('\t');
+								if (parts.Length > 1)
 								{
-									dispMsg = testData[0];
-									fieldDescr = testData[1];
+									dispMsg = parts[0];
+									fieldDescr = parts[1];
 								}
 
 								dispMsg = ExtractFieldname(dispMsg, fieldDescr, esp, out fieldCode);

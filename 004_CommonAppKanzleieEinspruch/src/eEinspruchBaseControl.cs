@@ -172,13 +172,13 @@ namespace Common.App.Kanzlei.eEinspruch
     public virtual void barButtonItemPreview_ItemClick(object sender, ItemClickEventArgs e)
     {
       List<Tuple<int, int, string>> errorList = new List<Tuple<int, int, string>>();
-      eEinspruchBO _einspruchBO = _parentDlg.Bo;
+      eEinspruchBO einspruchBO = _parentDlg.Bo;
       
       _parentDlg.CheckChanged(); //Flags für Datenänderungen setzen, falls notwendig
 
-      if (_parentDlg.PrepareStore(_einspruchBO.Einspruch, false))   //Alle Controls prüfen und ggf. Daten aktualisieren
+      if (_parentDlg.PrepareStore(einspruchBO.Einspruch, false))   //Alle Controls prüfen und ggf. Daten aktualisieren
       {
-        int retVal = _einspruchBO.ValidateElsterAuftrag(_einspruchBO.Einspruch, errorList, false);    // Alle Pflichtfelder prüfen und ERIC Lib nutzen
+        int retVal = einspruchBO.ValidateElsterAuftrag(einspruchBO.Einspruch, errorList, false);    // Alle Pflichtfelder prüfen und ERIC Lib nutzen
         StartERICReport(retVal, errorList);
       }
     }
@@ -238,10 +238,10 @@ namespace Common.App.Kanzlei.eEinspruch
 
     void barButtonElsterView_ItemClick(object sender, ItemClickEventArgs e)
     {
-      bool s = true;
+      bool stored = true;
       if (_parentDlg.CheckChanged())
-        s = _parentDlg.Store(true,false);
-      if (s)
+        stored = _parentDlg.Store(true,false);
+      if (stored)
         CallElsterView();
     }
 

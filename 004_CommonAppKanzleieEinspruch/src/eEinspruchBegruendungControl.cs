@@ -284,18 +284,18 @@ namespace Common.App.Kanzlei.eEinspruch
             if (_begruendungen.Count < 20)
             {
                 // Count is the next free even ID, because IDs run 0..Count-1 without gaps.
-                int maxId = _begruendungen.Count;
+                int nextId = _begruendungen.Count;
                 // The first ground gets the "to be submitted later" default, and later ones get
                 // the placeholder keyword and text.
-                if (maxId == 0)
+                if (nextId == 0)
                 {
-                    _begruendungen.Add(new TBegruendung(maxId, -1, ERSTES_SCHLAGWORT, false));
-                    _begruendungen.Add(new TBegruendung(maxId + 1, maxId, ERSTER_TEXT, false));
+                    _begruendungen.Add(new TBegruendung(nextId, -1, ERSTES_SCHLAGWORT, false));
+                    _begruendungen.Add(new TBegruendung(nextId + 1, nextId, ERSTER_TEXT, false));
                 }
                 else
                 {
-                    _begruendungen.Add(new TBegruendung(maxId, -1, NAECHSTES_SCHLAGWORT, false));
-                    _begruendungen.Add(new TBegruendung(maxId + 1, maxId, NAECHSTER_TEXT, false));
+                    _begruendungen.Add(new TBegruendung(nextId, -1, NAECHSTES_SCHLAGWORT, false));
+                    _begruendungen.Add(new TBegruendung(nextId + 1, nextId, NAECHSTER_TEXT, false));
                 }
                 treeListBegruendungen.RefreshDataSource();
 
@@ -371,10 +371,10 @@ namespace Common.App.Kanzlei.eEinspruch
                     TBegruendung bg = begruendungen[i];
                     bg.ID = id;
                     _begruendungen.Add(bg);
-                    TBegruendung Text = begruendungen[i + 1];
-                    Text.ID = id + 1;
-                    Text.ParentID = id;
-                    _begruendungen.Add(Text);
+                    TBegruendung textRow = begruendungen[i + 1];
+                    textRow.ID = id + 1;
+                    textRow.ParentID = id;
+                    _begruendungen.Add(textRow);
                     id += 2;
                 }
             }
@@ -485,7 +485,7 @@ namespace Common.App.Kanzlei.eEinspruch
             string value;
             // Only entries under key 9 or 10 show the stop icon. When both exist, the key 9 text
             // is used.
-            if (errorDescr.TryGetValue(9, out value) || errorDescr.TryGetValue(10, out value))
+            if (errorDescr.TryGetValue((int)eEinspruchBO.FieldCodes.BEGRUENDUNG, out value) || errorDescr.TryGetValue((int)eEinspruchBO.FieldCodes.ADV, out value))
             {
                 lblStopIcon.ToolTip = value;
                 lblStopIcon.Visible = true;

@@ -592,7 +592,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			switch(code)
 			{
 				// Other codes are ignored.
-				case 11:
+				case (int)eEinspruchBO.FieldCodes.MANDANTNUMMER:
 					textMdtNr.SelectAll();
 					textMdtNr.Focus();
 					break;
@@ -631,7 +631,7 @@ namespace Common.App.Kanzlei.eEinspruch
 		private void textMdtNr_Validating(object sender, CancelEventArgs e)
 		{
 			uint nr;
-			int nr2 = 0;
+			int mdtId = 0;
 			MandantenType mandType = MandantenType.Steuerpflichtiger;
 			string mdt = string.Empty;
 			bool bOk = uint.TryParse(textMdtNr.Text, out nr);
@@ -639,7 +639,7 @@ namespace Common.App.Kanzlei.eEinspruch
 			{
 				if (_parentDlg.Bo.GetUmgebung() == Implementierung.DATA4U)
 				{
-					bOk = _parentDlg.Bo.CheckMandant(nr, out mdt, out nr2, out mandType);
+					bOk = _parentDlg.Bo.CheckMandant(nr, out mdt, out mdtId, out mandType);
 				}
 				else
 				{
@@ -650,19 +650,19 @@ namespace Common.App.Kanzlei.eEinspruch
 					textMdtName.Text = mdt;
 					if (_parentDlg.Bo.GetUmgebung() == Implementierung.DATA4U)
 					{
-						textMdtId.Text = nr2.ToString();
+						textMdtId.Text = mdtId.ToString();
 					}
 					SetupEinspruchsfuehrerCBox(mandType);
 					SetupEmpfangsbevollmaechtigterCBox(mandType);
 				}
 				else
 				{
-					bOk = _parentDlg.Bo.SelectMandant(Handle, out nr, out mdt, out nr2, out mandType);
+					bOk = _parentDlg.Bo.SelectMandant(Handle, out nr, out mdt, out mdtId, out mandType);
 					if (bOk)
 					{
 						textMdtNr.Text = nr.ToString();
 						textMdtName.Text = mdt;
-						textMdtId.Text = nr2.ToString();
+						textMdtId.Text = mdtId.ToString();
 						SetupEinspruchsfuehrerCBox(mandType);
 						SetupEmpfangsbevollmaechtigterCBox(mandType);
 					}

@@ -116,7 +116,7 @@ namespace Common.App.Kanzlei.eEinspruch
                         }
                     }
                 }
-                Text = SetTitle(fristNr);
+                Text = BuildTitle(fristNr);
                 EnableItems();
                 DialogResult dlgRet = this.ShowDialog();
 
@@ -138,7 +138,7 @@ namespace Common.App.Kanzlei.eEinspruch
             Einspruch = _bo.GetEinspruch(einspruchsNr, true);
             if (Einspruch != null)
             {
-                Text = SetTitle(Einspruch.FristenkontrollbuchNr);
+                Text = BuildTitle(Einspruch.FristenkontrollbuchNr);
                 EnableItems();
                 DialogResult dlgRet = this.ShowDialog(handle);
 
@@ -162,7 +162,7 @@ namespace Common.App.Kanzlei.eEinspruch
                 // A copy counts as changed from the start, so closing it asks whether to save even
                 // when nothing was edited.
                 _bo.MarkChange(true);
-                Text = SetTitle(Einspruch.FristenkontrollbuchNr);
+                Text = BuildTitle(Einspruch.FristenkontrollbuchNr);
                 EnableItems();
                 DialogResult dlgRet = this.ShowDialog(handle);
 
@@ -235,7 +235,7 @@ namespace Common.App.Kanzlei.eEinspruch
                     {
                         EnableItems();
                         eEinspuchNotizControl1.UpdateStatus();
-                        Text = SetTitle(Einspruch.FristenkontrollbuchNr);
+                        Text = BuildTitle(Einspruch.FristenkontrollbuchNr);
                     }
                     else if (reportRelevantStates.Count > 0)
                     {
@@ -258,7 +258,7 @@ namespace Common.App.Kanzlei.eEinspruch
         }
 
         //private methods
-        private string SetTitle(int fristNr)
+        private string BuildTitle(int fristNr)
         {
             string title = "Fiscora eEinspruch - Neu";
             if (Einspruch.EinspruchsNr != 0)

@@ -912,9 +912,9 @@ namespace Common.App.Kanzlei.eEinspruch
             {
                 // True when no suspension is requested or full suspension is chosen; false only
                 // for partial suspension.
-                bool teilweise = !checkAdV.Checked || (bool)radioGroupAdV.EditValue;
+                bool hideAdV = !checkAdV.Checked || (bool)radioGroupAdV.EditValue;
                 _parentDlg.DeclareEvent(this, 
-                    new eEinspruchEventSpecificArgs<bool>(eEinspruchEventArgs.EventType._REFRESH_BEGRUENDUNGEN, teilweise));
+                    new eEinspruchEventSpecificArgs<bool>(eEinspruchEventArgs.EventType._REFRESH_BEGRUENDUNGEN, hideAdV));
             }
         }
 
