@@ -68,8 +68,8 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
                     }
                     if (currLine == "[Beleg]")
                     {
-                        var beleglink = Beleg.Deserialize(aktSr);
-                        result.BelegListe.Add(beleglink);
+                        var beleg = Beleg.Deserialize(aktSr);
+                        result.BelegListe.Add(beleg);
                     }
 
                     if (currLine == "[END]")

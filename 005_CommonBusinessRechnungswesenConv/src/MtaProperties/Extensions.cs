@@ -23,12 +23,12 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
         internal static decimal? ToDecimal(this string s)
         {
             RemoveQuotes(ref s);
-            decimal i;
+            decimal result;
             // TryParse uses the current culture, so "1,5" parses as 1.5 only under a comma-decimal
             // culture.
-            if (decimal.TryParse(s, out i))
+            if (decimal.TryParse(s, out result))
             {
-                return i;
+                return result;
             }
 
             Console.WriteLine("Der Wert {0} konnte nicht in Decimal konvertiert werden.", s);
@@ -40,10 +40,10 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
         internal static bool? ToBool(this string s)
         {
             RemoveQuotes(ref s);
-            bool i;
-            if (bool.TryParse(s, out i))
+            bool result;
+            if (bool.TryParse(s, out result))
             {
-                return i;
+                return result;
             }
 
             Console.WriteLine("Der Wert {0} konnte nicht in Boolean konvertiert werden.", s);
@@ -56,10 +56,10 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
         internal static DateTime? ToDateTime(this string s)
         {
             RemoveQuotes(ref s);
-            DateTime i;
-            if (DateTime.TryParse(s, out i))
+            DateTime result;
+            if (DateTime.TryParse(s, out result))
             {
-                return i;
+                return result;
             }
 
             Console.WriteLine("Der Wert {0} konnte nicht in DateTime konvertiert werden.", s);

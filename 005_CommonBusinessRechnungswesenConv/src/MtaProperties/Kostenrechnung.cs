@@ -115,8 +115,8 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
                             // The nested reader consumes lines up to and including its own [END],
                             // so this loop resumes after the sub-section and that [END] does not
                             // close the outer one.
-                            var fO = KstAufteilung.Deserialize(aktSr);
-                            result.KostenstellnaufteilungListe.Add(fO);
+                            var kstAufteilung = KstAufteilung.Deserialize(aktSr);
+                            result.KostenstellnaufteilungListe.Add(kstAufteilung);
                         }
 
                         // Header and end checks are separate ifs, but a line can only equal one of

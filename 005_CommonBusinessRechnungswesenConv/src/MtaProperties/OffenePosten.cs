@@ -178,8 +178,8 @@ namespace Common.Business.Rechnungswesen.Convert.MtaToCsv.MtaProperties
                         {
                             // Each [Mahndaten] block adds one entry, so several dunning records
                             // for one open item are kept in file order.
-                            var fO = Mahndaten.Deserialize(aktSr);
-                            result.MahndatenListe.Add(fO);
+                            var mahndaten = Mahndaten.Deserialize(aktSr);
+                            result.MahndatenListe.Add(mahndaten);
                         }
 
                         if (line == "[END]")
