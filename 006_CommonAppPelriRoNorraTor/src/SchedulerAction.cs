@@ -363,7 +363,7 @@ namespace Common.App.PelriRo.NorraTor
 
           if (this.IsExport("kostenstellenstamm"))
           {
-            bool kskTry = _exportToolExport.WriteKostenStellenStammdaten(kostenStellenStammFileName);
+            bool kostenStellenStammSuccess = _exportToolExport.WriteKostenStellenStammdaten(kostenStellenStammFileName);
             MessageDescription msgDesc = CreateMessageDescription(
                                  sourceMandant.MandantNr,
                                  sourceMandant.IsKanzlei(),
@@ -373,7 +373,7 @@ namespace Common.App.PelriRo.NorraTor
                                  "selbenor.domain.bf.base");
 
             // The cost-centre file is uploaded only if writing it reported success.
-            if (null != msgDesc && kskTry)
+            if (null != msgDesc && kostenStellenStammSuccess)
             {
               if (!this.UploadFile(kostenStellenStammFileName, msgDesc))
               {
@@ -1133,9 +1133,9 @@ namespace Common.App.PelriRo.NorraTor
                     {
                       TwinfieldMigrationAOCStateMessageSender.Start(this, library, srcMandant);
                     }
-                    catch (Exception expUploadCloony)
+                    catch (Exception expAocStateMessage)
                     {
-                      LogError(string.Format("Fehler in {0} beim Erstellen/Upload der AOC Message TWinfieldMigration gestartet.", this.GetType().FullName), expUploadCloony);
+                      LogError(string.Format("Fehler in {0} beim Erstellen/Upload der AOC Message TWinfieldMigration gestartet.", this.GetType().FullName), expAocStateMessage);
                     }
                   }
                   else
@@ -1650,17 +1650,17 @@ namespace Common.App.PelriRo.NorraTor
       IList<string> retVal = new List<string>();
       try
       {
-        ActionProperty exportInformationen;
-        TryGetProperty("SELBENORTargets", out exportInformationen);
-        if (null != exportInformationen)
+        ActionProperty selbenorTargets;
+        TryGetProperty("SELBENORTargets", out selbenorTargets);
+        if (null != selbenorTargets)
         {
-          if (exportInformationen.Type == ActionProperty.ValueType.Values)
+          if (selbenorTargets.Type == ActionProperty.ValueType.Values)
           {
-            retVal = exportInformationen.Values;
+            retVal = selbenorTargets.Values;
           }
-          else if (exportInformationen.Type == ActionProperty.ValueType.Value)
+          else if (selbenorTargets.Type == ActionProperty.ValueType.Value)
           {
-            retVal.Add(exportInformationen.Value);
+            retVal.Add(selbenorTargets.Value);
           }
         }
       }
