@@ -16,13 +16,13 @@ namespace Dorrinex.Business.Global.Evvinor
         {
             // Underscores separate the name parts, for example PGERSEC_Pattern_20240131_457.xml
             // for table PGERSEC, filter type Pattern and millisecond 457.
-            string fileDotSeparator = "_";
+            string fileNameSeparator = "_";
             System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("de-DE");
             string today = DateTime.Today.ToString("dd-MM-yy", ci);
 
             // The millisecond suffix only lowers the chance of name clashes within one day; two
             // calls in the same millisecond produce the same name.
-            String file = tableName + fileDotSeparator + filterTyp + fileDotSeparator + System.DateTime.Now.ToString("yyyyMMdd") + fileDotSeparator + System.DateTime.Now.Millisecond.ToString() + ".xml";
+            String file = tableName + fileNameSeparator + filterTyp + fileNameSeparator + System.DateTime.Now.ToString("yyyyMMdd") + fileNameSeparator + System.DateTime.Now.Millisecond.ToString() + ".xml";
             // Only the file name is kept if the table name makes the combined name rooted, so the
             // file stays inside the profile folder.
             if (System.IO.Path.IsPathRooted(file))
