@@ -137,8 +137,8 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
               try
               {
                 // Bestimmtheit wird durch den Test im if sichergestellt
-                uint arg2 = uint.Parse(args[argPos + 1]);
-                smtp = SMTPNotification.GetInstance(args[argPos + 0].Trim(), arg2, iniPath, iniSection);
+                uint hash = uint.Parse(args[argPos + 1]);
+                smtp = SMTPNotification.GetInstance(args[argPos + 0].Trim(), hash, iniPath, iniSection);
 
                 send = smtp.SendNotification(null);
               }
@@ -157,8 +157,8 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
               try
               {
                 // Bestimmtheit wird durch den Test im if sichergestellt
-                uint arg2 = uint.Parse(args[argPos + 1]);
-                smtp = SMTPNotification.GetInstance(args[argPos + 0].Trim(), arg2, iniPath, iniSection);
+                uint hash = uint.Parse(args[argPos + 1]);
+                smtp = SMTPNotification.GetInstance(args[argPos + 0].Trim(), hash, iniPath, iniSection);
 
                 send = smtp.SendNotification(args[argPos + 2].Trim());
               }
@@ -177,8 +177,8 @@ namespace Dorrinex.App.Setup.NotificationSMTPClient
               try
               {
                 // Bestimmtheit wird durch den Test im if sichergestellt
-                uint arg2 = uint.Parse(args[argPos + 1]);
-                smtp = SMTPNotification.GetInstance(args[argPos + 0].Trim(), arg2, iniPath, iniSection);
+                uint hash = uint.Parse(args[argPos + 1]);
+                smtp = SMTPNotification.GetInstance(args[argPos + 0].Trim(), hash, iniPath, iniSection);
 
                 send = smtp.SendNotification(args[argPos + 2].Trim(), args[argPos + 3].Trim());
               }
