@@ -99,8 +99,8 @@ namespace SELBENOR.Deployment.RConnectExport
                Static.TraceEvent(TraceEventType.Information, "Task <{0}> wird mit DatabaseId <{1}> ausgeführt...", task.Name, library.GetDatenbankGuid());
                // Properties are joined as Name=Value pairs, for example A=1 and B=x give
                // "A=1;B=x". Values are not escaped. With no Properties the string is null.
-               string formatString = task.Properties == null ? null : String.Join(";", task.Properties.Select(p => string.Format("{0}={1}", p.Name, p.Value)));
-               schedulerAction.Execute(library, formatString, ref errorCountResult, ref warningResult, ref messageResult, ref logFileResult);
+               string properties = task.Properties == null ? null : String.Join(";", task.Properties.Select(p => string.Format("{0}={1}", p.Name, p.Value)));
+               schedulerAction.Execute(library, properties, ref errorCountResult, ref warningResult, ref messageResult, ref logFileResult);
 
                // Debugging Logfile, write to configured logfilePath
                var targetLogFile = "";
@@ -138,7 +138,7 @@ namespace SELBENOR.Deployment.RConnectExport
          {
             // The name match is case-insensitive and the first match wins. A task element with
             // attributes but no name attribute throws here.
-            var task = _tasksDoc.Root.Elements("task").Cast<XElement>().Where(t => t.HasAttributes && t.Attribute("name").Value.ToLower().Equals(taskName.ToLower())).FirstOrDefault();
+            var task = _tasksDoc.Root.Elements("task").Where(t => t.HasAttributes && t.Attribute("name").Value.ToLower().Equals(taskName.ToLower())).FirstOrDefault();
             if (task != null && task.Element("typeToCreate") != null && task.Element("assemblyOfType") != null)
             {
                typeToCreate = task.Element("typeToCreate").Value;

@@ -25,38 +25,38 @@ namespace SELBENOR.Deployment.RConnectExport
         /// <returns>Instanz einer MessageDescription.</returns>
         private static MessageDescription CreateMessageDescription()
         {
-            MessageDescription p_msgDesc = null;
+            MessageDescription msgDesc = null;
 
-            p_msgDesc = new MessageDescription();
-            p_msgDesc.createdOn = DateTime.Now;
-            p_msgDesc.domain = Program.Arguments.Domain;
-            p_msgDesc.domainNamespace = Program.Arguments.DomainNamespace;
+            msgDesc = new MessageDescription();
+            msgDesc.createdOn = DateTime.Now;
+            msgDesc.domain = Program.Arguments.Domain;
+            msgDesc.domainNamespace = Program.Arguments.DomainNamespace;
             // A fresh Guid per call, so every upload gets a new message id even for the same
             // content file.
-            p_msgDesc.messageId = Guid.NewGuid().ToString();
-            p_msgDesc.messageType = Program.Arguments.ImportService; // PostProcessing, UserSchoolYearData
-            p_msgDesc.format = "";
+            msgDesc.messageId = Guid.NewGuid().ToString();
+            msgDesc.messageType = Program.Arguments.ImportService; // PostProcessing, UserSchoolYearData
+            msgDesc.format = "";
 
             // Mandant: TenantDescription
-            p_msgDesc.tenantDescription = new TenantDescription();
-            p_msgDesc.tenantDescription.kundennummer = Program.Arguments.Tenant;
-            p_msgDesc.tenantDescription.name = Program.Arguments.TenantName;
-            p_msgDesc.tenantDescription.legacyPlatform = "DORRINEX"; // DORRINEX, SELBENOR2
-            p_msgDesc.databaseId = Program.Arguments.DatabaseId; // Guid vom inst_Dorrinex.Mandant
+            msgDesc.tenantDescription = new TenantDescription();
+            msgDesc.tenantDescription.kundennummer = Program.Arguments.Tenant;
+            msgDesc.tenantDescription.name = Program.Arguments.TenantName;
+            msgDesc.tenantDescription.legacyPlatform = "DORRINEX"; // DORRINEX, SELBENOR2
+            msgDesc.databaseId = Program.Arguments.DatabaseId; // Guid vom inst_Dorrinex.Mandant
 
             // Organization details are attached only when the client flag is set; otherwise
             // organizationDescription stays null.
             if(Program.Arguments.SendToClient)
             {
                 // Mandant: OrganizationDescription
-                p_msgDesc.organizationDescription = new OrganizationDescription();
-                p_msgDesc.organizationDescription.organizationType = "Mandant";
-                p_msgDesc.organizationDescription.name = Program.Arguments.ClientName;
-                p_msgDesc.organizationDescription.clientNumber = Program.Arguments.ClientNo;
-                p_msgDesc.organizationDescription.organizationId = Program.Arguments.ClientId; // Guid vom CUST_CFG.Mandant
+                msgDesc.organizationDescription = new OrganizationDescription();
+                msgDesc.organizationDescription.organizationType = "Mandant";
+                msgDesc.organizationDescription.name = Program.Arguments.ClientName;
+                msgDesc.organizationDescription.clientNumber = Program.Arguments.ClientNo;
+                msgDesc.organizationDescription.organizationId = Program.Arguments.ClientId; // Guid vom CUST_CFG.Mandant
             }
 
-            return p_msgDesc;
+            return msgDesc;
         }
 
         public bool ConnectSELBENOR()
@@ -119,8 +119,8 @@ namespace SELBENOR.Deployment.RConnectExport
 
             try
             {
-                MessageDescription m_msgDesc = CreateMessageDescription();
-                if (m_msgDesc != null)
+                MessageDescription msgDesc = CreateMessageDescription();
+                if (msgDesc != null)
                 {
                     string szMessage = "";
                     string argOutputFile = "";
@@ -128,7 +128,7 @@ namespace SELBENOR.Deployment.RConnectExport
                     Static.TraceEvent(System.Diagnostics.TraceEventType.Information, "Try to create message file...");
 
                     // 1. Wir erzeugen eine verschlüsselte Datei
-                    if (SELBENORMessageCreator.CreateMessageFile(Program.Arguments.ContentFile, m_msgDesc, ref argOutputFile, ref szMessage))
+                    if (SELBENORMessageCreator.CreateMessageFile(Program.Arguments.ContentFile, msgDesc, ref argOutputFile, ref szMessage))
                     {
                         // 2. Nachricht versenden, da sonst die Datei wahrscheinlich wieder gelöscht wird	
                         if (!IsSELBENORConnected)
@@ -151,7 +151,7 @@ namespace SELBENOR.Deployment.RConnectExport
                             // The message id generated in CreateMessageDescription is parsed back
                             // to a Guid here, so it must stay a Guid string; a different id format
                             // would throw and land in the catch below.
-                            if (!SELBENORConnection.DoMessageUpload(argOutputFile, Guid.Parse(m_msgDesc.messageId), ref szMessage))
+                            if (!SELBENORConnection.DoMessageUpload(argOutputFile, Guid.Parse(msgDesc.messageId), ref szMessage))
                             {
                                 szError = String.Format("Fehler beim Hochladen der Datei <{0}>.\nGrund: {1}", Program.Arguments.ContentFile, szMessage);
                                 Static.TraceEvent(System.Diagnostics.TraceEventType.Error, szError);
