@@ -93,8 +93,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                 return false;
             }
 
-            var successful = int.Parse(File.ReadAllText(Psql93SqlDumpResultFile)) == 0;
-            return successful;
+            return int.Parse(File.ReadAllText(Psql93SqlDumpResultFile)) == 0;
         }
 
         /// <summary>
@@ -103,14 +102,12 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
         /// </summary>
         private bool IsPg93Database()
         {
-            var getVersionString = File.ReadAllText(Path.Combine(DbDatapath, "PG_VERSION"), Encoding.ASCII);
-            return getVersionString.StartsWith("9.3");
+            return File.ReadAllText(Path.Combine(DbDatapath, "PG_VERSION"), Encoding.ASCII).StartsWith("9.3");
         }
 
         private bool IsPg94Database()
         {
-            var getVersionString = File.ReadAllText(Path.Combine(DbDatapath, "PG_VERSION"), Encoding.ASCII);
-            return getVersionString.StartsWith("9.4");
+            return File.ReadAllText(Path.Combine(DbDatapath, "PG_VERSION"), Encoding.ASCII).StartsWith("9.4");
         }
 
         /// <summary>
@@ -209,9 +206,9 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                 var pg93Running = false;
                 do
                 {
-                    var timeout = TimeSpan.FromSeconds(2);
-                    Thread.Sleep(timeout); // warten bis Postgres gestartet ist
-                    elapsedWaitingForStart = elapsedWaitingForStart.Add(timeout);
+                    var pollInterval = TimeSpan.FromSeconds(2);
+                    Thread.Sleep(pollInterval); // warten bis Postgres gestartet ist
+                    elapsedWaitingForStart = elapsedWaitingForStart.Add(pollInterval);
 
                     if (elapsedWaitingForStart.TotalSeconds > 30)
                     {
@@ -248,7 +245,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
             // PostgreSQL ist gestartet.
 
             // Datenbank selbenor in PG 9.3 umbenennen in sdnbackup, damit im PG 9.4 die selbenor-Datenbank angelegt werden kann
-            var pmrStartOk = false;
+            var renameDbOk = false;
             {
                 Log(LogPrefix + "Umbenennung DB von 'selbenor' nach 'sdnbackup' im PostgreSQL 9.3.");
 
@@ -298,8 +295,8 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                     Thread.Sleep(TimeSpan.FromSeconds(5));
                     if (File.Exists(resultFile))
                     {
-                        pmrStartOk = int.Parse(File.ReadAllText(resultFile)) == 0;
-                        if (!pmrStartOk)
+                        renameDbOk = int.Parse(File.ReadAllText(resultFile)) == 0;
+                        if (!renameDbOk)
                         {
                             Log(LogPrefix + "Umbenennung DB von 'selbenor' nach 'sdnbackup' im PostgreSQL 9.3 ist fehlgeschlagen.");
 
@@ -333,7 +330,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
             // Export der Daten im sqldump-Format
             var pg93ExportOk = false;
-            if (pmrStartOk)
+            if (renameDbOk)
             {
                 Log(LogPrefix + "Exportiere Daten vom PostgreSQL 9.3.");
 
@@ -478,8 +475,8 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                             }
                             return backupDirName;
                         };
-                    var parentDir = System.IO.Path.Combine(new DirectoryInfo(DbDatapath).Parent.FullName, "Databases-Backup-Psql93");
-                    var sicherung = computeBackupDbDataPath(parentDir);
+                    var backupDirBase = System.IO.Path.Combine(new DirectoryInfo(DbDatapath).Parent.FullName, "Databases-Backup-Psql93");
+                    var sicherung = computeBackupDbDataPath(backupDirBase);
                     Log(LogPrefix + String.Format("Eine Sicherung der alten PostgreSQL 9.3 Datenbank wird angelegt im Verzeichnis '{0}'", sicherung));
                     // After the move, DbDatapath no longer exists. The later PG_VERSION checks and
                     // CreateSelbenorDbIfNotExist rely on this to build a fresh 9.4 cluster.

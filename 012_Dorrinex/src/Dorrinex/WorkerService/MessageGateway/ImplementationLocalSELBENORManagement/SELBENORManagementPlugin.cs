@@ -318,8 +318,6 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 		}
 		private void Log(Exception exception)
 		{
-			// ReSharper disable once UnusedVariable
-			var x = DateTime.Now;
 			Static.Trace.TraceEvent(TraceEventType.Error, 0, exception.ToString());
 			if (IsStandaloneSelbenor)
 			{

@@ -1202,7 +1202,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                 // second pass then comments out again whichever one does not match TomcatProtocol.
                 if (n.NodeType == XmlNodeType.Element)
                 {
-                    XAttribute protocol = (n as XElement).Attribute("protocol");
+                    XAttribute protocol = n.Attribute("protocol");
 
                     if (protocol == null)
                     {
@@ -1210,8 +1210,8 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                     }
                     if (protocol.Value.Equals("http/1.1", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        var scheme = (n as XElement).Attribute("scheme") ?? new XAttribute("scheme", String.Empty);
-                        var address = (n as XElement).Attribute("address") ?? new XAttribute("address", String.Empty);
+                        var scheme = n.Attribute("scheme") ?? new XAttribute("scheme", String.Empty);
+                        var address = n.Attribute("address") ?? new XAttribute("address", String.Empty);
 
                         if (scheme.Value.Equals("https", StringComparison.InvariantCultureIgnoreCase) && address.Value.Equals("0.0.0.0", StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -1219,7 +1219,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                             {
                                 throw new ApplicationException(String.Format("Der HTTPS ipv4 Connector konnte nicht eindeutig identifiziert werden in '{0}'", serverxml));
                             }
-                            commentInHttpsIpv4Connector = (n as XElement);
+                            commentInHttpsIpv4Connector = n;
                         }
                         else if (scheme.Value.Equals("https", StringComparison.InvariantCultureIgnoreCase) && address.Value.Equals("0:0:0:0:0:0:0:0", StringComparison.InvariantCultureIgnoreCase)) //Msg: 0:0:0:0:0:0:0:0 => normalerweise steht hier: "::" (ohne Gaensefuessen)
                         {
@@ -1227,7 +1227,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                             {
                                 throw new ApplicationException(String.Format("Der HTTPS ipv6 Connector konnte nicht eindeutig identifiziert werden in '{0}'", serverxml));
                             }
-                            commentInHttpsIpv6Connector = (n as XElement);
+                            commentInHttpsIpv6Connector = n;
                         }
                         else if (String.IsNullOrEmpty(scheme.Value) && address.Value.Equals("0.0.0.0", StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -1235,7 +1235,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                             {
                                 throw new ApplicationException(String.Format("Der HTTP ipv4 Connector konnte nicht eindeutig identifiziert werden in '{0}'", serverxml));
                             }
-                            commentInHttpIpv4connector = (n as XElement);
+                            commentInHttpIpv4connector = n;
                         }
                         else if (String.IsNullOrEmpty(scheme.Value) && address.Value.Equals("0:0:0:0:0:0:0:0", StringComparison.InvariantCultureIgnoreCase)) //Msg: 0:0:0:0:0:0:0:0 => normalerweise steht hier: "::" (ohne Gaensefuessen)
                         {
@@ -1243,7 +1243,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
                             {
                                 throw new ApplicationException(String.Format("Der HTTP ipv6 Connector konnte nicht eindeutig identifiziert werden in '{0}'", serverxml));
                             }
-                            commentInHttpIpv6connector = (n as XElement);
+                            commentInHttpIpv6connector = n;
                         }
                     }
                 }
@@ -1317,12 +1317,10 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
             {
                 if (e.NodeType == XmlNodeType.Element)
                 {
-                    XElement el = (e) as XElement;
-
-                    var dir = el.Attribute("directory");
+                    var dir = e.Attribute("directory");
                     if (dir != null)
                     {
-                        var className = el.Attribute("className");
+                        var className = e.Attribute("className");
                         if (className != null)
                         {
                             // Only AccessLogValve elements that already have a directory attribute
@@ -1591,7 +1589,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
             DateTime start = DateTime.Now;
              while (ipGlobalProperties.GetActiveTcpConnections().Any(c => c.LocalEndPoint.Port == tcpPort))
             {
-                if (DateTime.Now.Subtract(start).TotalSeconds > Double.Parse(waitUntilUseableInSeconds.ToString()))
+                if (DateTime.Now.Subtract(start).TotalSeconds > waitUntilUseableInSeconds)
                 {
                     return false;
                 }
@@ -1627,7 +1625,7 @@ namespace Dorrinex.WorkerService.MessageGateway.ImplementationLocalSELBENORManag
 
             while (ipGlobalProperties.GetActiveTcpListeners().Any(c => c.Port == tcpListenPort))
             {
-                if (DateTime.Now.Subtract(start).TotalSeconds > Double.Parse(waitUntilUseableInSeconds.ToString()))
+                if (DateTime.Now.Subtract(start).TotalSeconds > waitUntilUseableInSeconds)
                 {
                     return true;
                 }
