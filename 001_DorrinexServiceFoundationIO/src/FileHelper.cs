@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.ComponentModel;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -119,18 +120,16 @@ namespace Dorrinex.ServiceFoundation.IO
 
         public static void RemoveByteOrderMark(string fileName, string encodingName)
         {
-            int preambleLength = Encoding.GetEncoding(encodingName).GetPreamble().Length;
+            byte[] preamble = Encoding.GetEncoding(encodingName).GetPreamble();
+            int preambleLength = preamble.Length;
 
             if (preambleLength > 0)
             {
                 string theTempFileName = Path.GetTempFileName();
                 FileStream sourceFile = new FileStream(fileName, FileMode.Open);
                 FileStream destinationFile = new FileStream(theTempFileName, FileMode.Append, FileAccess.Write);
-                byte[] preamble = Encoding.GetEncoding(encodingName).GetPreamble();
                 Byte[] head = new Byte[preambleLength];
-                bool hasPreamble = sourceFile.Read(head, 0, preambleLength) == preambleLength;
-                for (int i = 0; hasPreamble && i < preambleLength; i++)
-                    hasPreamble = head[i] == preamble[i];
+                bool hasPreamble = sourceFile.Read(head, 0, preambleLength) == preambleLength && head.SequenceEqual(preamble);
                 sourceFile.Seek(hasPreamble ? preambleLength : 0, SeekOrigin.Begin);
                 Byte[] buffer = new Byte[10000];
                 int bytesRead = 0;
