@@ -273,6 +273,18 @@ namespace Dorrinex.Tests
             var db = Path.Combine(home, "db");
             Environment.SetEnvironmentVariable("PATH", BinDir + ":" + Environment.GetEnvironmentVariable("PATH"));
             var dump = Path.Combine(home, "data", "psql93_selbenor.sqldump");
+            void RunAsTheServiceStops(PsqlMigration93To94 migration)
+            {
+                SELBENORManagementPlugin.StopService = true;
+                try
+                {
+                    migration.Run();
+                }
+                finally
+                {
+                    SELBENORManagementPlugin.StopService = false;
+                }
+            }
 
             // Newer than 9.4: nothing to do, nothing touched.
             File.WriteAllText(Path.Combine(db, "PG_VERSION"), "15\n");
@@ -286,15 +298,7 @@ namespace Dorrinex.Tests
             File.WriteAllText(Path.Combine(db, "pg_hba.conf"), "");
             File.WriteAllText(dump, "--");
             File.WriteAllText(dump + "result", "0 \n");
-            SELBENORManagementPlugin.StopService = true;
-            try
-            {
-                NewBo(home, c => new MigrationOhneWindowsRechte(c)).Run();
-            }
-            finally
-            {
-                SELBENORManagementPlugin.StopService = false;
-            }
+            RunAsTheServiceStops(NewBo(home, c => new MigrationOhneWindowsRechte(c)));
             Assert.Contains("listen_addresses", File.ReadAllText(Path.Combine(db, "postgresql.conf")));
             Assert.True(File.Exists(dump));
             Assert.False(File.Exists(Path.Combine(home, "start_postgres93.bat")));
@@ -302,15 +306,7 @@ namespace Dorrinex.Tests
             // 9.3: the old dump is dropped and 9.3 is started for the export; when it does not come up
             // (here: the service stops), it is stopped again and the data folder stays as it is.
             File.WriteAllText(Path.Combine(db, "PG_VERSION"), "9.3\n");
-            SELBENORManagementPlugin.StopService = true;
-            try
-            {
-                NewBo(home, c => new PsqlMigration93To94(c)).Run();
-            }
-            finally
-            {
-                SELBENORManagementPlugin.StopService = false;
-            }
+            RunAsTheServiceStops(NewBo(home, c => new PsqlMigration93To94(c)));
             Assert.False(File.Exists(dump));
             Assert.Contains("stop -D \"" + db + "\" -m fast", File.ReadAllText(Path.Combine(home, "stop_postgres93.bat")));
             Assert.Contains(home + "/postgres/bin/pg_ctl.exe", File.ReadAllText(Path.Combine(home, "start_postgres93.bat")));
