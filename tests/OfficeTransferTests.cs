@@ -103,10 +103,15 @@ namespace Dorrinex.Tests
             Assert.Equal(-1, b.SetAbschnitt(null));
             b.Initialize(path, "false", "true", "false", "de-DE");
             b.SetMandant("10001", "Sehr lange Mandantenbezeichnung GmbH");
+            b.AddSpalte("0", "Konto", "", "", "", "left", "20", "text");
             b.SetWert("0", "0", "x");
             b.LoadAnsicht();
             using (var package = new ExcelPackage(new FileInfo(path)))
+            {
                 Assert.Equal("10001 Sehr lange Mandantenbezei", package.Workbook.Worksheets[1].Name);
+                // One title level: one header row, the data straight below it.
+                Assert.Equal("x", package.Workbook.Worksheets[1].Cells[2, 1].Value);
+            }
             File.Delete(path);
         }
     }

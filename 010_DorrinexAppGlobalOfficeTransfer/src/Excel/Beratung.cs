@@ -157,10 +157,9 @@ namespace Dorrinex.App.Global.Office.Transfer.Excel
       {
         if (!string.IsNullOrEmpty(title1))
         {
-          // Even a single title level reserves two header rows.
           if (FixedRowsCount < 1)
           {
-            FixedRowsCount = 2;
+            FixedRowsCount = 1;
           }
 
           TitleCells.Add(new Cell("0", columnIndex, title1));
