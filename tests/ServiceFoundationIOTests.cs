@@ -89,6 +89,11 @@ namespace Dorrinex.Tests
             Assert.Null(FileHelper.DeserializeObjectFromXml<Eintrag>(Path.Combine(_dir, "fehlt.xml")));
             Assert.Null(FileHelper.DeserializeObject<Eintrag>(Path.Combine(_dir, "fehlt.bin")));
             Assert.Null(FileHelper.DeserializeDataContract<Eintrag>(Path.Combine(_dir, "fehlt.dc")));
+
+            // A file that holds another type is refused, not read.
+            var fremd = Path.Combine(_dir, "fremd.bin");
+            FileHelper.SerializeObject(fremd, new System.Collections.ArrayList { "x" });
+            Assert.Throws<SerializationException>(() => FileHelper.DeserializeObject<Eintrag>(fremd));
         }
 
         [Fact]

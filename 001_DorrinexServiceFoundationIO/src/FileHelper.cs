@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Linq;
 using System.ComponentModel;
 using System.Text;
@@ -218,7 +220,7 @@ namespace Dorrinex.ServiceFoundation.IO
 
         public static T DeserializeObject<T>(string fileName) where T : class
         {
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = new ExpectedTypesBinder(typeof(T)) };
 
             T rc;
 
@@ -235,6 +237,59 @@ namespace Dorrinex.ServiceFoundation.IO
             }
         
             return rc;
+        }
+
+        // Binds only the expected type and what it is built from (generic arguments, fields, base
+        // types), arrays of these and the generic collections over them (comparers, pairs). A file
+        // that names any other type is refused before that type is created.
+        private class ExpectedTypesBinder : SerializationBinder
+        {
+            private readonly HashSet<Type> _expectedTypes = new HashSet<Type>();
+
+            public ExpectedTypesBinder(Type expectedType)
+            {
+                Expect(expectedType);
+            }
+
+            private void Expect(Type type)
+            {
+                if (type == null || !_expectedTypes.Add(type))
+                {
+                    return;
+                }
+
+                Expect(type.GetElementType());
+                Expect(type.BaseType);
+                foreach (Type argument in type.GetGenericArguments())
+                {
+                    Expect(argument);
+                }
+                if (!typeof(ISerializable).IsAssignableFrom(type))
+                {
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        Expect(field.FieldType);
+                    }
+                }
+            }
+
+            private bool IsExpected(Type type)
+            {
+                return _expectedTypes.Contains(type)
+                    || (type.IsArray && IsExpected(type.GetElementType()))
+                    || (type.IsGenericType && type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All(IsExpected));
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsExpected(type))
+                {
+                    throw new SerializationException("Der Typ " + typeName + " wird nicht gelesen.");
+                }
+
+                return type;
+            }
         }
 
         public static void SerializeObjectToXml(string fileName, object objectToSerialize)
